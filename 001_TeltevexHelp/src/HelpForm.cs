@@ -9,7 +9,7 @@ using Teltevex.Client.GUI;
 using Teltevex.Client.GUI.Controls;
 using Teltevex.Client.GUI.Menus;
 using Teltevex.Client.GUI.Tables;
-using Teltevex.Client.Tools;
+//X
 
 namespace Teltevex.Help
 {
