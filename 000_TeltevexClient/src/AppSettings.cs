@@ -20,9 +20,9 @@ namespace Teltevex.Client
 		public static string FileName = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Teltevex"), "Preferences.xml");
 
 		/// <summary>
-		/// The content folder (clip art, frames, albums, temporary images); it ends with a separator.
+		/// The content folder (clip art, frames, albums, temporary images), shipped beside the program; it ends with a separator.
 		/// </summary>
-		public static string ContentFolder = Path.GetDirectoryName(FileName) + Path.DirectorySeparatorChar;
+		public static string ContentFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content") + Path.DirectorySeparatorChar;
 
 		public static PinpadPositions PinpadPosition = PinpadPositions.Centre;
 		public static bool AutoUpdate;
@@ -34,6 +34,10 @@ namespace Teltevex.Client
 		public static string BluetoothPin = "";
 		public static string AdminPin = "1234";
 		public static string UpdateServer = "http://127.0.0.1:8765/version";
+		/// <summary>
+		/// The touch screens' colours, as the Styles dialog keeps them; empty for the defaults.
+		/// </summary>
+		public static string Styles = "";
 
 		private static bool MyMenuLock;
 		private static bool MyTouchKeyboard = true;
@@ -75,6 +79,7 @@ namespace Teltevex.Client
 			BluetoothPin = E.GetAttribute("bluetoothpin");
 			AdminPin = E.GetAttribute("adminpin");
 			UpdateServer = E.GetAttribute("updateserver");
+			Styles = E.GetAttribute("styles");
 			MyMenuLock = bool.Parse(E.GetAttribute("menulock"));
 			MyTouchKeyboard = bool.Parse(E.GetAttribute("touchkeyboard"));
 		}
@@ -92,6 +97,7 @@ namespace Teltevex.Client
 			E.SetAttribute("bluetoothpin", BluetoothPin);
 			E.SetAttribute("adminpin", AdminPin);
 			E.SetAttribute("updateserver", UpdateServer);
+			E.SetAttribute("styles", Styles);
 			E.SetAttribute("menulock", MyMenuLock.ToString());
 			E.SetAttribute("touchkeyboard", MyTouchKeyboard.ToString());
 			Directory.CreateDirectory(Path.GetDirectoryName(FileName));

@@ -60,6 +60,7 @@ namespace Teltevex.Help
 			if(e.Button == MouseButtons.Right) {
 				this.SelectedNode = this.GetNodeAt(e.X,e.Y);
 			}
+			base.OnMouseDown(e);
 		}
 
 		protected override void OnDoubleClick(EventArgs e) {
@@ -69,7 +70,7 @@ namespace Teltevex.Help
 			}
 		}
 		protected override void OnAfterSelect(TreeViewEventArgs e) {
-			if(SelectedNode != null && SelectedNode.Nodes.Count == 0) {
+			if(e.Action != TreeViewAction.Unknown && SelectedNode != null && SelectedNode.Nodes.Count == 0) {
 				if(OnPage!=null)
 					OnPage(SelectedNode.Name);
 			}

@@ -9,7 +9,6 @@ using Teltevex.Client.GUI;
 using Teltevex.Client.GUI.Controls;
 using Teltevex.Client.GUI.Menus;
 using Teltevex.Client.GUI.Tables;
-//X
 
 namespace Teltevex.Help
 {
@@ -29,6 +28,7 @@ namespace Teltevex.Help
 		public HelpForm(string BackOffice, string PageName, bool NewPrint) : base("Teltevex Help", new Icon(typeof(HelpForm), "Help.ico"), false)
 		{
 			// build tools
+			MyTools = new ToolBarPlus();
 			Controls.Add(MyTools);
 
 			// build box;
@@ -47,6 +47,9 @@ namespace Teltevex.Help
 			MySearch.SelectPage += new SimpleEventHandler(MySearch_SelectPage);
 
 			// build layout
+			Split = new Teltevex.Client.GUI.Controls.Splitter();
+			MP = new MultiPanel();
+			Box = new Scroller2();
 			Controls.Add(Split);
 
 			// contents
@@ -161,7 +164,7 @@ namespace Teltevex.Help
 
 		protected override void OnClosing(CancelEventArgs e)
 		{
-			Application.Exit();
+			Application.ExitThread();
 
 			base.OnClosing(e);
 		}

@@ -349,6 +349,7 @@ namespace Teltevex.Help
                 Console.WriteLine(E);
             }
             OnResize(null);
+            Invalidate();
             if (New)
             {
                 HistoryPosition++;

@@ -119,7 +119,7 @@ namespace Teltevex.Photo.Library
                     }
                     catch (Exception ex)
                     {
-                        User.Errors.AddError("Load Album Image", ex.Message, true);
+                        Client.User.Errors.AddError("Load Album Image", ex.Message, true);
                     }
                 }
             }

@@ -3,6 +3,7 @@ namespace Teltevex.Photo.Library
     using Teltevex.Client;
     using Teltevex.Client.GUI;
     using Teltevex.Client.TouchGUI;
+    using Button = Teltevex.Client.TouchGUI.Button;
 
     using System.Windows.Forms;
     using System.Drawing;

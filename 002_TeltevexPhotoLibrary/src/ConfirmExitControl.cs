@@ -3,6 +3,7 @@ using System.Drawing;
 
 using Teltevex.Client;
 using Teltevex.Client.TouchGUI;
+using Button = Teltevex.Client.TouchGUI.Button;
 using Teltevex.Client.GUI;
 
 namespace Teltevex.Photo.Library

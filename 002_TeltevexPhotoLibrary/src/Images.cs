@@ -279,7 +279,7 @@ namespace Teltevex.Photo.Library
             {
                 System.Diagnostics.Debug.WriteLine("Add Image " + NewImage);
                 FileInfo fi = new FileInfo(NewImage);
-                b = new Bitmap(NewImage);
+                b = new Bitmap(NewImage.Replace('\\', '/'));
                 int Width = b.Width;
                 int Height = b.Height;
                 //if we are not printer/database anything this big, scale it down with a html resize preset to the screen size.
@@ -365,7 +365,7 @@ namespace Teltevex.Photo.Library
             try
             {
                 FileInfo fi = new FileInfo(NewImage);
-                Bitmap b = new Bitmap(NewImage);
+                Bitmap b = new Bitmap(NewImage.Replace('\\', '/'));
                 int Width = b.Width;
                 int Height = b.Height;
                 float ImageScale = 1.0F;
@@ -683,8 +683,8 @@ namespace Teltevex.Photo.Library
             CreatedDate = NewCreatedDate;
             if (Teltevex.Photo.Library.PrinterSettings.UsePhotosFolder)
             {
-                Folder = System.IO.Path.GetDirectoryName(NewFilename);
-                if (Folder.StartsWith(PrinterSettings.PhotosFolder))
+                Folder = System.IO.Path.GetDirectoryName(NewFilename).Replace('/', '\\');
+                if (Folder.StartsWith(PrinterSettings.PhotosFolder.Replace('/', '\\')))
                 {
                     Folder = Folder.Substring(PrinterSettings.PhotosFolder.Length);
                 }

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Teltevex.Client.GUI;
 using Teltevex.Client.TouchGUI;
+using TouchGUI = Teltevex.Client.TouchGUI;
 
 namespace Teltevex.Photo.Library
 {

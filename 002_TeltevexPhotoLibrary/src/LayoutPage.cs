@@ -28,6 +28,7 @@ namespace Teltevex.Photo.Library
         {
             PageNumber = NewPageNumber;
             OwnerLayout = NewOwnerLayout;
+            Owner = NewOwnerLayout.Theme;
         }
 
         bool MyHasFull = false;
@@ -695,7 +696,7 @@ namespace Teltevex.Photo.Library
 
         string GetLocation(string Src, ThemeImageLocations Location)
         {
-            if (string.IsNullOrEmpty(Src) || Src.IndexOf(':') > -1)
+            if (string.IsNullOrEmpty(Src) || Path.IsPathRooted(Src))
             {
                 return Src;
             }

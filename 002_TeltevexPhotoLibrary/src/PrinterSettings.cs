@@ -523,7 +523,7 @@ namespace Teltevex.Photo.Library
                 {
 
                 }
-                if (!Folder.EndsWith("\\"))
+                if (!Folder.EndsWith("\\") && !Folder.EndsWith("/"))
                 {
                     Folder += "\\";
                 }
@@ -1444,7 +1444,7 @@ namespace Teltevex.Photo.Library
                     // A read or parse failure is logged and ends loading. Settings and sizes read
                     // before the failure stay, the rest keep their reset defaults, and the
                     // built-in sizes are not added.
-                    User.Errors.AddError("Load Printer Settings", e.Message, true);
+                    Client.User.Errors.AddError("Load Printer Settings", e.Message, true);
                 }
 
             }
@@ -1520,6 +1520,7 @@ namespace Teltevex.Photo.Library
             {
                 Filename = Filename.Substring(0, i);
             }
+            Filename = Filename.Replace('\\', '/');
             if (SaveFormat == "png")
             {
                 B.Save(Filename + "." + SaveFormat, ImageFormat.Png);

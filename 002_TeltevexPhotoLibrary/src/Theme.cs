@@ -36,7 +36,7 @@ namespace Teltevex.Photo.Library
             // The trailing backslash is required because every path in this class is built by
             // plain concatenation onto Folder. Folder must be set before Filename is assigned,
             // since the setter compares against it.
-            Folder = Path.GetDirectoryName(NewFilename) + "\\";
+            Folder = Path.GetDirectoryName(NewFilename) + Path.DirectorySeparatorChar;
 
             XmlNode xml = doc.DocumentElement;
             // The name attribute is required; without it this line throws.
@@ -58,7 +58,7 @@ namespace Teltevex.Photo.Library
                     }
                     catch (Exception ex)
                     {
-                        User.Errors.AddError("Load Theme Image", ex.Message, true);
+                        Client.User.Errors.AddError("Load Theme Image", ex.Message, true);
                     }
                 }
             }
@@ -81,7 +81,7 @@ namespace Teltevex.Photo.Library
                 }
                 catch (Exception ex)
                 {
-                    User.Errors.AddError("Load Theme Layout", ex.Message, true);
+                    Client.User.Errors.AddError("Load Theme Layout", ex.Message, true);
                 }
                 xml = xml.NextSibling;
             }
@@ -120,7 +120,7 @@ namespace Teltevex.Photo.Library
                     }
                     catch (Exception ex)
                     {
-                        User.Errors.AddError("Load Theme Image", ex.Message, true);
+                        Client.User.Errors.AddError("Load Theme Image", ex.Message, true);
                     }
                 }
                 else if (File.Exists(OldFolder + Filename))
@@ -136,7 +136,7 @@ namespace Teltevex.Photo.Library
                     }
                     catch (Exception ex)
                     {
-                        User.Errors.AddError("Load Theme Image", ex.Message, true);
+                        Client.User.Errors.AddError("Load Theme Image", ex.Message, true);
                     }
                 }
             }
@@ -150,7 +150,7 @@ namespace Teltevex.Photo.Library
                 }
                 catch (Exception ex)
                 {
-                    User.Errors.AddError("Load Theme Layout", ex.Message, true);
+                    Client.User.Errors.AddError("Load Theme Layout", ex.Message, true);
                 }
                 xml = xml.NextSibling;
             }
@@ -271,7 +271,7 @@ namespace Teltevex.Photo.Library
                     }
                     catch (Exception ex)
                     {
-                        User.Errors.AddError("Load Theme Image", ex.Message, true);
+                        Client.User.Errors.AddError("Load Theme Image", ex.Message, true);
                     }
                 }
             }
@@ -388,8 +388,8 @@ namespace Teltevex.Photo.Library
             Location = ThemeImageLocations.Relative;
             if (!IncludeEdit)
             {
-                // A colon marks an absolute path; only its file name is kept.
-                if (Src.IndexOf(':') > -1)
+                // A rooted path is absolute; only its file name is kept.
+                if (Path.IsPathRooted(Src))
                 {
                     return Path.GetFileName(Src);
                 }
@@ -401,7 +401,7 @@ namespace Teltevex.Photo.Library
             else
             {
                 string Result = Src;
-                if (Src.IndexOf(":") == -1)
+                if (!Path.IsPathRooted(Src))
                 {
                     Result = Folder + Src;
                 }
@@ -445,12 +445,12 @@ namespace Teltevex.Photo.Library
                 try
                 {
                     string Entire = Src;
-                    // Sources without a colon are taken as relative to the theme folder.
-                    if (Entire.IndexOf(':') == -1)
+                    // Sources that are not rooted are taken as relative to the theme folder.
+                    if (!Path.IsPathRooted(Entire))
                     {
                         Entire = Folder + Src;
                     }
-                    Bitmap temp = new Bitmap(Entire);
+                    Bitmap temp = new Bitmap(Entire.Replace('\\', '/'));
                     Bitmap MyImage = new Bitmap(temp.Width, temp.Height);
                     Graphics gra = Graphics.FromImage(MyImage);
                     gra.DrawImage(temp, 0, 0, temp.Width, temp.Height);
@@ -501,7 +501,7 @@ namespace Teltevex.Photo.Library
                     }
                     else
                     {
-                        Bitmap temp = new Bitmap(Entire);
+                        Bitmap temp = new Bitmap(Entire.Replace('\\', '/'));
                         Bitmap MyImage = new Bitmap(temp.Width, temp.Height);
                         Graphics gra = Graphics.FromImage(MyImage);
                         gra.DrawImage(temp, 0, 0, temp.Width, temp.Height);

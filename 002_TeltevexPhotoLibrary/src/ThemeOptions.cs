@@ -171,7 +171,7 @@ namespace Teltevex.Photo.Library
             if (MyBlankThemes != null && MyBlankThemes.Length > Count)
             {
                 BlankMore.Visible = true;
-                BlankMore.Bounds = new Rectangle(RBlank.Right, RBlank.Bottom - Size2 - Offset, Size2, Size2);
+                BlankMore.Bounds = new Rectangle(RBlank.Right, RBlank.Bottom - Size2, Size2, Size2);
             }
             else
             {

@@ -19,7 +19,7 @@ namespace Teltevex.Photo {
 	public class PhotoForm : FullForm {
 		
 		System.Threading.Timer Timeout;
-		gui.Attract MyAttract;
+		gui.Attract MyAttract = new gui.Attract();
 
 		string[] PrintSubOptions;
 
@@ -29,44 +29,44 @@ namespace Teltevex.Photo {
 
 		ContextMenu SpareMenu;
 
-		gui.Toolbar MyToolbar;
+		gui.Toolbar MyToolbar = new gui.Toolbar();
 		gui.ControlPanel MyControlPanel;
 		
-		InsertMedia MyInsertMedia;
+		InsertMedia MyInsertMedia = new InsertMedia();
 		
 		gui.RenderContainer MyCurrentMenu;
 
-		BluetoothImage MyBluetoothImage;
-		ViewImages MyViewImages;
-		ImageEditor MyImageEditor;
-		ChooseImages2 MyChooseImages;
-		PreviewImages MyPreviewImages;
-		ChooseBurn MyChooseBurn;
+		BluetoothImage MyBluetoothImage = new BluetoothImage();
+		ViewImages MyViewImages = new ViewImages();
+		ImageEditor MyImageEditor = new ImageEditor();
+		ChooseImages2 MyChooseImages = new ChooseImages2();
+		PreviewImages MyPreviewImages = new PreviewImages();
+		ChooseBurn MyChooseBurn = new ChooseBurn();
 
-		gui.SelectContainer MyPrintSubOptions;
+		gui.SelectContainer MyPrintSubOptions = new gui.SelectContainer();
 		
-		gui.TextEntryContainer MyUserName;
-		gui.TextEntryContainer MyUserPhone;
-		gui.TextEntryContainer MyAddText;
+		gui.TextEntryContainer MyUserName = new gui.TextEntryContainer();
+		gui.TextEntryContainer MyUserPhone = new gui.TextEntryContainer();
+		gui.TextEntryContainer MyAddText = new gui.TextEntryContainer();
 
-		DriveMonitor MyDriveMonitor;
+		DriveMonitor MyDriveMonitor = new DriveMonitor();
 
-		gui.Keyboard MyKeyboard;
-		gui.NumericKeyboard MyNumericKeyboard;
+		gui.Keyboard MyKeyboard = new gui.Keyboard();
+		gui.NumericKeyboard MyNumericKeyboard = new gui.NumericKeyboard();
 
-		PrintPhotoAgreement MyPrintPhotoAgreement;
-		CDBurnAgreement MyCDBurnAgreement;
+		PrintPhotoAgreement MyPrintPhotoAgreement = new PrintPhotoAgreement();
+		CDBurnAgreement MyCDBurnAgreement = new CDBurnAgreement();
 
-		PrintMedia MyPrintMedia;
-		Burner MyBurner;
+		PrintMedia MyPrintMedia = new PrintMedia();
+		Burner MyBurner = new Burner();
 
-		LoginMenu MyDirectPrintLogin;
+		LoginMenu MyDirectPrintLogin = new LoginMenu();
 
-		FrameChoice MyFrameChoice;
+		FrameChoice MyFrameChoice = new FrameChoice();
 
-		ArrayList MyHistory;
+		ArrayList MyHistory = new ArrayList();
 
-		ConfirmExitControl MyConfirmExit;
+		ConfirmExitControl MyConfirmExit = new ConfirmExitControl();
 
 		public PhotoForm() : base("Teltevex Photo", new Icon(typeof(PhotoForm), "Photo.ico"), true) {
 			
@@ -351,7 +351,7 @@ namespace Teltevex.Photo {
 		}
 
 		private void MyPreviewImages_OnComplete(object Sender) {
-			if(PrinterSettings.HasSelectedType(Teltevex.Photo.Library.IPrintSizeType.Photo) || PrinterSettings.HasSelectedType(Teltevex.Photo.Library.IPrintSizeType.Photobooth)) {
+			if(PrinterSettings.HasSelectedType(Teltevex.Photo.Library.IPrintSizeType.SaveToFolderAndCollectLater) || PrinterSettings.HasSelectedType(Teltevex.Photo.Library.IPrintSizeType.SaveAsPdfAndCollectLater)) {
 				int total = PrinterSettings.GetTotalOptions();
 				PrintSubOptions = new string[total];
 				PrintSubOptionIndex = 0;
@@ -445,7 +445,7 @@ namespace Teltevex.Photo {
 
 		private void MyPrintAgreement_OnComplete(object Sender) {
 			MyPrintMedia.SetOrderDate();
-			if(PrinterSettings.HasSelectedType(Teltevex.Photo.Library.IPrintSizeType.DirectPrint) && !string.IsNullOrEmpty(PrinterSettings.DirectPrintPin)) {
+			if(PrinterSettings.HasSelectedType(Teltevex.Photo.Library.IPrintSizeType.SendDirectlyToPrinter) && !string.IsNullOrEmpty(PrinterSettings.DirectPrintPin)) {
 				if(InvokeRequired) {
 					Invoke(new VEmpty(TSPrintPin));
 				} else {
@@ -799,7 +799,6 @@ namespace Teltevex.Photo {
 
 		public override void OnMenuPress(object Sender, EventArgs e) {
 			StopTimeout();
-			base.OnMenuPress (Sender, e);
 
 			switch(((MenuItem)Sender).Text) {
 				case "Quit" : {
@@ -808,7 +807,7 @@ namespace Teltevex.Photo {
 							  }
 				case "Auto Update" : {
 										 AutoUpdate.Checked = !AutoUpdate.Checked;
-											AppSettings.AutoUpdate = AutoUpdate.Checked;
+											AppSettings.AutoUpdate = AutoUpdate.Checked; AppSettings.Save();
 										break;
 									 }
 				case "Printer Settings" : {
@@ -816,11 +815,13 @@ namespace Teltevex.Photo {
 											 PrinterSettingsForm Window =  new PrinterSettingsForm();
 											 Window.ShowDialog((IWin32Window)this);
 											 Window.Dispose();
-											 PrinterSettings.Save();
+											 PrinterSettings.Save(); AppSettings.Save();
 											 UpdateCursor();
 											 break;
 										  }
 			}
+			// the base's Quit closes the form: after LoadMedia2.Stop, whose DoEvents would eat Mono's quit message
+			base.OnMenuPress (Sender, e);
 			if(MyCurrentMenu != MyAttract && MyCurrentMenu != MyBluetoothImage && MyCurrentMenu != MyPrintMedia) {
 				StartTimeout();
 			}

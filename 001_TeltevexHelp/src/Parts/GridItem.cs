@@ -35,7 +35,7 @@ namespace Teltevex.Help.Parts
 
 			try 
 			{
-				MyImage=new Bitmap(MyViewer.BaseUrl + @"\Images\" + NewPart.Attributes["image"].Value);
+				MyImage=new Bitmap((MyViewer.BaseUrl + @"\Images\" + NewPart.Attributes["image"].Value).Replace('\\', '/'));
 			}
 			catch
 			{

@@ -58,7 +58,8 @@ namespace Teltevex.Help.Parts
 			if (MyLocal)
 			{
 				Path = MyViewer.BaseUrl + @"\Local\" + MyUrl;
-				ProcessStartInfo psi = new ProcessStartInfo(Path);
+				// Mono's shell open never reaches the desktop's opener: name it
+				ProcessStartInfo psi = new ProcessStartInfo("xdg-open", "\"" + Path.Replace('\\', '/') + "\"");
 				Process p = new Process();
 				p.StartInfo = psi;
 				p.Start();
@@ -66,7 +67,7 @@ namespace Teltevex.Help.Parts
 			else if (MyOpen)
 			{
 				Path = MyUrl;
-				ProcessStartInfo psi = new ProcessStartInfo(Path);
+				ProcessStartInfo psi = new ProcessStartInfo("xdg-open", "\"" + Path.Replace('\\', '/') + "\"");
 				Process p = new Process();
 				p.StartInfo = psi;
 				p.Start();

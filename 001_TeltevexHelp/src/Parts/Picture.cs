@@ -64,7 +64,7 @@ namespace Teltevex.Help.Parts
 			try
 			{
 				if (File.Exists(NewViewer.BaseUrl + @"\Images\" + NewPart.Attributes["url"].Value))
-					MyImage = new Bitmap(NewViewer.BaseUrl + @"\Images\" + NewPart.Attributes["url"].Value);
+					MyImage = new Bitmap((NewViewer.BaseUrl + @"\Images\" + NewPart.Attributes["url"].Value).Replace('\\', '/'));
 				else
 					MyError = "The image could not be found.";
 			}

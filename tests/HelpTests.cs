@@ -1,0 +1,285 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Teltevex.Help;
+using Xunit;
+
+// The help viewer (001) on its shipped content, joined as TeltevexHelp.Main joins it.
+// One WinForms test at a time: with the other areas' screens.
+[Collection("ContentFolder")]
+public class HelpTests : IDisposable
+{
+	static string Root = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+	static string Stubs = Path.GetFullPath(Path.Combine(Root, "../../../../stubs"));
+	static string Opened = Path.GetTempFileName();
+	HelpForm Form;
+
+	public HelpTests()
+	{
+		// the desktop opener's stand-in
+		if (!Environment.GetEnvironmentVariable("PATH").StartsWith(Stubs))
+			Environment.SetEnvironmentVariable("PATH", Stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
+		Environment.SetEnvironmentVariable("XDG_OPEN_LOG", Opened);
+		Form = new HelpForm(Root, null, false);
+		Form.Show();
+		Application.DoEvents();
+	}
+
+	public void Dispose() { Form.Dispose(); }
+
+	static object Get(object O, string Name)
+	{
+		for (Type T = O.GetType(); ; T = T.BaseType)
+			if (T.GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance) is FieldInfo F)
+				return F.GetValue(O);
+	}
+
+	static object Call(object O, string Name, params object[] Args) =>
+		O.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
+			.First(M => M.Name == Name && M.GetParameters().Length == Args.Length).Invoke(O, Args);
+
+	Border Border => (Border)Get(Form, "BorderViewer");
+	HelpViewer Viewer => (HelpViewer)Get(Border, "Viewer");
+	TreeView Tree => (TreeView)Get(Form, "MyContents");
+	Control Finder => (Control)Get(Form, "MySearch");
+	MenuItem Item(int Menu, int I) => Form.Menu.MenuItems[Menu].MenuItems[I];
+	Control Link(string Text) => Viewer.Controls.Cast<Control>().First(C => C.Name == Text || C.Text == Text);
+	static MouseEventArgs At(int Y, MouseButtons B = MouseButtons.Left) => new MouseEventArgs(B, 1, 300, Y, 0);
+
+	void Open(string Page) => Border.Load(Path.Combine(Root, "XML", Page));
+
+	// runs Act on the first modal form of the given kind, once it shows; closes any other after 10 s
+	static void OnModal(string Kind, Action<Form> Act)
+	{
+		Timer T = new Timer { Interval = 300 };
+		int Ticks = 0;
+		T.Tick += (s, e) =>
+		{
+			Form[] Shown = Application.OpenForms.Cast<Form>().Where(X => X.Modal && X.Visible).ToArray();
+			Form F = Shown.FirstOrDefault(X => X.GetType().Name.Contains(Kind));
+			if (F != null) { T.Stop(); Act(F); }
+			else if (++Ticks > 33) { T.Stop(); foreach (Form X in Shown) X.Close(); }
+		};
+		T.Start();
+	}
+
+	// answers the Save dialog with File
+	static void SaveAs(string File) => OnModal("DialogForm", F =>
+	{
+		((ComboBox)Get(Get(F, "owner"), "fileNameComboBox")).Text = File;
+		F.AcceptButton.PerformClick();
+	});
+
+	// the Label of the download dialog, once it says Done
+	static Label Download(string Done) => (Label)Get(Wait(() => Application.OpenForms.Cast<Form>()
+		.FirstOrDefault(F => F is Teltevex.Client.GUI.DownloadDialog D && ((Label)Get(D, "Info")).Text.StartsWith(Done))), "Info");
+
+	static T Wait<T>(Func<T> Got) where T : class
+	{
+		for (int i = 0; i < 150 && Got() == null; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+		return Got();
+	}
+
+	[Fact]
+	public void StartsOnOverview()
+	{
+		Assert.Equal("Teltevex Help", Form.Text);
+		Assert.Equal("Overview", Viewer.Title);
+		Assert.Equal("Overview", Tree.SelectedNode.Text);
+	}
+
+	[Fact]
+	public void ClosesOnce()
+	{
+		Form.Close();
+		Assert.True(Form.IsDisposed);
+	}
+
+	[Fact]
+	public void TreeOpensPagesAndFollowsLinks()
+	{
+		TreeNode Folder = Tree.Nodes[1];
+		Tree.SelectedNode = Folder;
+		Call(Tree, "OnAfterSelect", new TreeViewEventArgs(Folder, TreeViewAction.ByMouse));
+		Assert.Equal("Overview", Viewer.Title);
+		Tree.SelectedNode = Folder.Nodes[0];
+		Call(Tree, "OnAfterSelect", new TreeViewEventArgs(Folder.Nodes[0], TreeViewAction.ByMouse));
+		Assert.Equal("Getting Started", Viewer.Title);
+		// a page link, then a type link, each relative to the page's folder
+		Call(Link("Help Viewer"), "OnClick", EventArgs.Empty);
+		Assert.Equal("Help Viewer", Viewer.Title);
+		Assert.Equal("Help Viewer", Tree.SelectedNode.Text);
+		Call(Link("SimpleEventHandler"), "OnClick", EventArgs.Empty);
+		Assert.Equal("Getting Started", Tree.SelectedNode.Text);
+	}
+
+	[Fact]
+	public void BackAndForwardWalkTheHistory()
+	{
+		Open("Getting_Started.xml");
+		Call(Link("Help Viewer"), "OnClick", EventArgs.Empty);
+		ToolBar Tools = (ToolBar)Get(Form, "MyTools");
+		Call(Tools, "OnButtonClick", new ToolBarButtonClickEventArgs(Tools.Buttons[0]));
+		Item(0, 0).PerformClick();
+		Assert.Equal("Overview", Viewer.Title);
+		Item(0, 1).PerformClick();
+		Assert.Equal("Getting Started", Viewer.Title);
+		Assert.Equal("Getting Started", Tree.SelectedNode.Text);
+		Call(Tools, "OnButtonClick", new ToolBarButtonClickEventArgs(Tools.Buttons[1]));
+		Assert.Equal("Help Viewer", Viewer.Title);
+	}
+
+	[Fact]
+	public void EveryPartRenders()
+	{
+		Open("Page_Parts.xml");
+		Assert.Equal(5, ((ArrayList)Get(Viewer, "Sections")).Count);
+		string[] Kinds = ((ArrayList)Get(Viewer, "Sections")).Cast<object>().SelectMany(S => ((ArrayList)Get(S, "Parts")).Cast<object>())
+			.Select(P => P.GetType().Name).Distinct().ToArray();
+		Assert.Equal(17, Kinds.Length);
+		using (Bitmap B = new Bitmap(Viewer.Width, Viewer.Height))
+		using (Graphics G = Graphics.FromImage(B))
+			Call(Viewer, "OnPaint", new PaintEventArgs(G, new Rectangle(0, 0, B.Width, B.Height)));
+	}
+
+	[Fact]
+	public void SearchListsAndOpensHits()
+	{
+		Item(0, 2).PerformClick();
+		Assert.True(Finder.Visible);
+		TextBox Words = (TextBox)Get(Finder, "TB");
+		Button Go = (Button)Get(Finder, "SearchButton");
+		string[] Hits() => ((ArrayList)Get(Finder, "Result")).Cast<int[]>().Select(R => (string)((Hashtable)Get(Finder, "Pages"))[R[0]]).ToArray();
+		Words.Text = "zebra";
+		Go.PerformClick();
+		Assert.Equal("'zebra' could not be found.", Get(Finder, "MyError"));
+		Words.Text = "welcome history";
+		Go.PerformClick();
+		Assert.Equal("No pages found.", Get(Finder, "MyError"));
+		Words.Text = "Page";
+		Call(Words, "OnKeyPress", new KeyPressEventArgs('\r'));
+		Assert.Equal(new[] { "Page_Parts.xml", "Help_Viewer.xml", "Overview.xml", "Getting_Started.xml" }, Hits());
+		Call(Finder, "OnMouseDown", At(75));
+		Call(Finder, "OnDoubleClick", EventArgs.Empty);
+		Assert.Equal("Help Viewer", Viewer.Title);
+		Assert.Equal("Help Viewer", Tree.SelectedNode.Text);
+	}
+
+	[Fact]
+	public void RightClickCopiesText()
+	{
+		Call(Viewer, "OnMouseMove", At(125));
+		Call(Viewer, "OnMouseDown", At(125, MouseButtons.Right));
+		MenuItem Copy = Viewer.ContextMenu.MenuItems[1];
+		Assert.True(Copy.Visible);
+		Copy.PerformClick();
+		Assert.StartsWith("Welcome to Teltevex Help.", Clipboard.GetText());
+	}
+
+	[Fact]
+	public void LargePictureZooms()
+	{
+		Open("Page_Parts.xml");
+		int Y = Enumerable.Range(100, 1000).First(y => Viewer.GetOver(y) is Teltevex.Help.Parts.Picture P && P.CanZoom) + 20;
+		Call(Viewer, "OnMouseMove", At(Y));
+		Assert.Equal(Cursors.Hand, Viewer.Cursor);
+		bool Shown = false;
+		OnModal("ImageViewer", F => { Shown = true; Call(F, "OnMouseDown", At(5)); });
+		Call(Viewer, "OnMouseDown", At(Y));
+		Assert.True(Shown);
+	}
+
+	[Fact]
+	public void LinksAndWebSiteOpenThroughTheShell()
+	{
+		Open("Page_Parts.xml");
+		Call(Link("Read the local file"), "OnMouseUp", At(2));
+		Call(Link("Open the web page"), "OnMouseUp", At(2));
+		Item(1, 1).PerformClick();
+		string Log = Wait(() => File.ReadAllLines(Opened).Length >= 3 ? File.ReadAllText(Opened) : null);
+		Assert.Contains(Path.Combine(Root, "Local/ReadMe.txt"), Log);
+		Assert.Contains("http://www.teltevex.com/help", Log);
+		Assert.Contains("http://www.teltevex.com\n", Log);
+	}
+
+	[Fact]
+	public void AboutShowsTitleAndVersion()
+	{
+		string Text = null;
+		OnModal("MessageBox", F => { Text = F.Text + (string)Get(F, "msgbox_text"); F.Close(); });
+		Item(1, 0).PerformClick();
+		Assert.Contains("Teltevex Help", Text);
+		Assert.Contains(Teltevex.Client.Tools.Version.ToString(), Text);
+	}
+
+	[Fact]
+	public void PrintsThePageOverSheets()
+	{
+		if (!System.Drawing.Printing.PrinterSettings.InstalledPrinters.Cast<string>().Contains("PDF"))
+			return;
+		string Out = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PDF");
+		DateTime Start = DateTime.Now;
+		Open("Page_Parts.xml");
+		OnModal("DialogForm", F => F.AcceptButton.PerformClick());
+		ToolBar Tools = (ToolBar)Get(Form, "MyTools");
+		Call(Tools, "OnButtonClick", new ToolBarButtonClickEventArgs(Tools.Buttons[3]));
+		// the sheets of this page: the large picture is in them
+		string Pdf = Wait(() => !Directory.Exists(Out) ? null : Directory.GetFiles(Out, "*.pdf").Where(P => File.GetLastWriteTime(P) >= Start)
+			.Select(P => File.ReadAllText(P)).FirstOrDefault(T => T.Contains("/Width 900")));
+		Assert.NotNull(Pdf);
+		Assert.True(System.Text.RegularExpressions.Regex.Matches(Pdf, @"/Type\s*/Page[^s]").Count >= 2);
+	}
+
+	[Fact]
+	public void DownloadsThroughTheServerAndCancels()
+	{
+		var Free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		Free.Start();
+		int Port = ((System.Net.IPEndPoint)Free.LocalEndpoint).Port;
+		Free.Stop();
+		string Asked = Path.GetTempFileName(), Saved = Asked + ".zip", Installer = Asked + ".exe";
+		var Info = new ProcessStartInfo("python3", Stubs + "/download-server.py " + Port + " 3000000") { UseShellExecute = false };
+		Info.EnvironmentVariables["DOWNLOAD_LOG"] = Asked;
+		using (Process Server = Process.Start(Info))
+		try
+		{
+			System.Threading.Thread.Sleep(1000);
+			// what http_proxy does for the program
+			System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + Port, true);
+			Open("Page_Parts.xml");
+			SaveAs(Saved);
+			Call(Link("Download the sample"), "OnMouseUp", At(2));
+			Assert.NotNull(Download("The download is complete."));
+			Assert.Equal(3000000, new FileInfo(Saved).Length);
+			SaveAs(Installer);
+			Call(Link("Photo"), "OnClick", EventArgs.Empty);
+			((Button)Get(Download("Downloading").Parent, "Stop")).PerformClick();
+			Assert.NotNull(Download("The download was cancelled."));
+			Assert.False(File.Exists(Installer));
+			Assert.Equal(new[] { "http://www.downloads.example/Files/Sample.zip", "http://www.downloads.example/CreateDownload.aspx?DownloadName=Photo%203" },
+				File.ReadAllLines(Asked).Select(L => L.Split('&')[0]));
+		}
+		finally { Server.Kill(); }
+	}
+
+	[Fact]
+	public void PageScrollsByWheelAndDrag()
+	{
+		Open("Page_Parts.xml");
+		Call(Viewer, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 300, 300, -120));
+		Assert.Equal(-60, Border.Top);
+		Call(Viewer, "OnMouseDown", At(300));
+		Call(Viewer, "OnMouseMove", At(270));
+		Call(Viewer, "OnMouseUp", At(270));
+		Assert.Equal(-90, Border.Top);
+		int Wide = Viewer.Width;
+		Form.Width -= 200;
+		Application.DoEvents();
+		Assert.Equal(Wide - 200, Viewer.Width);
+	}
+}

@@ -1,0 +1,309 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Teltevex.Client;
+using Teltevex.Client.GUI;
+using Teltevex.Client.TouchGUI;
+using Teltevex.Client.User;
+using Teltevex.Photo;
+using Teltevex.Photo.Library;
+using Xunit;
+
+// CD burn, Bluetooth photos and the admin menu (issue 9) through PhotoForm's own flow.
+[Collection("ContentFolder")]
+public class KioskAdminTests : IDisposable
+{
+	PhotoForm Form = KioskUI.Form;
+	string Dir = Path.Combine(Path.GetTempPath(), "admin" + Guid.NewGuid().ToString("N")) + "/";
+	string OldPreferences = AppSettings.FileName;
+
+	public KioskAdminTests()
+	{
+		Directory.CreateDirectory(Dir);
+		AppSettings.ContentFolder = Dir;
+		AppSettings.FileName = Dir + "Preferences.xml";
+		AppSettings.Timeout = 0;
+		Errors.Quiet = true;
+		KioskUI.Do(() =>
+		{
+			PrinterSettings.Load();
+			LoadMedia2.Aborted = false;
+			Images.Clear();
+			Call(Form, "Exit");
+		});
+	}
+
+	public void Dispose()
+	{
+		KioskUI.Do(() => Call(Form, "Exit"));
+		AppSettings.FileName = OldPreferences;
+		try { Directory.Delete(Dir, true); } catch { }
+	}
+
+	static object Call(object O, string Name, params object[] Args)
+	{
+		return O.GetType().GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(O, Args);
+	}
+
+	static T Get<T>(object O, string Name)
+	{
+		return (T)O.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(O);
+	}
+
+	object Current { get { return Get<object>(Form, "MyCurrentMenu"); } }
+
+	static void Wait(Func<bool> Done)
+	{
+		for (int i = 0; i < 200 && !Done(); i++)
+			Thread.Sleep(50);
+		Assert.True(Done());
+	}
+
+	static string Photo(string Name)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(Name));
+		using (Bitmap B = new Bitmap(64, 48))
+			B.Save(Name);
+		return Name;
+	}
+
+	static void Touch(Control C, Rectangle R)
+	{
+		MouseEventArgs E = new MouseEventArgs(MouseButtons.Left, 1, R.X + R.Width / 2, R.Y + R.Height / 2, 0);
+		KioskUI.Do(() => { Call(C, "OnMouseDown", E); Call(C, "OnMouseUp", E); });
+	}
+
+	static void Touch(Control C, string Button)
+	{
+		Touch(C, Get<RenderControl>(C, Button).Bounds);
+	}
+
+	static IEnumerable<MenuItem> Items(Menu.MenuItemCollection C)
+	{
+		return C.Cast<MenuItem>().SelectMany(I => new[] { I }.Concat(Items(I.MenuItems)));
+	}
+
+	// clicks an item of the kiosk's menu (the right-click menu and the control panel's buttons)
+	void Click(string Item)
+	{
+		Form.BeginInvoke(new MethodInvoker(Items(Get<ContextMenu>(Form, "SpareMenu").MenuItems).First(I => I.Text == Item).PerformClick));
+	}
+
+	// the dialog (or message box) titled Title that is up, other than Not
+	static Form Dialog(string Title, Form Not = null)
+	{
+		Form D = null;
+		Wait(() => { KioskUI.Do(() => D = Application.OpenForms.Cast<Form>().LastOrDefault(F => F.Visible && F.Text == Title && F != Not)); return D != null; });
+		return D;
+	}
+
+	static void Close(Form D)
+	{
+		KioskUI.Do(D.Close);
+		Wait(() => !D.Visible);
+	}
+
+	static IEnumerable<Control> All(Control C)
+	{
+		return C.Controls.Cast<Control>().SelectMany(X => new[] { X }.Concat(All(X)));
+	}
+
+	// presses a dialog's button (what it opens next may be modal too)
+	static void Press(Form D, string Text)
+	{
+		D.BeginInvoke(new MethodInvoker(((System.Windows.Forms.Button)All(D).First(B => B is System.Windows.Forms.Button && B.Text == Text)).PerformClick));
+	}
+
+	static Control Field(Form D, string Name)
+	{
+		return D.Controls.Find(Name, true)[0];
+	}
+
+	[Fact]
+	public void ABurnWritesTheChosenPhotosToTheDisc()
+	{
+		string Disc = Dir + "Disc/";
+		Environment.SetEnvironmentVariable("TELTEVEX_DISC", Disc);
+		string A = Photo(Dir + "Card/a.png"), B = Photo(Dir + "Card/b.png");
+		KioskUI.Do(() =>
+		{
+			Images.Add(A, null);
+			Images.Add(B, null);
+			Call(Form, "ShowMenu", MenuTypes.ViewImages);
+			Call(Form, "MyViewImages_OnBurn", Form);
+		});
+		ChooseBurn Choose = Get<ChooseBurn>(Form, "MyChooseBurn");
+		Assert.Same(Choose, Current);
+		Touch(Choose, (Rectangle)Call(Choose, "GetTile", 0));
+		Touch(Choose, "MyOk");
+		Assert.IsType<CDBurnAgreement>(Current);
+		Touch((Control)Current, "MyAccept");
+		Wait(() => Current == Get<object>(Form, "MyViewImages"));
+		Assert.Equal(new[] { "b.png" }, Directory.GetFiles(Disc).Select(Path.GetFileName));
+	}
+
+	[Fact]
+	public void ABurnToADriveThatIsNotThereFailsOnTheBurner()
+	{
+		PrinterSettings.CDBurnDrive = "2";
+		string A = Photo(Dir + "Card/a.png");
+		KioskUI.Do(() =>
+		{
+			Images.Add(A, null);
+			Call(Form, "ShowMenu", MenuTypes.ViewImages);
+			Call(Form, "MyChooseBurn_OnComplete", Form);
+			Call(Form, "MyCDBurnAgreement_OnComplete", Form);
+		});
+		Wait(() => Errors.Items.Cast<string>().Any(L => L.EndsWith("CD Burn: " + Language.Get("BurnNoDrive", "2"))));
+		Assert.IsType<Burner>(Current);
+	}
+
+	[Fact]
+	public void ABluetoothPhotoShowsThenGoesOnToThePhotos()
+	{
+		KioskUI.Do(() => PrinterSettings.AllowBluetooth = true);
+		try
+		{
+			File.Move(Photo(Dir + "sent.png"), Dir + "Bluetooth/sent.png");
+			BluetoothImage Shown = Get<BluetoothImage>(Form, "MyBluetoothImage");
+			Wait(() => Current == Shown && Shown.CurrentImage != null);
+			Touch(Shown, "MyOk");
+			Assert.Same(Get<object>(Form, "MyViewImages"), Current);
+			Assert.Equal(Dir + "Bluetooth/sent.png", Images.Get(0).Filename);
+		}
+		finally { KioskUI.Do(() => PrinterSettings.AllowBluetooth = false); }
+	}
+
+	[Fact]
+	public void PreferencesAreSavedAndLockTheMenu()
+	{
+		bool Told = false;
+		SimpleEventHandler Heard = S => Told = true;
+		AppSettings.OnMenuLockChanged += Heard;
+		try
+		{
+			Click("Preferences");
+			Form D = Dialog("Preferences");
+			KioskUI.Do(() => ((CheckBox)Field(D, "Menu Lock")).Checked = true);
+			Press(D, "Apply");
+			Wait(() => !D.Visible);
+			Assert.True(Told);
+			Assert.Null(Form.ContextMenu);
+			Assert.Contains("menulock=\"True\"", File.ReadAllText(AppSettings.FileName));
+		}
+		finally
+		{
+			AppSettings.OnMenuLockChanged -= Heard;
+			KioskUI.Do(() => AppSettings.MenuLock = false);
+		}
+	}
+
+	[Fact]
+	public void PrinterSettingsAndTheBluetoothPinAreSaved()
+	{
+		Click("Printer Settings");
+		Form D = Dialog("Printer Settings");
+		KioskUI.Do(() => Field(D, "Bluetooth Pin").Text = "4321");
+		Press(D, "Apply");
+		Wait(() => !D.Visible);
+		Assert.True(File.Exists(Dir + "PrinterSettings.xml"));
+		Assert.Contains("bluetoothpin=\"4321\"", File.ReadAllText(AppSettings.FileName));
+	}
+
+	[Fact]
+	public void StylesChangeTheColoursAndAreKept()
+	{
+		Color Old = Style.PanelColor;
+		int Told = 0;
+		SimpleEventHandler Heard = S => Told++;
+		Style.OnStyleChanged += Heard;
+		try
+		{
+			Click("Styles");
+			Form D = Dialog("Styles");
+			KioskUI.Do(() => Field(D, "Panel Color").BackColor = Color.Red);
+			Press(D, "Apply");
+			Wait(() => !D.Visible);
+			Assert.Equal(Color.Red.ToArgb(), Style.PanelColor.ToArgb());
+			Assert.True(Told > 0);
+			Assert.Contains("#FF0000", File.ReadAllText(AppSettings.FileName));
+		}
+		finally
+		{
+			Style.OnStyleChanged -= Heard;
+			AppSettings.Styles = "";
+			KioskUI.Do(() => Style.PanelColor = Old);
+		}
+	}
+
+	[Fact]
+	public void TheLicenceServerRefusesTheKey()
+	{
+		Click("License");
+		Form D = Dialog("License");
+		KioskUI.Do(() => Field(D, "Key").Text = "ABCD-EFGH");
+		Press(D, "Apply");
+		Close(Dialog("License", D));
+		Wait(() => !D.Visible);
+		Assert.False((bool)typeof(FullForm).GetField("MyLicensed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+	}
+
+	[Fact]
+	public void AboutShowsTheTitle()
+	{
+		Click("About");
+		Close(Dialog("About Teltevex Photo"));
+	}
+
+	[Fact]
+	public void TheSiteOpensThroughTheShell()
+	{
+		string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
+		Environment.SetEnvironmentVariable("PATH", Stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
+		Environment.SetEnvironmentVariable("XDG_OPEN_LOG", Dir + "opened.log");
+		Click("TELTEVEX.com");
+		Wait(() => File.Exists(Dir + "opened.log"));
+		Assert.Contains("teltevex.com", File.ReadAllText(Dir + "opened.log"));
+	}
+
+	[Fact]
+	public void AutoUpdateIsSaved()
+	{
+		MenuItem Item = Get<MenuItem>(Form, "AutoUpdate");
+		bool Was = Item.Checked;
+		Click("Auto Update");
+		Wait(() => Item.Checked != Was);
+		Assert.Equal(!Was, AppSettings.AutoUpdate);
+		Assert.Contains("autoupdate=\"" + !Was + "\"", File.ReadAllText(AppSettings.FileName));
+		KioskUI.Do(Item.PerformClick);
+	}
+
+	[Fact]
+	public void TheUpdateCheckSaysWhetherThisVersionIsCurrentAndRunsAtStart()
+	{
+		string Old = AppSettings.UpdateServer;
+		AppSettings.UpdateServer = Dir + "version.txt";
+		try
+		{
+			File.WriteAllText(AppSettings.UpdateServer, Tools.Version.ToString());
+			Click("Check For Updates");
+			Close(Dialog("Up To Date"));
+			File.WriteAllText(AppSettings.UpdateServer, new Version(Tools.Version.Major + 1, 0).ToString());
+			AppSettings.AutoUpdate = true;
+			FullForm Started = null;
+			Form.BeginInvoke(new MethodInvoker(() => { Started = new FullForm("Started", Form.Icon, true); Started.Show(); }));
+			Close(Dialog("Update Available"));
+			KioskUI.Do(Started.Dispose);
+		}
+		finally
+		{
+			AppSettings.UpdateServer = Old;
+			AppSettings.AutoUpdate = false;
+		}
+	}
+}

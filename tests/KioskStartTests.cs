@@ -1,0 +1,170 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Teltevex.Client;
+using Teltevex.Client.GUI;
+using Teltevex.Client.User;
+using Teltevex.Photo;
+using Teltevex.Photo.Library;
+using Xunit;
+using gui = Teltevex.Client.TouchGUI;
+
+// The kiosk's start (issue 6): attract, insert media, exit, timeout, back, admin pin pad, quit.
+[Collection("ContentFolder")]
+public class KioskStartTests : IDisposable
+{
+	PhotoForm Form = KioskUI.Form;
+	string Dir = Path.Combine(Path.GetTempPath(), "start" + Guid.NewGuid().ToString("N")) + "/";
+
+	public KioskStartTests()
+	{
+		Directory.CreateDirectory(Dir);
+		AppSettings.ContentFolder = Dir;
+		AppSettings.Timeout = 0;
+		AppSettings.ConfirmExit = true;
+		Errors.Quiet = true;
+		KioskUI.Do(() =>
+		{
+			PrinterSettings.Load();
+			Call(Form, "Exit");
+		});
+	}
+
+	public void Dispose()
+	{
+		AppSettings.Timeout = 0;
+		KioskUI.Do(() => Call(Form, "Exit"));
+		try { Directory.Delete(Dir, true); } catch { }
+	}
+
+	static object Call(object O, string Name, params object[] Args)
+	{
+		for (Type T = O.GetType(); ; T = T.BaseType)
+			if (T.GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) is MethodInfo M)
+				return M.Invoke(O, Args);
+	}
+
+	static object Get(object O, string Name)
+	{
+		for (Type T = O.GetType(); ; T = T.BaseType)
+			if (T.GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance) is FieldInfo F)
+				return F.GetValue(O);
+	}
+
+	object Current => Get(Form, "MyCurrentMenu");
+
+	[Fact]
+	public void OpensFullScreenOnTheAttractScreen()
+	{
+		Assert.Equal(FormBorderStyle.None, Form.FormBorderStyle);
+		Assert.Equal(Screen.PrimaryScreen.Bounds.Size, Form.Size);
+		Assert.Same(Get(Form, "MyAttract"), Current);
+		Assert.True(((Control)Current).Visible);
+		Assert.False(((Control)Get(Form, "MyToolbar")).Visible);
+	}
+
+	[Fact]
+	public void ATouchShowsInsertMediaWithTheToolbar()
+	{
+		KioskUI.Do(() => Call(Get(Form, "MyAttract"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 50, 50, 0)));
+		Assert.IsType<InsertMedia>(Current);
+		Assert.True(((Control)Current).Visible);
+		Assert.True(((Control)Get(Form, "MyToolbar")).Visible);
+	}
+
+	[Fact]
+	public void ExitAsksThenNoStaysAndYesLeaves()
+	{
+		Control Confirm = (Control)Get(Form, "MyConfirmExit");
+		KioskUI.Do(() =>
+		{
+			Call(Form, "ShowMenu", MenuTypes.ViewImages);
+			Call(Form, "MyToolbar_OnExit", Form);
+			Assert.Same(Form, Confirm.Parent);
+			Call(Form, "MyConfirmExit_OnNo", Confirm);
+			Assert.Null(Confirm.Parent);
+			Assert.Same(Get(Form, "MyViewImages"), Current);
+			Call(Form, "MyToolbar_OnExit", Form);
+			Call(Form, "MyConfirmExit_OnYes", Confirm);
+		});
+		Assert.Null(Confirm.Parent);
+		Assert.Same(Get(Form, "MyAttract"), Current);
+	}
+
+	[Fact]
+	public void TheTimeoutReturnsToTheAttractScreen()
+	{
+		AppSettings.Timeout = 1;
+		KioskUI.Do(() => Call(Form, "ShowMenu", MenuTypes.InsertMedia));
+		Thread.Sleep(500);
+		Assert.IsType<InsertMedia>(Current);
+		for (int i = 0; i < 60 && !(Current is gui.Attract); i++)
+			Thread.Sleep(50);
+		Assert.Same(Get(Form, "MyAttract"), Current);
+	}
+
+	[Fact]
+	public void BackWalksTheHistory()
+	{
+		KioskUI.Do(() =>
+		{
+			Call(Form, "ShowMenu", MenuTypes.ViewImages);
+			Call(Form, "ShowMenu", MenuTypes.ChooseImages);
+			Call(Form, "ShowMenu", MenuTypes.PreviewImages);
+			Call(Form, "MyToolbar_OnBack", Form);
+			Assert.Same(Get(Form, "MyChooseImages"), Current);
+			Call(Form, "MyToolbar_OnBack", Form);
+			Assert.Same(Get(Form, "MyViewImages"), Current);
+			Call(Form, "MyToolbar_OnBack", Form);
+		});
+		Assert.Same(Get(Form, "MyAttract"), Current);
+		Assert.Equal(new ArrayList { MenuTypes.Title }, Get(Form, "MyHistory"));
+	}
+
+	[Fact]
+	public void ThePinPadOpensTheControlPanelOnlyForTheAdminPin()
+	{
+		Form Panel = (Form)Get(Form, "MyControlPanel");
+		int Shown = 0;
+		EventHandler Close = (s, e) => { if (Panel.Visible) { Shown++; Panel.BeginInvoke(new MethodInvoker(Panel.Close)); } };
+		Panel.VisibleChanged += Close;
+		try
+		{
+			foreach (string Pin in new[] { AppSettings.AdminPin + "9", AppSettings.AdminPin })
+			{
+				Control Pad = null;
+				KioskUI.Do(() =>
+				{
+					Call(Form, "ShowPinPad");
+					Pad = (Control)Get(Form, "MyPinPad");
+					Assert.Same(Form, Pad.Parent);
+					Pad.GetType().GetProperty("Pin").SetValue(Pad, Pin);
+					Call(Form, "MyPinPad_OnEnter", Pad);
+				});
+				Assert.Null(Pad.Parent);
+				Assert.Equal(Pin == AppSettings.AdminPin ? 1 : 0, Shown);
+			}
+		}
+		finally { Panel.VisibleChanged -= Close; }
+	}
+
+	[Fact]
+	public void QuitClosesTheKiosk()
+	{
+		ContextMenu Menu = (ContextMenu)Get(Form, "SpareMenu");
+		bool Closing = false;
+		// the kiosk stays for the other tests
+		FormClosingEventHandler Keep = (s, e) => { Closing = true; e.Cancel = true; };
+		Form.FormClosing += Keep;
+		try
+		{
+			KioskUI.Do(Menu.MenuItems.Cast<MenuItem>().First(M => M.Text == "Quit").PerformClick);
+		}
+		finally { Form.FormClosing -= Keep; }
+		Assert.True(Closing);
+	}
+}

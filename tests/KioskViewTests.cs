@@ -1,0 +1,356 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows.Forms;
+using Teltevex.Client;
+using Teltevex.Client.User;
+using Teltevex.Photo;
+using Teltevex.Photo.Library;
+using Xunit;
+using gui = Teltevex.Client.TouchGUI;
+
+// One kiosk for all the kiosk tests, made and run on a thread of its own: PhotoForm's workers
+// Invoke onto the thread that made it, and every PhotoForm listens to the same static events.
+public static class KioskUI
+{
+	static PhotoForm MyForm;
+
+	// made again when a test has closed it (Quit)
+	public static PhotoForm Form
+	{
+		get
+		{
+			lock (typeof(KioskUI))
+			{
+				if (MyForm == null || MyForm.IsDisposed)
+					MyForm = Start();
+				return MyForm;
+			}
+		}
+	}
+
+	static PhotoForm Start()
+	{
+		ManualResetEvent Ready = new ManualResetEvent(false);
+		PhotoForm Made = null;
+		Thread T = new Thread(() =>
+		{
+			Errors.Quiet = true;
+			Made = new PhotoForm();
+			Made.Shown += (S, E) => Ready.Set();
+			Application.Run(Made);
+		});
+		T.SetApartmentState(ApartmentState.STA);
+		T.IsBackground = true;
+		T.Start();
+		Ready.WaitOne();
+		return Made;
+	}
+
+	// runs A on the kiosk's thread and rethrows what it throws
+	public static void Do(Action A)
+	{
+		Exception Failed = null;
+		Form.Invoke(new MethodInvoker(() => { try { A(); } catch (Exception E) { Failed = E; } }));
+		if (Failed != null)
+			System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(Failed).Throw();
+	}
+}
+
+// The kiosk's load, view and edit (issue 7) through PhotoForm's own flow and the screens' own touches.
+[Collection("ContentFolder")]
+public class KioskViewTests : IDisposable
+{
+	PhotoForm Form = KioskUI.Form;
+	string Dir = Path.Combine(Path.GetTempPath(), "view" + Guid.NewGuid().ToString("N")) + "/";
+
+	public KioskViewTests()
+	{
+		Directory.CreateDirectory(Dir);
+		AppSettings.ContentFolder = Dir;
+		AppSettings.Timeout = 0;
+		Errors.Quiet = true;
+		KioskUI.Do(() =>
+		{
+			PrinterSettings.Load();
+			FrameSettings.Load();
+			LoadMedia2.Aborted = false;
+			Images.Clear();
+			Directory.CreateDirectory(LoadMedia2.Temp);
+			Call(Form, "Exit");
+		});
+	}
+
+	public void Dispose()
+	{
+		KioskUI.Do(() => Call(Form, "Exit"));
+		if (Directory.Exists(Dir + "usb"))
+			Run("umount", "-q \"" + Dir + "usb\"");
+		try { Directory.Delete(Dir, true); } catch { }
+	}
+
+	static string Photo(string Name, int W, int H, Color C)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(Name));
+		using (Bitmap B = new Bitmap(W, H))
+		{
+			using (Graphics G = Graphics.FromImage(B)) G.Clear(C);
+			B.Save(Name);
+		}
+		return Name;
+	}
+
+	static object Call(object O, string Name, params object[] Args)
+	{
+		return O.GetType().GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(O, Args);
+	}
+
+	static T Get<T>(object O, string Name)
+	{
+		return (T)O.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(O);
+	}
+
+	static void Touch(Control C, Rectangle R)
+	{
+		MouseEventArgs E = new MouseEventArgs(MouseButtons.Left, 1, R.X + R.Width / 2, R.Y + R.Height / 2, 0);
+		Call(C, "OnMouseDown", E);
+		Call(C, "OnMouseUp", E);
+		Application.DoEvents();
+	}
+
+	static void Touch(Control C, string Button)
+	{
+		Touch(C, Get<gui.RenderControl>(C, Button).Bounds);
+	}
+
+	static void Wait(Func<bool> Done, [System.Runtime.CompilerServices.CallerLineNumber] int Line = 0)
+	{
+		for (int i = 0; i < 200 && !Done(); i++)
+		{
+			Application.DoEvents();
+			Thread.Sleep(50);
+		}
+		Assert.True(Done(), "waited at line " + Line);
+	}
+
+	static void Run(string File, string Args)
+	{
+		Process.Start(new ProcessStartInfo(File, Args) { UseShellExecute = false }).WaitForExit();
+	}
+
+	object Current { get { return Get<object>(Form, "MyCurrentMenu"); } }
+	ViewImages View { get { return Get<ViewImages>(Form, "MyViewImages"); } }
+	ImageEditor Editor { get { return Get<ImageEditor>(Form, "MyImageEditor"); } }
+	Bitmap Edited { get { return Get<Bitmap>(Editor, "MyBitmap"); } }
+
+	void TouchOption(int Option)
+	{
+		Touch(Editor, Get<gui.Button[]>(Editor, "MyOptions")[Option].Bounds);
+	}
+
+	void Edit(int Width, int Height, Color C)
+	{
+		Images.Add(Photo(Dir + "p.png", Width, Height, C), null);
+		Call(Form, "MyViewImages_OnView", 0);
+		Assert.Same(Editor, Current);
+	}
+
+	[Fact]
+	public void InsertedDriveLoadsIntoTheViewExitEjectsItAndRemovalStopsTheLoad()
+	{
+		KioskUI.Do(() =>
+		{
+			Photo(Dir + "card/a.png", 300, 200, Color.Red);
+			Photo(Dir + "card/b.png", 300, 200, Color.Blue);
+			string Mount = Dir + "usb";
+			Directory.CreateDirectory(Mount);
+			Run("mkfs.ext2", "-q -F -d \"" + Dir + "card\" \"" + Dir + "usb.img\" 4M");
+			Run("mount", "-o loop \"" + Dir + "usb.img\" \"" + Mount + "\"");
+			Wait(() => Current == View && Images.Count == 2);
+			Assert.Equal(Mount, LoadMedia2.Letter);
+
+			Call(Form, "Exit");
+			Wait(() => !Get<string[]>(Get<DriveMonitor>(Form, "MyDriveMonitor"), "MyDrives").Contains(Mount));
+			Assert.Same(Get<object>(Form, "MyAttract"), Current);
+
+			// taken out while loading
+			Run("mount", "-o loop \"" + Dir + "usb.img\" \"" + Mount + "\"");
+			Wait(() => Current == View && LoadMedia2.Stopped);
+			LoadMedia2.Stopped = false;
+			Run("umount", "\"" + Mount + "\"");
+			Wait(() => LoadMedia2.Stopped);
+		});
+	}
+
+	[Fact]
+	public void PhotosFolderLoadsOnATouchAndShowsItsFolders()
+	{
+		KioskUI.Do(() =>
+		{
+			PrinterSettings.UsePhotosFolder = true;
+			PrinterSettings.ShowFolders = true;
+			Photo(Dir + "My Photos/a.png", 300, 200, Color.Red);
+			Photo(Dir + "My Photos/Trip/b.png", 300, 200, Color.Blue);
+			Touch(Get<Control>(Form, "MyAttract"), new Rectangle(0, 0, 10, 10));
+			ArrayList Items = Get<ArrayList>(View, "MyItems");
+			Wait(() => Current == View && Items.Count == 2);
+			Assert.Equal("Trip", Items[0]);
+			Assert.Equal("a.png", Images.Get((int)Items[1]).GetFileOnly());
+			Touch(View, (Rectangle)Call(View, "GetCell", 0));
+			Assert.Equal("Trip", View.Folder);
+			Assert.Equal("..", Items[0]);
+			Assert.Equal("b.png", Images.Get((int)Items[1]).GetFileOnly());
+			Touch(View, (Rectangle)Call(View, "GetCell", 0));
+			Assert.Null(View.Folder);
+		});
+	}
+
+	[Fact]
+	public void LoadingShowsProgressAndAnEmptyFolderGoesBackToTheStart()
+	{
+		KioskUI.Do(() =>
+		{
+			LoadMedia2.Total = 4;
+			LoadMedia2.Progress = 50;
+			Call(Form, "MyLoadMediaUpdate");
+			gui.Progress P = Get<gui.Progress>(View, "MyProgress");
+			Assert.True(P.Visible);
+			Assert.Equal(50, P.Percent);
+			LoadMedia2.Progress = 100;
+			Call(Form, "MyLoadMediaUpdate");
+			Assert.False(P.Visible);
+
+			PrinterSettings.UsePhotosFolder = true;
+			Directory.CreateDirectory(Dir + "My Photos");
+			Touch(Get<Control>(Form, "MyAttract"), new Rectangle(0, 0, 10, 10));
+			Wait(() => LoadMedia2.Total == 0 && LoadMedia2.Stopped);
+			Assert.Same(Get<object>(Form, "MyAttract"), Current);
+			Assert.False(View.Visible);
+		});
+	}
+
+	[Fact]
+	public void ViewPagesThePhotosOpensOneAndOffersPrintAndBurn()
+	{
+		KioskUI.Do(() =>
+		{
+			PrinterSettings.BrowseSize = "Large";
+			for (int i = 0; i < 16; i++)
+				Images.Add(Photo(Dir + i + ".png", 40, 30, Color.Green), null);
+			LoadMedia2.Total = 16;
+			LoadMedia2.Progress = 100;
+			Call(Form, "TSLoaded");
+			Assert.Same(View, Current);
+			Assert.False(Get<gui.Button>(View, "MyBurn").Visible);
+			Touch(View, "MyDown");
+			Touch(View, (Rectangle)Call(View, "GetCell", 0));
+			Assert.Same(Editor, Current);
+			Assert.Same(Images.Get(15), Get<PhotoImage>(Editor, "MyImage"));
+
+			Call(Form, "MyToolbar_OnBack", Form);
+			Assert.Same(View, Current);
+			PrinterSettings.AllowCDBurn = true;
+			View.Refresh(false);
+			Touch(View, "MyBurn");
+			Assert.Same(Get<object>(Form, "MyChooseBurn"), Current);
+			Call(Form, "MyToolbar_OnBack", Form);
+			Touch(View, "MyPrint");
+			Assert.Same(Get<object>(Form, "MyChooseImages"), Current);
+		});
+	}
+
+	[Fact]
+	public void EditorTrimsColoursUndoesAsDeepAsAllowedAndSavesTheEditFile()
+	{
+		KioskUI.Do(() =>
+		{
+			PrinterSettings.ClearSizes();
+			PrinterSettings.AddSize(new PrintSize(null, 4, 6, null, 0, 0, 1, null, null));
+			PrinterSettings.Undo = 1;
+			Editor.UpdateTemplates();
+			Edit(900, 900, Color.Red);
+			Touch(Editor, "MyTrim");
+			TouchOption(0);
+			Assert.Equal(new Size(600, 900), Edited.Size);
+			Touch(Editor, "MyBack");
+			Touch(Editor, "MyColour");
+			TouchOption(4);
+			Color C = Edited.GetPixel(10, 10);
+			Assert.True(C.R == C.G && C.G == C.B);
+			Touch(Editor, "MyBack");
+			Touch(Editor, "MyUndo");
+			Assert.Equal(Color.Red.ToArgb(), Edited.GetPixel(10, 10).ToArgb());
+			Assert.False(Get<gui.Button>(Editor, "MyUndo").Visible);
+
+			Call(Form, "MyToolbar_OnBack", Form);
+			using (FileStream S = File.OpenRead(PrinterSettings.GetEditFile(Images.Get(0).Filename)))
+			using (Bitmap B = new Bitmap(S))
+				Assert.Equal(new Size(600, 900), B.Size);
+			Assert.NotNull(Images.Get(0).EditThumb);
+		});
+	}
+
+	[Fact]
+	public void ChosenFrameGoesRoundThePhotoAndToTheFrontOfTheList()
+	{
+		KioskUI.Do(() =>
+		{
+			Frame[] Frames = new Frame[7];
+			for (int i = 0; i < 7; i++)
+			{
+				Frames[i] = new Frame();
+				Frames[i].Width = 10;
+				FrameSettings.AddFrame(Frames[i]);
+			}
+			Edit(100, 100, Color.Red);
+			Touch(Editor, "MyFrame");
+			FrameChoice F = Get<FrameChoice>(Form, "MyFrameChoice");
+			Assert.Same(F, Current);
+			Touch(F, (Rectangle)Call(F, "GetCell", 6));
+			Assert.Same(Editor, Current);
+			Assert.Equal(new Size(120, 120), Edited.Size);
+			Assert.Same(Frames[6], FrameSettings.GetFrame(0));
+			Assert.True(File.Exists(Dir + "Frames.xml"));
+		});
+	}
+
+	[DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr Name);
+	[DllImport("libX11")] static extern int XSetInputFocus(IntPtr Display, IntPtr Window, int Revert, IntPtr Time);
+	[DllImport("libX11")] static extern int XCloseDisplay(IntPtr Display);
+
+	[Fact]
+	public void TextTypedOnTheTouchKeyboardIsWrittenOnThePhoto()
+	{
+		KioskUI.Do(() =>
+		{
+			AppSettings.TouchKeyboard = true;
+			Edit(400, 300, Color.Black);
+			Touch(Editor, "MyText");
+			TouchOption(0);
+			gui.TextEntryContainer Entry = Get<gui.TextEntryContainer>(Form, "MyAddText");
+			gui.Keyboard Keys = Get<gui.Keyboard>(Form, "MyKeyboard");
+			Assert.Same(Entry, Current);
+			Assert.True(Keys.Visible);
+			Touch(Entry, "MyOk");
+			Assert.Same(Entry, Current);
+
+			// SendKeys types into the window that has the X focus, which a window manager would give
+			IntPtr D = XOpenDisplay(IntPtr.Zero);
+			XSetInputFocus(D, Form.Handle, 1, IntPtr.Zero);
+			XCloseDisplay(D);
+			foreach (gui.Key K in Get<List<gui.Key>>(Keys, "MyKeys").Where(K => K.Text == "h" || K.Text == "i").Reverse())
+				Touch(Keys, K.Bounds);
+			Wait(() => Entry.Value == "hi");
+			Touch(Entry, "MyOk");
+			Assert.Same(Editor, Current);
+			Assert.Contains(Enumerable.Range(0, 400).Select(X => Edited.GetPixel(X, 240)), P => P.R > 200 && P.G > 200);
+		});
+	}
+}

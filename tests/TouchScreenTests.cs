@@ -1,0 +1,232 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Teltevex.Client;
+using Teltevex.Client.GUI;
+using Teltevex.Client.GUI.Controls;
+using Teltevex.Client.TouchGUI;
+using Teltevex.Photo.Library;
+using Xunit;
+using Button = Teltevex.Client.TouchGUI.Button;
+
+// The library's touch screens and settings form (issue 5), each driven through its own mouse
+// handlers and events as a host program would.
+[Collection("ContentFolder")]
+public class TouchScreenTests : IDisposable
+{
+	string Dir = Path.Combine(Path.GetTempPath(), "touch" + Guid.NewGuid().ToString("N")) + "/";
+
+	public TouchScreenTests()
+	{
+		Directory.CreateDirectory(Dir);
+		AppSettings.ContentFolder = Dir;
+		Teltevex.Client.User.Errors.Quiet = true;
+	}
+
+	// controls made by a test, disposed after it (they listen to static events such as Style.OnStyleChanged)
+	System.Collections.Generic.List<Control> Made = new System.Collections.Generic.List<Control>();
+
+	T Make<T>(T C) where T : Control { Made.Add(C); return C; }
+
+	public void Dispose()
+	{
+		foreach (Control C in Made) C.Dispose();
+		try { Directory.Delete(Dir, true); } catch { }
+	}
+
+	// a touch: mouse down and up at X, Y through the control's own handlers
+	static void Tap(Control C, int X, int Y)
+	{
+		foreach (string Name in new[] { "OnMouseDown", "OnMouseUp" })
+			typeof(Control).GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(C, new object[] { new MouseEventArgs(MouseButtons.Left, 1, X, Y, 0) });
+	}
+
+	static T Field<T>(object O, string Name)
+	{
+		return (T)O.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(O);
+	}
+
+	static void Press(Button B)
+	{
+		B.OnMouseDown(1, 1);
+		B.OnMouseUp(1, 1);
+	}
+
+	// an album (21 x 29.7, 2 pages) and Count blank themes, each a page with a photo slot and a text
+	Album Albums(int Count)
+	{
+		string A = Dir + "Albums/";
+		Directory.CreateDirectory(A + "Themes/Set");
+		File.WriteAllText(A + "Albums.xml", "<albums><album name=\"A4\" width=\"21\" height=\"29.7\" pages=\"2\" /></albums>");
+		File.WriteAllText(A + "Events.xml", "<events />");
+		File.WriteAllText(A + "Covers.xml", "<covers />");
+		for (int i = 0; i < Count; i++)
+			File.WriteAllText(A + "Themes/Set/T" + i + ".xml", "<theme name=\"T" + i + "\"><layout width=\"21\" height=\"29.7\" pages=\"2\"><page>"
+				+ "<photo left=\"10\" top=\"10\" width=\"80\" height=\"60\" /><text left=\"10\" top=\"80\" width=\"80\" height=\"10\">Hi</text></page></layout></theme>");
+		AlbumSettings.Load(A);
+		return AlbumSettings.GetAlbum(0);
+	}
+
+	string Photo(int i)
+	{
+		string F = Dir + "p" + i + ".jpg";
+		using (Bitmap B = new Bitmap(100, 80))
+		{
+			using (Graphics G = Graphics.FromImage(B)) G.Clear(Color.FromArgb(i * 20, 100, 200));
+			B.Save(F, ImageFormat.Jpeg);
+		}
+		return F;
+	}
+
+	[Fact]
+	public void SettingsFormCreatesASizeFromTheSizesMenu()
+	{
+		int Before = PrinterSettings.SizeCount;
+		PrinterSettingsForm F = Make(new PrinterSettingsForm());
+		F.Show();
+		Control List = F.Controls.OfType<TabControl>().Single().TabPages.OfType<RCTabPage>().Single().Controls[0];
+		((SizeList)List).OnMenuPress(List.ContextMenu.MenuItems.Cast<MenuItem>().Single(M => M.Text == "Create New"), EventArgs.Empty);
+		TabPage Create = F.Controls.OfType<TabControl>().Single().SelectedTab;
+		Assert.Equal("Create Size", Create.Text);
+		Create.Controls[0].Controls["Name"].Text = "Mug";
+		F.Controls.OfType<InputApply>().Single().Controls.OfType<System.Windows.Forms.Button>().Single(B => B.Text == "Apply").PerformClick();
+		Assert.Equal(Before + 1, PrinterSettings.SizeCount);
+		Assert.Equal("Mug", PrinterSettings.GetSize(Before).Name);
+		Assert.Equal(IPrintSizeType.SaveToFolderAndCollectLater, PrinterSettings.GetSize(Before).Type);
+		PrinterSettings.RemoveSize(Before);
+	}
+
+	[Fact]
+	public void InsertMediaReLaysOutWhenBluetoothIsAllowed()
+	{
+		bool Was = PrinterSettings.AllowBluetooth;
+		PrinterSettings.AllowBluetooth = false;
+		InsertMedia M = Make(new InsertMedia());
+		M.Size = new Size(1000, 700);
+		int H = M.InnerBounds.Height;
+		PrinterSettings.AllowBluetooth = true;
+		Assert.Equal(H + Style.DefaultBarHeight * 3, M.InnerBounds.Height);
+		using (Bitmap B = new Bitmap(1000, 700)) M.DrawToBitmap(B, new Rectangle(0, 0, 1000, 700));
+		PrinterSettings.AllowBluetooth = Was;
+	}
+
+	[Fact]
+	public void PromptButtonsRaiseYesAndNo()
+	{
+		int B = Style.DefaultBarHeight, Y = 300 - Style.DefaultMargin - B;
+		string Said = "";
+		ConfirmExitControl C = Make(new ConfirmExitControl());
+		C.OnYes += S => Said += "yes ";
+		C.OnNo += S => Said += "no ";
+		Tap(C, 200 - B * 2, Y);
+		Tap(C, 200 + B * 2, Y);
+		BadCodeControl D = Make(new BadCodeControl());
+		D.OnNo += S => Said += "bad-no ";
+		Tap(D, 200 + B * 2, Y);
+		AlbumSaveChoice A = Make(new AlbumSaveChoice());
+		A.Size = new Size(1000, 700);
+		A.OnYes += S => Said += "pdf";
+		Tap(A, 500 - B * 2, A.InnerBounds.Bottom - Style.DefaultMargin - B);
+		Assert.Equal("yes no bad-no pdf", Said);
+	}
+
+	[Fact]
+	public void TilesRaiseTheirChoiceAndMore()
+	{
+		Album Al = Albums(4);
+		LoadMedia2.Progress = 100;
+		AlbumPhotoChoice P = Make(new AlbumPhotoChoice());
+		P.Size = new Size(1000, 700);
+		int Chosen = -1;
+		P.OnSelected += I => Chosen = I;
+		Tap(P, 662, 350);
+		Assert.Equal(1, Chosen);
+
+		ThemeOptions T = Make(new ThemeOptions());
+		T.Size = new Size(1000, 700);
+		T.Refresh(Al);
+		string Said = "";
+		T.OnSelected += (L, Full) => Said += L.ThemeName + Full + " ";
+		T.OnMoreBlank += S => Said += "more";
+		Tap(T, 222, 275);
+		Tap(T, 952, 360);
+		Assert.Equal(AlbumSettings.GetTheme(0).Name + "False more", Said);
+
+		ThemeSubOptions U = Make(new ThemeSubOptions());
+		U.Size = new Size(1000, 700);
+		U.Refresh(Al, false);
+		Layout Picked = null;
+		U.OnSelected += (L, Full) => Picked = L;
+		Tap(U, 384, 263);
+		Assert.Same(AlbumSettings.GetTheme(0).GetLayout(Al), Picked);
+	}
+
+	[Fact]
+	public void ImageStripScrollsWhileHeldAndSelectsTheTouchedPhoto()
+	{
+		Images.Clear();
+		for (int i = 0; i < 12; i++) Images.Add(Photo(i), null);
+		LoadMedia2.Total = 12;
+		RenderContainer R = Make(new RenderContainer());
+		R.Size = new Size(1000, 120);
+		ImageStrip S = new ImageStrip();
+		R.AddRenderControl(S);
+		S.Bounds = new Rectangle(0, 0, 1000, 120);
+		S.Refresh();
+		PhotoImage Got = null;
+		S.OnSelected += I => Got = I;
+		Tap(R, 191, 60);
+		Assert.Same(Images.Get(1), Got);
+		// hold the right-hand arrow for a second: it repeats up to the last page (12 - 9)
+		typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(R, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 974, 60, 0) });
+		for (DateTime End = DateTime.Now.AddSeconds(1.2); DateTime.Now < End; ) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+		typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(R, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 974, 60, 0) });
+		Tap(R, 96, 60);
+		Assert.Same(Images.Get(3), Got);
+		Images.Clear();
+	}
+
+	[Fact]
+	public void LayoutEditorFillsASlotAndMovesItThroughItsMenus()
+	{
+		Album Al = Albums(1);
+		FullForm F = Make(new FullForm("Album", null, false));
+		F.ClientSize = new Size(600, 800);
+		RenderContainer R = Make(new RenderContainer());
+		R.Bounds = new Rectangle(0, 0, 600, 800);
+		F.Controls.Add(R);
+		LayoutEditor E = new LayoutEditor(true, false);
+		R.AddRenderControl(E);
+		E.Bounds = R.Bounds;
+		E.Layout = AlbumSettings.GetTheme(0).GetLayout(Al);
+		E.Page = 1;
+		PhotoImage Img = new PhotoImage(Photo(1), null, 100, 80, DateTime.Now, PhotoImageTypes.Photo);
+		E.CurrentImage = Img;
+		LayoutPhoto Slot = E.CurrentPage.GetPhoto(0);
+		// the slot (10,10 80x60 of a 565x800 page at x 17) is centred at 299, 320
+		Tap(R, 299, 320);
+		Assert.Same(Img, Slot.Image);
+		LayoutPhoto Edited = null;
+		E.OnLayoutPhotoEdit += P => Edited = P;
+		Tap(R, 299, 320);
+		Press(Field<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Edit"));
+		Assert.Same(Slot, Edited);
+		Tap(R, 299, 320);
+		Press(Field<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Move"));
+		Assert.Empty(F.Controls.OfType<LayoutPhotoEditControl>());
+		// the move pad is centred on the photo; its right arrow is a third of the pad to the right
+		Tap(R, 299 + (int)(Style.DefaultBarHeight * 6.5f) / 3, 320);
+		Assert.Equal(12, Slot.Left);
+		Tap(R, 5, 5);
+		int Texts = E.CurrentPage.TextCount;
+		E.AddText();
+		E.AddPhoto();
+		Assert.Equal(Texts + 1, E.CurrentPage.TextCount);
+		Assert.Equal(2, E.CurrentPage.PhotoCount);
+		using (Bitmap B = new Bitmap(600, 800)) R.DrawToBitmap(B, new Rectangle(0, 0, 600, 800));
+	}
+}
