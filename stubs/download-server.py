@@ -7,7 +7,7 @@
 # Usage: download-server.py [PORT] [SIZE]
 import http.server, os, sys, time
 
-PORT = int(sys.argv[1]) if len(sys.argv) > 1 else 8765
+PORT = int(sys.argv[1]) if len(sys.argv) > 1 else 8766
 SIZE = int(sys.argv[2]) if len(sys.argv) > 2 else 1024 * 1024
 LOG = os.environ.get("DOWNLOAD_LOG", os.path.expanduser("~/.download.log"))
 

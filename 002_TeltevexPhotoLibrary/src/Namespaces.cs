@@ -6,3 +6,4 @@ namespace Teltevex.Client.Media.Images { }
 namespace Teltevex.Client.Media.Documents { }
 namespace Teltevex.Client.Printing { }
 namespace Teltevex.Client.Social { }
+namespace Teltevex.Client.Devices { }
