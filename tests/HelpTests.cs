@@ -258,7 +258,9 @@ public class HelpTests : IDisposable
 			Assert.Equal(3000000, new FileInfo(Saved).Length);
 			SaveAs(Installer);
 			Call(Link("Photo"), "OnClick", EventArgs.Empty);
-			((Button)Get(Download("Downloading").Parent, "Stop")).PerformClick();
+			Label Progress = Download("Downloading");
+			Wait(() => File.ReadAllLines(Asked).Length > 1 ? Asked : null);
+			((Button)Get(Progress.Parent, "Stop")).PerformClick();
 			Assert.NotNull(Download("The download was cancelled."));
 			Assert.False(File.Exists(Installer));
 			Assert.Equal(new[] { "http://www.downloads.example/Files/Sample.zip", "http://www.downloads.example/CreateDownload.aspx?DownloadName=Photo%203" },
