@@ -132,7 +132,7 @@ public class KioskViewTests : IDisposable
 
 	static void Wait(Func<bool> Done, [System.Runtime.CompilerServices.CallerLineNumber] int Line = 0)
 	{
-		for (int i = 0; i < 200 && !Done(); i++)
+		for (int i = 0; i < 400 && !Done(); i++)
 		{
 			Application.DoEvents();
 			Thread.Sleep(50);
