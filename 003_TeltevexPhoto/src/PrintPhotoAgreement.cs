@@ -11,18 +11,23 @@ namespace Teltevex.Photo
 {
 	/// <summary>
 	/// The terms of a photo order with its total; the tick accepts them and raises OnComplete.
+	/// CDBurnAgreement shows its own terms and price on the same screen.
 	/// </summary>
 	public class PrintPhotoAgreement : RenderContainer
 	{
 		public event SimpleEventHandler OnComplete;
 
-		private HelpText MyTerms = new HelpText();
-		private Button MyAccept = new Button();
+		protected HelpText MyTerms = new HelpText();
+		protected Button MyAccept = new Button();
 
-		public PrintPhotoAgreement()
+		public PrintPhotoAgreement() : this("AgreementTitle", "PrintAgreement")
 		{
-			Text = Language.Get("AgreementTitle");
-			MyTerms.Text = Language.Get("PrintAgreement");
+		}
+
+		protected PrintPhotoAgreement(string TitleKey, string TermsKey)
+		{
+			Text = Language.Get(TitleKey);
+			MyTerms.Text = Language.Get(TermsKey);
 			AddRenderControl(MyTerms);
 			MyAccept.Symbol = Symbols.Check;
 			MyAccept.Text = Language.Get("AgreementAccept");
@@ -46,7 +51,15 @@ namespace Teltevex.Photo
 		{
 			base.OnPaint(e);
 			Rectangle R = new Rectangle(MyTerms.Bounds.Left, MyTerms.Bounds.Bottom + Style.DefaultMargin, MyTerms.Bounds.Width, Style.DefaultBarHeight);
-			Art.DrawTextInCenter(e.Graphics, Language.Get("Total", PrinterSettings.CurrencySymbol + Tools.ToMoney(PreviewImages.GetTotal())), R.Height * 0.7f, Style.TextBrush, R);
+			Art.DrawTextInCenter(e.Graphics, GetPrice(), R.Height * 0.7f, Style.TextBrush, R);
+		}
+
+		/// <summary>
+		/// The line under the terms: the order's total.
+		/// </summary>
+		protected virtual string GetPrice()
+		{
+			return Language.Get("Total", PrinterSettings.CurrencySymbol + Tools.ToMoney(PreviewImages.GetTotal()));
 		}
 
 		private void MyAccept_OnClick(object Sender)
