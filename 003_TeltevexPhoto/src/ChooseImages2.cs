@@ -6,7 +6,6 @@ using Teltevex.Client;
 using Teltevex.Client.GUI;
 using Teltevex.Client.TouchGUI;
 using Teltevex.Photo.Library;
-using Button = Teltevex.Client.TouchGUI.Button;
 
 namespace Teltevex.Photo
 {
@@ -16,44 +15,17 @@ namespace Teltevex.Photo
 	/// (either way round), and the order stops at MaxPrints. Ok raises OnComplete once the order
 	/// holds a copy.
 	/// </summary>
-	public class ChooseImages2 : RenderContainer
+	public class ChooseImages2 : PhotoTiles
 	{
-		public event SimpleEventHandler OnComplete;
-
-		private Button MyUp = new Button();
-		private Button MyDown = new Button();
-		private Button MyOk = new Button();
-		private HelpText MyHelp = new HelpText();
-
-		private List<PhotoImage> MyPhotos = new List<PhotoImage>();
 		private List<PrintSize> MySizes = new List<PrintSize>();
 		private string MyFolder = null;
-		private int MyTop = 0;
 		private PhotoImage MySelected = null;
 
-		private Rectangle MyGrid;
 		private Rectangle MyList;
-		private int MyTile = 1;
-		private int MyColumns = 1;
-		private int MyRows = 1;
 
-		public ChooseImages2()
+		public ChooseImages2() : base("ChooseImages", 0.55f)
 		{
-			Text = Language.Get("ChooseImages");
 			MyHelp.Text = Language.Get("ChooseImagesHelp");
-			AddRenderControl(MyHelp);
-
-			MyUp.Symbol = Symbols.ArrowUp;
-			MyUp.OnClick += new SimpleEventHandler(MyUp_OnClick);
-			AddRenderControl(MyUp);
-			MyDown.Symbol = Symbols.ArrowDown;
-			MyDown.OnClick += new SimpleEventHandler(MyDown_OnClick);
-			AddRenderControl(MyDown);
-
-			MyOk.Symbol = Symbols.Ok;
-			MyOk.Offset = 4;
-			MyOk.OnClick += new SimpleEventHandler(MyOk_OnClick);
-			AddRenderControl(MyOk);
 		}
 
 		/// <summary>
@@ -97,35 +69,15 @@ namespace Teltevex.Photo
 
 		protected override void OnResize(EventArgs e)
 		{
-			int M = Style.DefaultMargin;
-			int B = Style.DefaultBarHeight;
-			int W = Width - Style.ShadowWidth;
-			int Top = M * 2 + B;
-			int Bottom = Height - Style.ShadowWidth - M * 2 - B * 2;
-
-			// photos on the left 55%, their page buttons beside them, the sizes on the right
-			MyGrid = new Rectangle(M, Top, (int)(W * 0.55) - M * 2 - B * 2, Bottom - Top);
-			MyUp.Bounds = new Rectangle(MyGrid.Right + M, Top, B * 2, B * 2);
-			MyDown.Bounds = new Rectangle(MyGrid.Right + M, MyGrid.Bottom - B * 2, B * 2, B * 2);
-			MyList = new Rectangle(MyUp.Bounds.Right + M, Top, W - MyUp.Bounds.Right - M * 2, Bottom - Top);
-
-			MyTile = Math.Max(1, MyGrid.Height / 3);
-			MyColumns = Math.Max(1, MyGrid.Width / MyTile);
-			MyRows = Math.Max(1, MyGrid.Height / MyTile);
-
-			MyOk.Bounds = new Rectangle(W - M - B * 2, Height - Style.ShadowWidth - M - B * 2, B * 2, B * 2);
-			MyHelp.Bounds = new Rectangle(M, MyOk.Bounds.Top, MyOk.Bounds.Left - M * 2, B * 2);
+			// photos on the left 55% with their page buttons, the sizes on the right
 			base.OnResize(e);
+			int Left = MyGrid.Right + Style.DefaultMargin * 2 + Style.DefaultBarHeight * 2;
+			MyList = new Rectangle(Left, MyGrid.Top, Width - Style.ShadowWidth - Left - Style.DefaultMargin, MyGrid.Height);
 		}
 
 		private int RowHeight
 		{
 			get { return Math.Min(Style.DefaultBarHeight + Style.DefaultMargin, MyList.Height / Math.Max(1, MySizes.Count)); }
-		}
-
-		private Rectangle GetTile(int i)
-		{
-			return new Rectangle(MyGrid.Left + (i % MyColumns) * MyTile, MyGrid.Top + (i / MyColumns) * MyTile, MyTile - Style.DefaultMargin, MyTile - Style.DefaultMargin);
 		}
 
 		// the minus and plus squares of a size row; the copies sit between them
@@ -141,28 +93,27 @@ namespace Teltevex.Photo
 			return new Rectangle(MyList.Right - S, MyList.Top + Row * RowHeight, S, S);
 		}
 
+		protected override void PaintTile(Graphics G, PhotoImage PI, Rectangle R)
+		{
+			Art.FillRoundRectangle(G, PI == MySelected ? Style.HighlightBrush : Style.MenuBrush, R, 0.1f);
+			Art.DrawImageInMiddle(G, PI.EditThumb != null ? PI.EditThumb : PI.Thumb, R, Style.DefaultMargin);
+			int Copies = 0;
+			foreach (PrintSize PS in MySizes)
+				Copies += PS.GetCopies(PI);
+			if (Copies > 0)
+			{
+				Rectangle Badge = new Rectangle(R.Right - Style.DefaultBarHeight, R.Top, Style.DefaultBarHeight, Style.DefaultBarHeight);
+				Brush Fore = Style.GetForeBrush(Badge);
+				Art.FillRoundRectangle(G, Fore, Badge, 0.5f);
+				Fore.Dispose();
+				Art.DrawTextInCenter(G, Copies.ToString(), Badge.Height * 0.5f, Style.SymbolBrush, Badge);
+			}
+		}
+
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint(e);
 			Graphics G = e.Graphics;
-			for (int i = 0; i < MyColumns * MyRows && MyTop + i < MyPhotos.Count; i++)
-			{
-				PhotoImage PI = MyPhotos[MyTop + i];
-				Rectangle R = GetTile(i);
-				Art.FillRoundRectangle(G, PI == MySelected ? Style.HighlightBrush : Style.MenuBrush, R, 0.1f);
-				Art.DrawImageInMiddle(G, PI.EditThumb != null ? PI.EditThumb : PI.Thumb, R, Style.DefaultMargin);
-				int Copies = 0;
-				foreach (PrintSize PS in MySizes)
-					Copies += PS.GetCopies(PI);
-				if (Copies > 0)
-				{
-					Rectangle Badge = new Rectangle(R.Right - Style.DefaultBarHeight, R.Top, Style.DefaultBarHeight, Style.DefaultBarHeight);
-					Brush Fore = Style.GetForeBrush(Badge);
-					Art.FillRoundRectangle(G, Fore, Badge, 0.5f);
-					Fore.Dispose();
-					Art.DrawTextInCenter(G, Copies.ToString(), Badge.Height * 0.5f, Style.SymbolBrush, Badge);
-				}
-			}
 			if (MySelected == null)
 				return;
 			int Total = PrinterSettings.GetTotalCopies();
@@ -196,14 +147,12 @@ namespace Teltevex.Photo
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			base.OnMouseDown(e);
-			for (int i = 0; i < MyColumns * MyRows && MyTop + i < MyPhotos.Count; i++)
+			PhotoImage Touched = TileAt(e.X, e.Y);
+			if (Touched != null)
 			{
-				if (GetTile(i).Contains(e.X, e.Y))
-				{
-					MySelected = MyPhotos[MyTop + i];
-					Invalidate();
-					return;
-				}
+				MySelected = Touched;
+				Invalidate();
+				return;
 			}
 			if (MySelected == null)
 				return;
@@ -228,23 +177,9 @@ namespace Teltevex.Photo
 			}
 		}
 
-		private void MyUp_OnClick(object Sender)
+		protected override bool CanComplete
 		{
-			MyTop = Math.Max(0, MyTop - MyColumns * MyRows);
-			Invalidate();
-		}
-
-		private void MyDown_OnClick(object Sender)
-		{
-			if (MyTop + MyColumns * MyRows < MyPhotos.Count)
-				MyTop += MyColumns * MyRows;
-			Invalidate();
-		}
-
-		private void MyOk_OnClick(object Sender)
-		{
-			if (PrinterSettings.GetTotalCopies() > 0 && OnComplete != null)
-				OnComplete(this);
+			get { return PrinterSettings.GetTotalCopies() > 0; }
 		}
 	}
 }

@@ -16,10 +16,15 @@ namespace Teltevex.Client.TouchGUI
 			set { MyText = value; Invalidate(); }
 		}
 
+		protected virtual float TextSize
+		{
+			get { return System.Math.Min(Style.DefaultBarHeight * 0.8f, Height * 0.6f); }
+		}
+
 		public override void Render(Graphics Canvas)
 		{
 			if (!string.IsNullOrEmpty(MyText))
-				Art.DrawTextInCenter(Canvas, MyText, System.Math.Min(Style.DefaultBarHeight * 0.8f, Height * 0.6f), Style.TextBrush, new Rectangle(0, 0, Width, Height));
+				Art.DrawTextInCenter(Canvas, MyText, TextSize, Style.TextBrush, new Rectangle(0, 0, Width, Height));
 			base.Render(Canvas);
 		}
 	}
@@ -27,21 +32,11 @@ namespace Teltevex.Client.TouchGUI
 	/// <summary>
 	/// A line or two of help, centred in its bounds.
 	/// </summary>
-	public class HelpText : RenderControl
+	public class HelpText : Title
 	{
-		private string MyText = null;
-
-		public string Text
+		protected override float TextSize
 		{
-			get { return MyText; }
-			set { MyText = value; Invalidate(); }
-		}
-
-		public override void Render(Graphics Canvas)
-		{
-			if (!string.IsNullOrEmpty(MyText))
-				Art.DrawTextInCenter(Canvas, MyText, System.Math.Min(Style.DefaultBarHeight * 0.5f, Height * 0.35f), Style.TextBrush, new Rectangle(0, 0, Width, Height));
-			base.Render(Canvas);
+			get { return System.Math.Min(Style.DefaultBarHeight * 0.5f, Height * 0.35f); }
 		}
 	}
 
