@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Teltevex.Help;
 using Xunit;
+using static Reach;
 
 // The help viewer (001) on its shipped content, joined as TeltevexHelp.Main joins it.
 // One WinForms test at a time: with the other areas' screens.
@@ -32,21 +33,10 @@ public class HelpTests : IDisposable
 
 	public void Dispose() { Form.Dispose(); }
 
-	static object Get(object O, string Name)
-	{
-		for (Type T = O.GetType(); ; T = T.BaseType)
-			if (T.GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance) is FieldInfo F)
-				return F.GetValue(O);
-	}
-
-	static object Call(object O, string Name, params object[] Args) =>
-		O.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
-			.First(M => M.Name == Name && M.GetParameters().Length == Args.Length).Invoke(O, Args);
-
-	Border Border => (Border)Get(Form, "BorderViewer");
-	HelpViewer Viewer => (HelpViewer)Get(Border, "Viewer");
-	TreeView Tree => (TreeView)Get(Form, "MyContents");
-	Control Finder => (Control)Get(Form, "MySearch");
+	Border Border => Get<Border>(Form, "BorderViewer");
+	HelpViewer Viewer => Get<HelpViewer>(Border, "Viewer");
+	TreeView Tree => Get<TreeView>(Form, "MyContents");
+	Control Finder => Get<Control>(Form, "MySearch");
 	MenuItem Item(int Menu, int I) => Form.Menu.MenuItems[Menu].MenuItems[I];
 	Control Link(string Text) => Viewer.Controls.Cast<Control>().First(C => C.Name == Text || C.Text == Text);
 	static MouseEventArgs At(int Y, MouseButtons B = MouseButtons.Left) => new MouseEventArgs(B, 1, 300, Y, 0);
@@ -71,13 +61,13 @@ public class HelpTests : IDisposable
 	// answers the Save dialog with File
 	static void SaveAs(string File) => OnModal("DialogForm", F =>
 	{
-		((ComboBox)Get(Get(F, "owner"), "fileNameComboBox")).Text = File;
+		Get<ComboBox>(Get<object>(F, "owner"), "fileNameComboBox").Text = File;
 		F.AcceptButton.PerformClick();
 	});
 
 	// the Label of the download dialog, once it says Done
-	static Label Download(string Done) => (Label)Get(Wait(() => Application.OpenForms.Cast<Form>()
-		.FirstOrDefault(F => F is Teltevex.Client.GUI.DownloadDialog D && ((Label)Get(D, "Info")).Text.StartsWith(Done))), "Info");
+	static Label Download(string Done) => Get<Label>(Wait(() => Application.OpenForms.Cast<Form>()
+		.FirstOrDefault(F => F is Teltevex.Client.GUI.DownloadDialog D && Get<Label>(D, "Info").Text.StartsWith(Done))), "Info");
 
 	static T Wait<T>(Func<T> Got) where T : class
 	{
@@ -123,7 +113,7 @@ public class HelpTests : IDisposable
 	{
 		Open("Getting_Started.xml");
 		Call(Link("Help Viewer"), "OnClick", EventArgs.Empty);
-		ToolBar Tools = (ToolBar)Get(Form, "MyTools");
+		ToolBar Tools = Get<ToolBar>(Form, "MyTools");
 		Call(Tools, "OnButtonClick", new ToolBarButtonClickEventArgs(Tools.Buttons[0]));
 		Item(0, 0).PerformClick();
 		Assert.Equal("Overview", Viewer.Title);
@@ -138,8 +128,8 @@ public class HelpTests : IDisposable
 	public void EveryPartRenders()
 	{
 		Open("Page_Parts.xml");
-		Assert.Equal(5, ((ArrayList)Get(Viewer, "Sections")).Count);
-		string[] Kinds = ((ArrayList)Get(Viewer, "Sections")).Cast<object>().SelectMany(S => ((ArrayList)Get(S, "Parts")).Cast<object>())
+		Assert.Equal(5, Get<ArrayList>(Viewer, "Sections").Count);
+		string[] Kinds = Get<ArrayList>(Viewer, "Sections").Cast<object>().SelectMany(S => Get<ArrayList>(S, "Parts").Cast<object>())
 			.Select(P => P.GetType().Name).Distinct().ToArray();
 		Assert.Equal(17, Kinds.Length);
 		using (Bitmap B = new Bitmap(Viewer.Width, Viewer.Height))
@@ -152,15 +142,15 @@ public class HelpTests : IDisposable
 	{
 		Item(0, 2).PerformClick();
 		Assert.True(Finder.Visible);
-		TextBox Words = (TextBox)Get(Finder, "TB");
-		Button Go = (Button)Get(Finder, "SearchButton");
-		string[] Hits() => ((ArrayList)Get(Finder, "Result")).Cast<int[]>().Select(R => (string)((Hashtable)Get(Finder, "Pages"))[R[0]]).ToArray();
+		TextBox Words = Get<TextBox>(Finder, "TB");
+		Button Go = Get<Button>(Finder, "SearchButton");
+		string[] Hits() => Get<ArrayList>(Finder, "Result").Cast<int[]>().Select(R => (string)Get<Hashtable>(Finder, "Pages")[R[0]]).ToArray();
 		Words.Text = "zebra";
 		Go.PerformClick();
-		Assert.Equal("'zebra' could not be found.", Get(Finder, "MyError"));
+		Assert.Equal("'zebra' could not be found.", Get<object>(Finder, "MyError"));
 		Words.Text = "welcome history";
 		Go.PerformClick();
-		Assert.Equal("No pages found.", Get(Finder, "MyError"));
+		Assert.Equal("No pages found.", Get<object>(Finder, "MyError"));
 		Words.Text = "Page";
 		Call(Words, "OnKeyPress", new KeyPressEventArgs('\r'));
 		Assert.Equal(new[] { "Page_Parts.xml", "Help_Viewer.xml", "Overview.xml", "Getting_Started.xml" }, Hits());
@@ -211,7 +201,7 @@ public class HelpTests : IDisposable
 	public void AboutShowsTitleAndVersion()
 	{
 		string Text = null;
-		OnModal("MessageBox", F => { Text = F.Text + (string)Get(F, "msgbox_text"); F.Close(); });
+		OnModal("MessageBox", F => { Text = F.Text + Get<string>(F, "msgbox_text"); F.Close(); });
 		Item(1, 0).PerformClick();
 		Assert.Contains("Teltevex Help", Text);
 		Assert.Contains(Teltevex.Client.Tools.Version.ToString(), Text);
@@ -226,7 +216,7 @@ public class HelpTests : IDisposable
 		DateTime Start = DateTime.Now;
 		Open("Page_Parts.xml");
 		OnModal("DialogForm", F => F.AcceptButton.PerformClick());
-		ToolBar Tools = (ToolBar)Get(Form, "MyTools");
+		ToolBar Tools = Get<ToolBar>(Form, "MyTools");
 		Call(Tools, "OnButtonClick", new ToolBarButtonClickEventArgs(Tools.Buttons[3]));
 		// the sheets of this page: the large picture is in them
 		string Pdf = Wait(() => !Directory.Exists(Out) ? null : Directory.GetFiles(Out, "*.pdf").Where(P => File.GetLastWriteTime(P) >= Start)
@@ -260,7 +250,7 @@ public class HelpTests : IDisposable
 			Call(Link("Photo"), "OnClick", EventArgs.Empty);
 			Label Progress = Download("Downloading");
 			Wait(() => File.ReadAllLines(Asked).Length > 1 ? Asked : null);
-			((Button)Get(Progress.Parent, "Stop")).PerformClick();
+			Get<Button>(Progress.Parent, "Stop").PerformClick();
 			Assert.NotNull(Download("The download was cancelled."));
 			Assert.False(File.Exists(Installer));
 			Assert.Equal(new[] { "http://www.downloads.example/Files/Sample.zip", "http://www.downloads.example/CreateDownload.aspx?DownloadName=Photo%203" },

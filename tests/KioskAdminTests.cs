@@ -13,6 +13,7 @@ using Teltevex.Client.User;
 using Teltevex.Photo;
 using Teltevex.Photo.Library;
 using Xunit;
+using static Reach;
 
 // CD burn, Bluetooth photos and the admin menu (issue 9) through PhotoForm's own flow.
 [Collection("ContentFolder")]
@@ -43,16 +44,6 @@ public class KioskAdminTests : IDisposable
 		KioskUI.Do(() => Call(Form, "Exit"));
 		AppSettings.FileName = OldPreferences;
 		try { Directory.Delete(Dir, true); } catch { }
-	}
-
-	static object Call(object O, string Name, params object[] Args)
-	{
-		return O.GetType().GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(O, Args);
-	}
-
-	static T Get<T>(object O, string Name)
-	{
-		return (T)O.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(O);
 	}
 
 	object Current { get { return Get<object>(Form, "MyCurrentMenu"); } }

@@ -14,6 +14,7 @@ using Teltevex.Photo;
 using Teltevex.Photo.Library;
 using Xunit;
 using gui = Teltevex.Client.TouchGUI;
+using static Reach;
 
 // The kiosk's order and print (issue 8) through PhotoForm's own flow and the screens' own touches.
 [Collection("ContentFolder")]
@@ -74,16 +75,6 @@ public class KioskOrderTests : IDisposable
 		}
 		Images.Add(Dir + Name, null);
 		return Images.Get(Dir + Name);
-	}
-
-	static object Call(object O, string Name, params object[] Args)
-	{
-		return O.GetType().GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(O, Args);
-	}
-
-	static T Get<T>(object O, string Name)
-	{
-		return (T)O.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(O);
 	}
 
 	static void Touch(Control C, Rectangle R)

@@ -12,6 +12,7 @@ using Teltevex.Photo;
 using Teltevex.Photo.Library;
 using Xunit;
 using gui = Teltevex.Client.TouchGUI;
+using static Reach;
 
 // The kiosk's start (issue 6): attract, insert media, exit, timeout, back, admin pin pad, quit.
 [Collection("ContentFolder")]
@@ -41,45 +42,31 @@ public class KioskStartTests : IDisposable
 		try { Directory.Delete(Dir, true); } catch { }
 	}
 
-	static object Call(object O, string Name, params object[] Args)
-	{
-		for (Type T = O.GetType(); ; T = T.BaseType)
-			if (T.GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) is MethodInfo M)
-				return M.Invoke(O, Args);
-	}
-
-	static object Get(object O, string Name)
-	{
-		for (Type T = O.GetType(); ; T = T.BaseType)
-			if (T.GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance) is FieldInfo F)
-				return F.GetValue(O);
-	}
-
-	object Current => Get(Form, "MyCurrentMenu");
+	object Current => Get<object>(Form, "MyCurrentMenu");
 
 	[Fact]
 	public void OpensFullScreenOnTheAttractScreen()
 	{
 		Assert.Equal(FormBorderStyle.None, Form.FormBorderStyle);
 		Assert.Equal(Screen.PrimaryScreen.Bounds.Size, Form.Size);
-		Assert.Same(Get(Form, "MyAttract"), Current);
+		Assert.Same(Get<object>(Form, "MyAttract"), Current);
 		Assert.True(((Control)Current).Visible);
-		Assert.False(((Control)Get(Form, "MyToolbar")).Visible);
+		Assert.False(Get<Control>(Form, "MyToolbar").Visible);
 	}
 
 	[Fact]
 	public void ATouchShowsInsertMediaWithTheToolbar()
 	{
-		KioskUI.Do(() => Call(Get(Form, "MyAttract"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 50, 50, 0)));
+		KioskUI.Do(() => Call(Get<object>(Form, "MyAttract"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 50, 50, 0)));
 		Assert.IsType<InsertMedia>(Current);
 		Assert.True(((Control)Current).Visible);
-		Assert.True(((Control)Get(Form, "MyToolbar")).Visible);
+		Assert.True(Get<Control>(Form, "MyToolbar").Visible);
 	}
 
 	[Fact]
 	public void ExitAsksThenNoStaysAndYesLeaves()
 	{
-		Control Confirm = (Control)Get(Form, "MyConfirmExit");
+		Control Confirm = Get<Control>(Form, "MyConfirmExit");
 		KioskUI.Do(() =>
 		{
 			Call(Form, "ShowMenu", MenuTypes.ViewImages);
@@ -87,12 +74,12 @@ public class KioskStartTests : IDisposable
 			Assert.Same(Form, Confirm.Parent);
 			Call(Form, "MyConfirmExit_OnNo", Confirm);
 			Assert.Null(Confirm.Parent);
-			Assert.Same(Get(Form, "MyViewImages"), Current);
+			Assert.Same(Get<object>(Form, "MyViewImages"), Current);
 			Call(Form, "MyToolbar_OnExit", Form);
 			Call(Form, "MyConfirmExit_OnYes", Confirm);
 		});
 		Assert.Null(Confirm.Parent);
-		Assert.Same(Get(Form, "MyAttract"), Current);
+		Assert.Same(Get<object>(Form, "MyAttract"), Current);
 	}
 
 	[Fact]
@@ -104,7 +91,7 @@ public class KioskStartTests : IDisposable
 		Assert.IsType<InsertMedia>(Current);
 		for (int i = 0; i < 60 && !(Current is gui.Attract); i++)
 			Thread.Sleep(50);
-		Assert.Same(Get(Form, "MyAttract"), Current);
+		Assert.Same(Get<object>(Form, "MyAttract"), Current);
 	}
 
 	[Fact]
@@ -116,19 +103,19 @@ public class KioskStartTests : IDisposable
 			Call(Form, "ShowMenu", MenuTypes.ChooseImages);
 			Call(Form, "ShowMenu", MenuTypes.PreviewImages);
 			Call(Form, "MyToolbar_OnBack", Form);
-			Assert.Same(Get(Form, "MyChooseImages"), Current);
+			Assert.Same(Get<object>(Form, "MyChooseImages"), Current);
 			Call(Form, "MyToolbar_OnBack", Form);
-			Assert.Same(Get(Form, "MyViewImages"), Current);
+			Assert.Same(Get<object>(Form, "MyViewImages"), Current);
 			Call(Form, "MyToolbar_OnBack", Form);
 		});
-		Assert.Same(Get(Form, "MyAttract"), Current);
-		Assert.Equal(new ArrayList { MenuTypes.Title }, Get(Form, "MyHistory"));
+		Assert.Same(Get<object>(Form, "MyAttract"), Current);
+		Assert.Equal(new ArrayList { MenuTypes.Title }, Get<object>(Form, "MyHistory"));
 	}
 
 	[Fact]
 	public void ThePinPadOpensTheControlPanelOnlyForTheAdminPin()
 	{
-		Form Panel = (Form)Get(Form, "MyControlPanel");
+		Form Panel = Get<Form>(Form, "MyControlPanel");
 		int Shown = 0;
 		EventHandler Close = (s, e) => { if (Panel.Visible) { Shown++; Panel.BeginInvoke(new MethodInvoker(Panel.Close)); } };
 		Panel.VisibleChanged += Close;
@@ -140,7 +127,7 @@ public class KioskStartTests : IDisposable
 				KioskUI.Do(() =>
 				{
 					Call(Form, "ShowPinPad");
-					Pad = (Control)Get(Form, "MyPinPad");
+					Pad = Get<Control>(Form, "MyPinPad");
 					Assert.Same(Form, Pad.Parent);
 					Pad.GetType().GetProperty("Pin").SetValue(Pad, Pin);
 					Call(Form, "MyPinPad_OnEnter", Pad);
@@ -155,7 +142,7 @@ public class KioskStartTests : IDisposable
 	[Fact]
 	public void QuitClosesTheKiosk()
 	{
-		ContextMenu Menu = (ContextMenu)Get(Form, "SpareMenu");
+		ContextMenu Menu = Get<ContextMenu>(Form, "SpareMenu");
 		bool Closing = false;
 		// the kiosk stays for the other tests
 		FormClosingEventHandler Keep = (s, e) => { Closing = true; e.Cancel = true; };

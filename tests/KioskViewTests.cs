@@ -15,6 +15,7 @@ using Teltevex.Photo;
 using Teltevex.Photo.Library;
 using Xunit;
 using gui = Teltevex.Client.TouchGUI;
+using static Reach;
 
 // One kiosk for all the kiosk tests, made and run on a thread of its own: PhotoForm's workers
 // Invoke onto the thread that made it, and every PhotoForm listens to the same static events.
@@ -105,16 +106,6 @@ public class KioskViewTests : IDisposable
 			B.Save(Name);
 		}
 		return Name;
-	}
-
-	static object Call(object O, string Name, params object[] Args)
-	{
-		return O.GetType().GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(O, Args);
-	}
-
-	static T Get<T>(object O, string Name)
-	{
-		return (T)O.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(O);
 	}
 
 	static void Touch(Control C, Rectangle R)

@@ -12,6 +12,7 @@ using Teltevex.Client.TouchGUI;
 using Teltevex.Photo.Library;
 using Xunit;
 using Button = Teltevex.Client.TouchGUI.Button;
+using static Reach;
 
 // The library's touch screens and settings form (issue 5), each driven through its own mouse
 // handlers and events as a host program would.
@@ -43,11 +44,6 @@ public class TouchScreenTests : IDisposable
 	{
 		foreach (string Name in new[] { "OnMouseDown", "OnMouseUp" })
 			typeof(Control).GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(C, new object[] { new MouseEventArgs(MouseButtons.Left, 1, X, Y, 0) });
-	}
-
-	static T Field<T>(object O, string Name)
-	{
-		return (T)O.GetType().GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(O);
 	}
 
 	static void Press(Button B)
@@ -213,10 +209,10 @@ public class TouchScreenTests : IDisposable
 		LayoutPhoto Edited = null;
 		E.OnLayoutPhotoEdit += P => Edited = P;
 		Tap(R, 299, 320);
-		Press(Field<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Edit"));
+		Press(Get<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Edit"));
 		Assert.Same(Slot, Edited);
 		Tap(R, 299, 320);
-		Press(Field<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Move"));
+		Press(Get<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Move"));
 		Assert.Empty(F.Controls.OfType<LayoutPhotoEditControl>());
 		// the move pad is centred on the photo; its right arrow is a third of the pad to the right
 		Tap(R, 299 + (int)(Style.DefaultBarHeight * 6.5f) / 3, 320);
