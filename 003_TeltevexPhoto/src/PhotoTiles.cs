@@ -21,7 +21,7 @@ namespace Teltevex.Photo
 
 		private Button MyUp = new Button();
 		private Button MyDown = new Button();
-		protected Button MyOk = new Button();
+		private Button MyOk = new Button();
 		protected HelpText MyHelp = new HelpText();
 
 		protected List<PhotoImage> MyPhotos = new List<PhotoImage>();
@@ -80,7 +80,7 @@ namespace Teltevex.Photo
 			base.OnResize(e);
 		}
 
-		protected Rectangle GetTile(int i)
+		private Rectangle GetTile(int i)
 		{
 			return new Rectangle(MyGrid.Left + (i % MyColumns) * MyTile, MyGrid.Top + (i / MyColumns) * MyTile, MyTile - Style.DefaultMargin, MyTile - Style.DefaultMargin);
 		}

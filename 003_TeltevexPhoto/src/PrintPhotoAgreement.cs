@@ -18,7 +18,7 @@ namespace Teltevex.Photo
 		public event SimpleEventHandler OnComplete;
 
 		protected HelpText MyTerms = new HelpText();
-		protected Button MyAccept = new Button();
+		private Button MyAccept = new Button();
 
 		public PrintPhotoAgreement() : this("AgreementTitle", "PrintAgreement")
 		{
