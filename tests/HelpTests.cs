@@ -210,20 +210,34 @@ public class HelpTests : IDisposable
 	[Fact]
 	public void PrintsThePageOverSheets()
 	{
-		if (!System.Drawing.Printing.PrinterSettings.InstalledPrinters.Cast<string>().Contains("PDF"))
-			return;
+		Assert.Contains("PDF", System.Drawing.Printing.PrinterSettings.InstalledPrinters.Cast<string>());
 		string Out = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PDF");
 		DateTime Start = DateTime.Now;
 		Open("Page_Parts.xml");
 		OnModal("DialogForm", F => F.AcceptButton.PerformClick());
 		ToolBar Tools = Get<ToolBar>(Form, "MyTools");
 		Call(Tools, "OnButtonClick", new ToolBarButtonClickEventArgs(Tools.Buttons[3]));
-		// the sheets of this page: the large picture is in them
+		// the sheets of this page, once written: the large picture is in them
 		string Pdf = Wait(() => !Directory.Exists(Out) ? null : Directory.GetFiles(Out, "*.pdf").Where(P => File.GetLastWriteTime(P) >= Start)
-			.Select(P => File.ReadAllText(P)).FirstOrDefault(T => T.Contains("/Width 900")));
+			.FirstOrDefault(P => File.ReadAllText(P) is string T && T.Contains("/Width 900") && T.TrimEnd().EndsWith("%%EOF")));
 		Assert.NotNull(Pdf);
-		Assert.True(System.Text.RegularExpressions.Regex.Matches(Pdf, @"/Type\s*/Page[^s]").Count >= 2);
+		// every part after the tip and the grid is on a sheet, and each sheet ends with its footer
+		string[] Sheets = PdfText("-layout", Pdf).Split('\f').Where(T => T.Trim() != "").ToArray();
+		Assert.True(Sheets.Length >= 2);
+		for (int I = 0; I < Sheets.Length; I++)
+			Assert.EndsWith("Page " + (I + 1), Sheets[I].Trim());
+		string All = string.Join("", Sheets);
+		int At = All.IndexOf("small man");
+		foreach (string Part in new[] { "red box", "Raised while the page", "Words to pages", "Links", "Title red", "Prints the page.", "Styles group" })
+			Assert.True((At = All.IndexOf(Part, At + 1)) > 0, Part);
+		// the description's line after its link stands clear of the next part
+		string Boxes = PdfText("-bbox", Pdf);
+		double Y(string Word, string Edge) => double.Parse(System.Text.RegularExpressions.Regex.Match(Boxes, Edge + "=\"([0-9.]+)\"[^>]*>" + Word + "<").Groups[1].Value);
+		Assert.True(Y("lines.", "yMax") <= Y("small", "yMin"));
 	}
+
+	static string PdfText(string Option, string Pdf) =>
+		Process.Start(new ProcessStartInfo("pdftotext", Option + " \"" + Pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }).StandardOutput.ReadToEnd();
 
 	[Fact]
 	public void DownloadsThroughTheServerAndCancels()

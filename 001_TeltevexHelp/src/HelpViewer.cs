@@ -283,8 +283,11 @@ namespace Teltevex.Help
         private void Document_PrintPage(object sender, PrintPageEventArgs e)
         {
             Rectangle PBounds = e.PageBounds;
-            // Mono's printing places text in points and shapes in hundredths of an inch: draw both in points, scaled alike
-            e.Graphics.PageUnit = GraphicsUnit.Point; e.Graphics.ScaleTransform(0.72f, 0.72f);
+            // Mono's printing places text in points and shapes in page units: draw both in points, scaled to hundredths of an inch;
+            // the scale stands outside a container, so a part that resets its own transform keeps it
+            e.Graphics.ScaleTransform(0.72f, 0.72f);
+            e.Graphics.BeginContainer();
+            e.Graphics.PageUnit = GraphicsUnit.Point;
             Brush GradBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new Rectangle(PBounds.Left, PBounds.Top + 60, PBounds.Width, 12), SystemColors.ControlDark, Color.Transparent, 90);
             e.Graphics.FillRectangle(TitleBack, new Rectangle(PBounds.Left, PBounds.Top, PBounds.Width, Convert.ToInt32(60)));
 

@@ -433,7 +433,8 @@ namespace Teltevex.Photo
 		private void TextPage(object Sender, PrintPageEventArgs e)
 		{
 			// Mono's printing places text in points and shapes in hundredths of an inch: draw both in points, scaled alike
-			e.Graphics.PageUnit = GraphicsUnit.Point; e.Graphics.ScaleTransform(0.72f, 0.72f);
+			e.Graphics.PageUnit = GraphicsUnit.Point;
+			e.Graphics.ScaleTransform(0.72f, 0.72f);
 			using (Font F = new Font("Arial", 10))
 				e.Graphics.DrawString(string.Join("\r\n", MyLines), F, Brushes.Black, e.MarginBounds);
 		}

@@ -137,7 +137,7 @@ namespace Teltevex.Help.Parts {
 			int H = 0;
 			for(int i=0;i<Parts.Count;i++) {
 				Part =(IPart)Parts[i]; 
-				H = Part.GetHeight(Canvas,Pos,Width); 
+				H = Print ? Part.GetPrintHeight(Canvas,Pos,Width) : Part.GetHeight(Canvas,Pos,Width); 
 				if(Pos < ClipRectangle.Bottom && Pos + H > ClipRectangle.Top) {
 					Part.Render(Canvas,ClipRectangle,Pos,Width,Print); 
 				}
