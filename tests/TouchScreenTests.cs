@@ -85,7 +85,7 @@ public class TouchScreenTests : IDisposable
 		PrinterSettingsForm F = Make(new PrinterSettingsForm());
 		F.Show();
 		Control List = F.Controls.OfType<TabControl>().Single().TabPages.OfType<RCTabPage>().Single().Controls[0];
-		((SizeList)List).OnMenuPress(List.ContextMenu.MenuItems.Cast<MenuItem>().Single(M => M.Text == "Create New"), EventArgs.Empty);
+		Call(List, "OnMenuPress", List.ContextMenu.MenuItems.Cast<MenuItem>().Single(M => M.Text == "Create New"), EventArgs.Empty);
 		TabPage Create = F.Controls.OfType<TabControl>().Single().SelectedTab;
 		Assert.Equal("Create Size", Create.Text);
 		Create.Controls[0].Controls["Name"].Text = "Mug";
@@ -203,9 +203,21 @@ public class TouchScreenTests : IDisposable
 		PhotoImage Img = new PhotoImage(Photo(1), null, 100, 80, DateTime.Now, PhotoImageTypes.Photo);
 		E.CurrentImage = Img;
 		LayoutPhoto Slot = E.CurrentPage.GetPhoto(0);
-		// the slot (10,10 80x60 of a 565x800 page at x 17) is centred at 299, 320
+		F.Show();
+		Application.DoEvents();
+		int Paints = 0;
+		R.Paint += (s, e) => Paints++;
+		// the slot (10,10 80x60 of a 565x800 page at x 17) is centred at 299, 320; the new photo shows at once
 		Tap(R, 299, 320);
+		Application.DoEvents();
 		Assert.Same(Img, Slot.Image);
+		Assert.Equal(1, Paints);
+		// a photo chosen next replaces it through the photo's menu
+		E.CurrentImage = new PhotoImage(Photo(2), null, 100, 80, DateTime.Now, PhotoImageTypes.Photo);
+		Tap(R, 299, 320);
+		Press(Get<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Replace"));
+		Assert.Same(E.CurrentImage, Slot.Image);
+		Assert.True(Paints > 1);
 		LayoutPhoto Edited = null;
 		E.OnLayoutPhotoEdit += P => Edited = P;
 		Tap(R, 299, 320);

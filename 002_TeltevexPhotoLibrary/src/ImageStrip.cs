@@ -13,7 +13,7 @@ namespace Teltevex.Photo.Library
     /// scroll position and selected file name, so switching modes returns to where that list was
     /// left.
     /// </summary>
-    class ImageStrip : RenderControl
+    public class ImageStrip : RenderControl
     {
         private Button UpButton = new Button();
         private Button DownButton = new Button();

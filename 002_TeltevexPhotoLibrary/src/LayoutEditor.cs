@@ -21,7 +21,7 @@ namespace Teltevex.Photo.Library
     /// Touch editor for one page or spread of a Layout. The popup menus hold the element being
     /// edited, and events let the host open editors for it.
     /// </summary>
-    internal class LayoutEditor : RenderControl
+    public class LayoutEditor : RenderControl
     {
 
         public event LayoutPhotoEditHandler OnLayoutPhotoEdit;
@@ -928,13 +928,14 @@ namespace Teltevex.Photo.Library
         }
 
         /// <summary>
-        /// Puts CurrentImage into the photo. DoEvents processes pending messages, including a
-        /// repaint caused by OnNewPhoto. The UI thread is then blocked for 500 ms before the menu
+        /// Puts CurrentImage into the photo. DoEvents processes pending messages, including the
+        /// repaint that shows it. The UI thread is then blocked for 500 ms before the menu
         /// closes and the replace handler runs.
         /// </summary>
         private void MyPhotoEditMenu_OnReplace(object Sender)
         {
             MyPhotoEditMenu.MenuImage.Image = CurrentImage;
+            Invalidate();
             if (OnNewPhoto != null) OnNewPhoto(this);
             System.Windows.Forms.Application.DoEvents();
             System.Threading.Thread.Sleep(500);
@@ -1367,6 +1368,7 @@ namespace Teltevex.Photo.Library
                                         (Full && string.IsNullOrEmpty(pP.Preset) && pP.Image == null))
                                     {
                                         pP.Image = CurrentImage;
+                                        Invalidate();
                                     }
                                     else
                                     {

@@ -6,8 +6,6 @@ using Teltevex.Client.GUI.ThreadSafe;
 using Teltevex.Client.TouchGUI;
 using Button = Teltevex.Client.TouchGUI.Button;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
-
 namespace Teltevex.Photo.Library
 {
     /// <summary>
