@@ -154,4 +154,19 @@ public class KioskStartTests : IDisposable
 		finally { Form.FormClosing -= Keep; }
 		Assert.True(Closing);
 	}
+
+	[Fact]
+	public void AFreshStartLogsNoError()
+	{
+		// the program itself, started as the README starts it, with the content folder beside it
+		string Log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content/Errors.log");
+		File.Delete(Log);
+		using (System.Diagnostics.Process Kiosk = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "TeltevexPhoto.exe") { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory }))
+		{
+			Thread.Sleep(6000);
+			Assert.False(Kiosk.HasExited);
+			Kiosk.Kill();
+		}
+		Assert.False(File.Exists(Log), File.Exists(Log) ? File.ReadAllText(Log) : null);
+	}
 }

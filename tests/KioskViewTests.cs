@@ -160,11 +160,13 @@ public class KioskViewTests : IDisposable
 		{
 			Photo(Dir + "card/a.png", 300, 200, Color.Red);
 			Photo(Dir + "card/b.png", 300, 200, Color.Blue);
+			File.WriteAllText(Dir + "card/broken.jpg", "not a photo");
 			string Mount = Dir + "usb";
 			Directory.CreateDirectory(Mount);
 			Run("mkfs.ext2", "-q -F -d \"" + Dir + "card\" \"" + Dir + "usb.img\" 4M");
 			Run("mount", "-o loop \"" + Dir + "usb.img\" \"" + Mount + "\"");
-			Wait(() => Current == View && Images.Count == 2);
+			// the loading bar goes once every file has ended, the broken one too
+			Wait(() => Current == View && Images.Count == 2 && !Get<gui.Progress>(View, "MyProgress").Visible);
 			Assert.Equal(Mount, LoadMedia2.Letter);
 
 			Call(Form, "Exit");
@@ -185,8 +187,15 @@ public class KioskViewTests : IDisposable
 	{
 		KioskUI.Do(() =>
 		{
+			// set up in Printer Settings (its Apply sets both folders as shown), then a restart
 			PrinterSettings.UsePhotosFolder = true;
 			PrinterSettings.ShowFolders = true;
+			PrinterSettings.PhotosFolder = PrinterSettings.PhotosFolder;
+			PrinterSettings.Folder = PrinterSettings.Folder;
+			PrinterSettings.Save();
+			PrinterSettings.Load();
+			Assert.Equal(Dir + "My Photos/", PrinterSettings.PhotosFolder);
+			Assert.Equal(Dir + "Photo Orders\\", PrinterSettings.Folder);
 			Photo(Dir + "My Photos/a.png", 300, 200, Color.Red);
 			Photo(Dir + "My Photos/Trip/b.png", 300, 200, Color.Blue);
 			Touch(Get<Control>(Form, "MyAttract"), new Rectangle(0, 0, 10, 10));
@@ -200,6 +209,13 @@ public class KioskViewTests : IDisposable
 			Assert.Equal("b.png", Images.Get((int)Items[1]).GetFileOnly());
 			Touch(View, (Rectangle)Call(View, "GetCell", 0));
 			Assert.Null(View.Folder);
+			// an edit is printed from its edit file; the kept photo's thumbnail stays the original for the next customer
+			Touch(View, (Rectangle)Call(View, "GetCell", 1));
+			Touch(Editor, "MyColour");
+			TouchOption(4);
+			Call(Form, "MyToolbar_OnBack", Form);
+			Assert.True(File.Exists(PrinterSettings.GetEditFile(Images.Get((int)Items[1]).Filename)));
+			Assert.Null(Images.Get((int)Items[1]).EditThumb);
 		});
 	}
 
@@ -336,9 +352,10 @@ public class KioskViewTests : IDisposable
 			IntPtr D = XOpenDisplay(IntPtr.Zero);
 			XSetInputFocus(D, Form.Handle, 1, IntPtr.Zero);
 			XCloseDisplay(D);
-			foreach (gui.Key K in Get<List<gui.Key>>(Keys, "MyKeys").Where(K => K.Text == "h" || K.Text == "i").Reverse())
-				Touch(Keys, K.Bounds);
-			Wait(() => Entry.Value == "hi");
+			// Shift makes the next letter a capital and types nothing itself
+			foreach (string T in new[] { "Shift", "H", "i" })
+				Touch(Keys, Get<List<gui.Key>>(Keys, "MyKeys").Single(K => K.Text == T).Bounds);
+			Wait(() => Entry.Value == "Hi");
 			Touch(Entry, "MyOk");
 			Assert.Same(Editor, Current);
 			Assert.Contains(Enumerable.Range(0, 400).Select(X => Edited.GetPixel(X, 240)), P => P.R > 200 && P.G > 200);

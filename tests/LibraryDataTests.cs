@@ -70,6 +70,11 @@ public class LibraryDataTests : IDisposable
 		Assert.Same(S, PrinterSettings.GetOption(0));
 		PrinterSettings.IClearCopies();
 		Assert.Equal(0, PrinterSettings.GetTotalPrice(0));
+		// an orders folder of one's own ends in one "Photo Orders", also when the value read is set again
+		PrinterSettings.Folder = Dir + "Orders/";
+		Assert.Equal(Dir + "Orders/Photo Orders\\", PrinterSettings.Folder);
+		PrinterSettings.Folder = PrinterSettings.Folder;
+		Assert.Equal(Dir + "Orders/Photo Orders\\", PrinterSettings.Folder);
 	}
 
 	[Fact]
@@ -156,7 +161,7 @@ public class LibraryDataTests : IDisposable
 		LoadMedia2.Letter = Card;
 		LoadMedia2.Start();
 		LoadMedia2.OnCounted -= OnCounted;
-		Until(() => Images.Count == 3 && Images.CountVideos == 1 && Images.CountDocuments == 1);
+		Until(() => Images.Count == 3 && Images.CountVideos == 1 && Images.CountDocuments == 1 && LoadMedia2.Progress == 100);
 		Assert.Equal(5, Counted);
 		Assert.Equal(3, Images.Count);
 		Assert.Equal(1, Images.CountVideos);

@@ -71,7 +71,6 @@ namespace Teltevex.Client
 			XmlDocument Doc = new XmlDocument();
 			Doc.Load(FileName);
 			XmlElement E = Doc.DocumentElement;
-			ContentFolder = E.GetAttribute("contentfolder");
 			PinpadPosition = (PinpadPositions)Enum.Parse(typeof(PinpadPositions), E.GetAttribute("pinpadposition"));
 			AutoUpdate = bool.Parse(E.GetAttribute("autoupdate"));
 			ConfirmExit = bool.Parse(E.GetAttribute("confirmexit"));
@@ -89,7 +88,6 @@ namespace Teltevex.Client
 			XmlDocument Doc = new XmlDocument();
 			XmlElement E = Doc.CreateElement("preferences");
 			Doc.AppendChild(E);
-			E.SetAttribute("contentfolder", ContentFolder);
 			E.SetAttribute("pinpadposition", PinpadPosition.ToString());
 			E.SetAttribute("autoupdate", AutoUpdate.ToString());
 			E.SetAttribute("confirmexit", ConfirmExit.ToString());

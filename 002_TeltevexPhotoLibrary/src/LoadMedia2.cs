@@ -22,6 +22,7 @@ namespace Teltevex.Photo.Library
         private static int MyTotal = 0;
         private static int MyProgress = 0;
         private static int MyClipArtTotal = 0;
+        private static int MyEnded = 0;
 
         private static Dictionary<string, string> MyVideoFormats = LoadVideoFormats();
         private static Dictionary<string, string> MyImageFormats = LoadImageFormats();
@@ -86,7 +87,9 @@ namespace Teltevex.Photo.Library
                 {
                     Aborted = true;
                 }
-                Progress = 100;
+                // a card's files may still be loading on their threads: the last to end completes the progress
+                if (Abort || MyEnded >= Total)
+                    Progress = 100;
                 Thread.Sleep(500);
                 Application.DoEvents();
                 Images.SendUpdate();
@@ -98,6 +101,7 @@ namespace Teltevex.Photo.Library
             {
                 Teltevex.Client.User.Reports.Count("Customer");
                 Progress = 0;
+                MyEnded = 0;
                 DateTime Now = DateTime.Today;
                 if (!PrinterSettings.UsePhotosFolder || Now > LastClear)
                 {
@@ -203,6 +207,7 @@ namespace Teltevex.Photo.Library
             }
             catch
             { }
+            Ended();
         }
         private static void LoadClipArtImage(object NewImage)
         {
@@ -226,6 +231,7 @@ namespace Teltevex.Photo.Library
             }
             catch
             { }
+            Ended();
         }
         private static void LoadDocument(object NewImage)
         {
@@ -240,6 +246,17 @@ namespace Teltevex.Photo.Library
             }
             catch
             { }
+            Ended();
+        }
+        // each file counted in Total ends here, loaded or not: the last one to end, after every
+        // other file has set its figure, completes the progress and tells the screens
+        private static void Ended()
+        {
+            if (Interlocked.Increment(ref MyEnded) >= Total)
+            {
+                Progress = 100;
+                Images.SendUpdate();
+            }
         }
         private static void LoadDirectory(string Dir)
         {

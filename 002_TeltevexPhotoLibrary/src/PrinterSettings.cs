@@ -416,13 +416,13 @@ namespace Teltevex.Photo.Library
                     Folder = NewFolder.LocalPath;
                 }
                 catch { }
-                if (!Folder.EndsWith("\\"))
+                if (!Folder.EndsWith("\\") && !Folder.EndsWith("/"))
                 {
                     Folder += "\\";
                 }
                 // The getter always returns a path ending in "Photo Orders\", whether or not the
                 // stored value had it.
-                if (!Folder.EndsWith("Photo Orders\\"))
+                if (!Folder.EndsWith("Photo Orders\\") && !Folder.EndsWith("Photo Orders/"))
                 {
                     Folder += "Photo Orders\\";
                 }
@@ -431,15 +431,15 @@ namespace Teltevex.Photo.Library
             set
             {
                 string Folder = AppSettings.ContentFolder;
-                if (!Folder.EndsWith("\\"))
+                if (!Folder.EndsWith("\\") && !Folder.EndsWith("/"))
                 {
                     Folder += "\\";
                 }
-                if (!value.EndsWith("\\"))
+                if (!value.EndsWith("\\") && !value.EndsWith("/"))
                 {
                     value += "\\";
                 }
-                if (value.EndsWith("Photo Orders\\"))
+                if (value.EndsWith("Photo Orders\\") || value.EndsWith("Photo Orders/"))
                 {
                     value = value.Substring(0, value.Length - "Photo Orders\\".Length);
                 }
@@ -532,7 +532,7 @@ namespace Teltevex.Photo.Library
             set
             {
                 string Folder = AppSettings.ContentFolder;
-                if (!value.EndsWith("\\"))
+                if (!value.EndsWith("\\") && !value.EndsWith("/"))
                 {
                     value += "\\";
                 }

@@ -181,12 +181,15 @@ namespace Teltevex.Photo
 			if (MyImage == null || !MyChanged)
 				return;
 			PrinterSettings.SaveBitmap(MyBitmap, PrinterSettings.GetEditFile(MyImage.Filename));
+			MyChanged = false;
+			// the edited thumbnail is for memory (card) loads only: photos-folder photos stay for the next customer
+			if (PrinterSettings.UsePhotosFolder)
+				return;
 			if (MyImage.EditThumb != null)
 				MyImage.EditThumb.Dispose();
 			MyImage.EditThumb = Effects.Shrink(MyBitmap, 200);
 			if (MyImage.EditThumb == MyBitmap)
 				MyImage.EditThumb = (Bitmap)MyBitmap.Clone();
-			MyChanged = false;
 		}
 
 		// the edited photo replaces the current one, which goes on the undo list

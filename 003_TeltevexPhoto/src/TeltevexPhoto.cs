@@ -25,7 +25,6 @@ namespace Teltevex.Photo
 			FrameSettings.Load();
 
 			// workers
-			LoadMedia2.StartClipArt();
 			FTPUploader.Start();
 
 			// run and then destroy

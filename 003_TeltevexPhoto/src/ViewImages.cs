@@ -239,7 +239,7 @@ namespace Teltevex.Photo
 		{
 			base.OnPaint(e);
 			if (MyProgress.Visible)
-				Art.DrawTextInMiddle(e.Graphics, Language.Get("MediaLoading"), Style.DefaultBarHeight * 0.4f, Style.SymbolBrush, new Rectangle(InnerBounds.Left + Style.DefaultMargin * 2, MyProgress.Bounds.Top, MyProgress.Bounds.Left - InnerBounds.Left - Style.DefaultMargin * 3, MyProgress.Bounds.Height));
+				Art.DrawTextInMiddle(e.Graphics, Language.Get("MediaLoading"), Style.DefaultBarHeight * 0.4f, Style.TextBrush, new Rectangle(InnerBounds.Left + Style.DefaultMargin * 2, MyProgress.Bounds.Top, MyProgress.Bounds.Left - InnerBounds.Left - Style.DefaultMargin * 3, MyProgress.Bounds.Height));
 			if (Pages > 1)
 				Art.DrawTextInCenter(e.Graphics, (MyPage + 1) + " / " + Pages, Style.DefaultBarHeight * 0.5f, Style.TextBrush, new Rectangle(MyUp.Bounds.Left, MyUp.Bounds.Bottom, MyDown.Bounds.Right - MyUp.Bounds.Left, Style.DefaultBarHeight));
 			int NameHeight = PrinterSettings.ShowFileNames ? (int)(Style.DefaultBarHeight * 0.5f) : 0;

@@ -1,7 +1,8 @@
 namespace Teltevex.Client.TouchGUI
 {
 	/// <summary>
-	/// A key of the touch keyboards: a button that raises OnSendKey with its SendKeys text as Sender.
+	/// A key of the touch keyboards: a button that raises OnSendKey with its SendKeys text as Sender,
+	/// when it has one.
 	/// </summary>
 	public class Key : Button
 	{
@@ -18,7 +19,7 @@ namespace Teltevex.Client.TouchGUI
 
 		private void Key_OnClick(object Sender)
 		{
-			if (OnSendKey != null)
+			if (OnSendKey != null && Send != "")
 				OnSendKey(Send);
 		}
 	}

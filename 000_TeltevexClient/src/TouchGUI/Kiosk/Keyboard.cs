@@ -11,12 +11,12 @@ namespace Teltevex.Client.TouchGUI
 	/// </summary>
 	public class Keyboard : RenderContainer
 	{
-		// each row's keys, with "|" between the text shown and the SendKeys text where they differ
+		// each row's keys, with "|" between the text shown and the SendKeys text where they differ (Shift sends none)
 		private static string[][] Rows = {
 			new string[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "0", "\u2190|{BACKSPACE}" },
 			new string[] { "q", "w", "e", "r", "t", "y", "u", "i", "o", "p", "'" },
 			new string[] { "a", "s", "d", "f", "g", "h", "j", "k", "l", "-", "Enter|{ENTER}" },
-			new string[] { "Shift", "z", "x", "c", "v", "b", "n", "m", ",", ".", "@" },
+			new string[] { "Shift|", "z", "x", "c", "v", "b", "n", "m", ",", ".", "@" },
 			new string[] { " " } };
 
 		private List<Key> MyKeys = new List<Key>();
@@ -32,7 +32,7 @@ namespace Teltevex.Client.TouchGUI
 				{
 					string[] Parts = Text.Split('|');
 					Key K = new Key(Parts[0], Parts[Parts.Length - 1]);
-					if (Text == "Shift")
+					if (Parts[0] == "Shift")
 						K.OnClick += new SimpleEventHandler(Shift_OnClick);
 					else if (Text.Length == 1 && char.IsLetter(Text[0]))
 						K.OnClick += new SimpleEventHandler(Letter_OnClick);
