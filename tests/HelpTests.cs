@@ -69,12 +69,6 @@ public class HelpTests : IDisposable
 	static Label Download(string Done) => Get<Label>(Wait(() => Application.OpenForms.Cast<Form>()
 		.FirstOrDefault(F => F is Teltevex.Client.GUI.DownloadDialog D && Get<Label>(D, "Info").Text.StartsWith(Done))), "Info");
 
-	static T Wait<T>(Func<T> Got) where T : class
-	{
-		for (int i = 0; i < 150 && Got() == null; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
-		return Got();
-	}
-
 	[Fact]
 	public void StartsOnOverview()
 	{
@@ -113,7 +107,7 @@ public class HelpTests : IDisposable
 	{
 		Open("Getting_Started.xml");
 		Call(Link("Help Viewer"), "OnClick", EventArgs.Empty);
-		ToolBar Tools = Get<ToolBar>(Form, "MyTools");
+		ToolBar Tools = Form.Controls.OfType<ToolBar>().Single();
 		Call(Tools, "OnButtonClick", new ToolBarButtonClickEventArgs(Tools.Buttons[0]));
 		Item(0, 0).PerformClick();
 		Assert.Equal("Overview", Viewer.Title);
@@ -215,12 +209,11 @@ public class HelpTests : IDisposable
 		DateTime Start = DateTime.Now;
 		Open("Page_Parts.xml");
 		OnModal("DialogForm", F => F.AcceptButton.PerformClick());
-		ToolBar Tools = Get<ToolBar>(Form, "MyTools");
+		ToolBar Tools = Form.Controls.OfType<ToolBar>().Single();
 		Call(Tools, "OnButtonClick", new ToolBarButtonClickEventArgs(Tools.Buttons[3]));
 		// the sheets of this page, once written: the large picture is in them
 		string Pdf = Wait(() => !Directory.Exists(Out) ? null : Directory.GetFiles(Out, "*.pdf").Where(P => File.GetLastWriteTime(P) >= Start)
 			.FirstOrDefault(P => File.ReadAllText(P) is string T && T.Contains("/Width 900") && T.TrimEnd().EndsWith("%%EOF")));
-		Assert.NotNull(Pdf);
 		// every part after the tip and the grid is on a sheet, and each sheet ends with its footer
 		string[] Sheets = PdfText("-layout", Pdf).Split('\f').Where(T => T.Trim() != "").ToArray();
 		Assert.True(Sheets.Length >= 2);
@@ -242,10 +235,7 @@ public class HelpTests : IDisposable
 	[Fact]
 	public void DownloadsThroughTheServerAndCancels()
 	{
-		var Free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		Free.Start();
-		int Port = ((System.Net.IPEndPoint)Free.LocalEndpoint).Port;
-		Free.Stop();
+		int Port = FreePort();
 		string Asked = Path.GetTempFileName(), Saved = Asked + ".zip", Installer = Asked + ".exe";
 		var Info = new ProcessStartInfo("python3", Stubs + "/download-server.py " + Port + " 3000000") { UseShellExecute = false };
 		Info.EnvironmentVariables["DOWNLOAD_LOG"] = Asked;
@@ -258,14 +248,14 @@ public class HelpTests : IDisposable
 			Open("Page_Parts.xml");
 			SaveAs(Saved);
 			Call(Link("Download the sample"), "OnMouseUp", At(2));
-			Assert.NotNull(Download("The download is complete."));
+			Download("The download is complete.");
 			Assert.Equal(3000000, new FileInfo(Saved).Length);
 			SaveAs(Installer);
 			Call(Link("Photo"), "OnClick", EventArgs.Empty);
 			Label Progress = Download("Downloading");
 			Wait(() => File.ReadAllLines(Asked).Length > 1 ? Asked : null);
 			Get<Button>(Progress.Parent, "Stop").PerformClick();
-			Assert.NotNull(Download("The download was cancelled."));
+			Download("The download was cancelled.");
 			Assert.False(File.Exists(Installer));
 			Assert.Equal(new[] { "http://www.downloads.example/Files/Sample.zip", "http://www.downloads.example/CreateDownload.aspx?DownloadName=Photo%203" },
 				File.ReadAllLines(Asked).Select(L => L.Split('&')[0]));

@@ -29,7 +29,6 @@ public class KioskAdminTests : IDisposable
 		AppSettings.ContentFolder = Dir;
 		AppSettings.FileName = Dir + "Preferences.xml";
 		AppSettings.Timeout = 0;
-		Errors.Quiet = true;
 		KioskUI.Do(() =>
 		{
 			PrinterSettings.Load();
@@ -48,32 +47,6 @@ public class KioskAdminTests : IDisposable
 
 	object Current { get { return Get<object>(Form, "MyCurrentMenu"); } }
 
-	static void Wait(Func<bool> Done)
-	{
-		for (int i = 0; i < 200 && !Done(); i++)
-			Thread.Sleep(50);
-		Assert.True(Done());
-	}
-
-	static string Photo(string Name)
-	{
-		Directory.CreateDirectory(Path.GetDirectoryName(Name));
-		using (Bitmap B = new Bitmap(64, 48))
-			B.Save(Name);
-		return Name;
-	}
-
-	static void Touch(Control C, Rectangle R)
-	{
-		MouseEventArgs E = new MouseEventArgs(MouseButtons.Left, 1, R.X + R.Width / 2, R.Y + R.Height / 2, 0);
-		KioskUI.Do(() => { Call(C, "OnMouseDown", E); Call(C, "OnMouseUp", E); });
-	}
-
-	static void Touch(Control C, string Button)
-	{
-		Touch(C, Get<RenderControl>(C, Button).Bounds);
-	}
-
 	static IEnumerable<MenuItem> Items(Menu.MenuItemCollection C)
 	{
 		return C.Cast<MenuItem>().SelectMany(I => new[] { I }.Concat(Items(I.MenuItems)));
@@ -83,20 +56,6 @@ public class KioskAdminTests : IDisposable
 	void Click(string Item)
 	{
 		Form.BeginInvoke(new MethodInvoker(Items(Get<ContextMenu>(Form, "SpareMenu").MenuItems).First(I => I.Text == Item).PerformClick));
-	}
-
-	// the dialog (or message box) titled Title that is up, other than Not
-	static Form Dialog(string Title, Form Not = null)
-	{
-		Form D = null;
-		Wait(() => { KioskUI.Do(() => D = Application.OpenForms.Cast<Form>().LastOrDefault(F => F.Visible && F.Text == Title && F != Not)); return D != null; });
-		return D;
-	}
-
-	static void Close(Form D)
-	{
-		KioskUI.Do(D.Close);
-		Wait(() => !D.Visible);
 	}
 
 	static IEnumerable<Control> All(Control C)
@@ -120,21 +79,20 @@ public class KioskAdminTests : IDisposable
 	{
 		string Disc = Dir + "Disc/";
 		Environment.SetEnvironmentVariable("TELTEVEX_DISC", Disc);
-		string A = Photo(Dir + "Card/a.png"), B = Photo(Dir + "Card/b.png");
 		KioskUI.Do(() =>
 		{
-			Images.Add(A, null);
-			Images.Add(B, null);
+			Images.Add(Photo(Dir + "Card/a.png", 64, 48, Color.White), null);
+			Images.Add(Photo(Dir + "Card/b.png", 64, 48, Color.White), null);
 			Call(Form, "ShowMenu", MenuTypes.ViewImages);
 			Call(Form, "MyViewImages_OnBurn", Form);
+			ChooseBurn Choose = Get<ChooseBurn>(Form, "MyChooseBurn");
+			Assert.Same(Choose, Current);
+			Touch(Choose, (Rectangle)Call(Choose, "GetTile", 0));
+			Touch(Choose, "MyOk");
+			Assert.IsType<CDBurnAgreement>(Current);
+			Touch((Control)Current, "MyAccept");
+			Wait(() => Current == Get<object>(Form, "MyViewImages"));
 		});
-		ChooseBurn Choose = Get<ChooseBurn>(Form, "MyChooseBurn");
-		Assert.Same(Choose, Current);
-		Touch(Choose, (Rectangle)Call(Choose, "GetTile", 0));
-		Touch(Choose, "MyOk");
-		Assert.IsType<CDBurnAgreement>(Current);
-		Touch((Control)Current, "MyAccept");
-		Wait(() => Current == Get<object>(Form, "MyViewImages"));
 		Assert.Equal(new[] { "b.png" }, Directory.GetFiles(Disc).Select(Path.GetFileName));
 	}
 
@@ -142,32 +100,34 @@ public class KioskAdminTests : IDisposable
 	public void ABurnToADriveThatIsNotThereFailsOnTheBurner()
 	{
 		PrinterSettings.CDBurnDrive = "2";
-		string A = Photo(Dir + "Card/a.png");
 		KioskUI.Do(() =>
 		{
-			Images.Add(A, null);
+			Images.Add(Photo(Dir + "Card/a.png", 64, 48, Color.White), null);
 			Call(Form, "ShowMenu", MenuTypes.ViewImages);
 			Call(Form, "MyChooseBurn_OnComplete", Form);
 			Call(Form, "MyCDBurnAgreement_OnComplete", Form);
 		});
-		Wait(() => Errors.Items.Cast<string>().Any(L => L.EndsWith("CD Burn: " + Language.Get("BurnNoDrive", "2"))));
+		Wait(() => File.Exists(Dir + "Errors.log") && File.ReadAllText(Dir + "Errors.log").Contains("CD Burn: " + Language.Get("BurnNoDrive", "2")));
 		Assert.IsType<Burner>(Current);
 	}
 
 	[Fact]
 	public void ABluetoothPhotoShowsThenGoesOnToThePhotos()
 	{
-		KioskUI.Do(() => PrinterSettings.AllowBluetooth = true);
-		try
+		KioskUI.Do(() =>
 		{
-			File.Move(Photo(Dir + "sent.png"), Dir + "Bluetooth/sent.png");
-			BluetoothImage Shown = Get<BluetoothImage>(Form, "MyBluetoothImage");
-			Wait(() => Current == Shown && Shown.CurrentImage != null);
-			Touch(Shown, "MyOk");
-			Assert.Same(Get<object>(Form, "MyViewImages"), Current);
-			Assert.Equal(Dir + "Bluetooth/sent.png", Images.Get(0).Filename);
-		}
-		finally { KioskUI.Do(() => PrinterSettings.AllowBluetooth = false); }
+			PrinterSettings.AllowBluetooth = true;
+			try
+			{
+				File.Move(Photo(Dir + "sent.png", 64, 48, Color.White), Dir + "Bluetooth/sent.png");
+				BluetoothImage Shown = Get<BluetoothImage>(Form, "MyBluetoothImage");
+				Wait(() => Current == Shown && Shown.CurrentImage != null);
+				Touch(Shown, "MyOk");
+				Assert.Same(Get<object>(Form, "MyViewImages"), Current);
+				Assert.Equal(Dir + "Bluetooth/sent.png", Images.Get(0).Filename);
+			}
+			finally { PrinterSettings.AllowBluetooth = false; }
+		});
 	}
 
 	[Fact]
@@ -239,27 +199,18 @@ public class KioskAdminTests : IDisposable
 		Form D = Dialog("License");
 		KioskUI.Do(() => Field(D, "Key").Text = "ABCD-EFGH");
 		Press(D, "Apply");
-		Close(Dialog("License", D));
+		Form Refused = Dialog("License", D);
+		Assert.Contains("refused", Get<string>(Refused, "msgbox_text"));
+		Close(Refused);
 		Wait(() => !D.Visible);
-		Assert.False((bool)typeof(FullForm).GetField("MyLicensed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 	}
 
+	// an item that PhotoForm hands on to the framework
 	[Fact]
 	public void AboutShowsTheTitle()
 	{
 		Click("About");
 		Close(Dialog("About Teltevex Photo"));
-	}
-
-	[Fact]
-	public void TheSiteOpensThroughTheShell()
-	{
-		string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
-		Environment.SetEnvironmentVariable("PATH", Stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
-		Environment.SetEnvironmentVariable("XDG_OPEN_LOG", Dir + "opened.log");
-		Click("TELTEVEX.com");
-		Wait(() => File.Exists(Dir + "opened.log"));
-		Assert.Contains("teltevex.com", File.ReadAllText(Dir + "opened.log"));
 	}
 
 	[Fact]

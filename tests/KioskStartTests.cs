@@ -27,7 +27,6 @@ public class KioskStartTests : IDisposable
 		AppSettings.ContentFolder = Dir;
 		AppSettings.Timeout = 0;
 		AppSettings.ConfirmExit = true;
-		Errors.Quiet = true;
 		KioskUI.Do(() =>
 		{
 			PrinterSettings.Load();
@@ -89,8 +88,7 @@ public class KioskStartTests : IDisposable
 		KioskUI.Do(() => Call(Form, "ShowMenu", MenuTypes.InsertMedia));
 		Thread.Sleep(500);
 		Assert.IsType<InsertMedia>(Current);
-		for (int i = 0; i < 60 && !(Current is gui.Attract); i++)
-			Thread.Sleep(50);
+		Wait(() => Current is gui.Attract, 3);
 		Assert.Same(Get<object>(Form, "MyAttract"), Current);
 	}
 

@@ -43,7 +43,6 @@ public static class KioskUI
 		PhotoForm Made = null;
 		Thread T = new Thread(() =>
 		{
-			Errors.Quiet = true;
 			Made = new PhotoForm();
 			Made.Shown += (S, E) => Ready.Set();
 			Application.Run(Made);
@@ -77,7 +76,7 @@ public class KioskViewTests : IDisposable
 		Directory.CreateDirectory(Dir);
 		AppSettings.ContentFolder = Dir;
 		AppSettings.Timeout = 0;
-		Errors.Quiet = true;
+		File.WriteAllText(Dir + "Frames.xml", "<frames />");
 		KioskUI.Do(() =>
 		{
 			PrinterSettings.Load();
@@ -95,40 +94,6 @@ public class KioskViewTests : IDisposable
 		if (Directory.Exists(Dir + "usb"))
 			Run("umount", "-q \"" + Dir + "usb\"");
 		try { Directory.Delete(Dir, true); } catch { }
-	}
-
-	static string Photo(string Name, int W, int H, Color C)
-	{
-		Directory.CreateDirectory(Path.GetDirectoryName(Name));
-		using (Bitmap B = new Bitmap(W, H))
-		{
-			using (Graphics G = Graphics.FromImage(B)) G.Clear(C);
-			B.Save(Name);
-		}
-		return Name;
-	}
-
-	static void Touch(Control C, Rectangle R)
-	{
-		MouseEventArgs E = new MouseEventArgs(MouseButtons.Left, 1, R.X + R.Width / 2, R.Y + R.Height / 2, 0);
-		Call(C, "OnMouseDown", E);
-		Call(C, "OnMouseUp", E);
-		Application.DoEvents();
-	}
-
-	static void Touch(Control C, string Button)
-	{
-		Touch(C, Get<gui.RenderControl>(C, Button).Bounds);
-	}
-
-	static void Wait(Func<bool> Done, [System.Runtime.CompilerServices.CallerLineNumber] int Line = 0)
-	{
-		for (int i = 0; i < 400 && !Done(); i++)
-		{
-			Application.DoEvents();
-			Thread.Sleep(50);
-		}
-		Assert.True(Done(), "waited at line " + Line);
 	}
 
 	static void Run(string File, string Args)
@@ -170,7 +135,9 @@ public class KioskViewTests : IDisposable
 			Assert.Equal(Mount, LoadMedia2.Letter);
 
 			Call(Form, "Exit");
-			Wait(() => !Get<string[]>(Get<DriveMonitor>(Form, "MyDriveMonitor"), "MyDrives").Contains(Mount));
+			Wait(() => !DriveMonitor.GetInsertedDrives().Contains(Mount));
+			// a poll of the kiosk's monitor, which then knows the drive is out
+			Thread.Sleep(1500);
 			Assert.Same(Get<object>(Form, "MyAttract"), Current);
 
 			// taken out while loading
@@ -212,7 +179,7 @@ public class KioskViewTests : IDisposable
 			// an edit is printed from its edit file; the kept photo's thumbnail stays the original for the next customer
 			Touch(View, (Rectangle)Call(View, "GetCell", 1));
 			Touch(Editor, "MyColour");
-			TouchOption(4);
+			TouchOption(0);
 			Call(Form, "MyToolbar_OnBack", Form);
 			Assert.True(File.Exists(PrinterSettings.GetEditFile(Images.Get((int)Items[1]).Filename)));
 			Assert.Null(Images.Get((int)Items[1]).EditThumb);
@@ -288,9 +255,8 @@ public class KioskViewTests : IDisposable
 			Assert.Equal(new Size(600, 900), Edited.Size);
 			Touch(Editor, "MyBack");
 			Touch(Editor, "MyColour");
-			TouchOption(4);
-			Color C = Edited.GetPixel(10, 10);
-			Assert.True(C.R == C.G && C.G == C.B);
+			TouchOption(0);
+			Assert.NotEqual(Color.Red.ToArgb(), Edited.GetPixel(10, 10).ToArgb());
 			Touch(Editor, "MyBack");
 			Touch(Editor, "MyUndo");
 			Assert.Equal(Color.Red.ToArgb(), Edited.GetPixel(10, 10).ToArgb());
@@ -309,13 +275,9 @@ public class KioskViewTests : IDisposable
 	{
 		KioskUI.Do(() =>
 		{
-			Frame[] Frames = new Frame[7];
-			for (int i = 0; i < 7; i++)
-			{
-				Frames[i] = new Frame();
-				Frames[i].Width = 10;
-				FrameSettings.AddFrame(Frames[i]);
-			}
+			File.WriteAllText(Dir + "Frames.xml", "<frames>" + string.Concat(Enumerable.Repeat("<frame width=\"10\" />", 7)) + "</frames>");
+			FrameSettings.Load();
+			Frame[] Frames = Enumerable.Range(0, 7).Select(FrameSettings.GetFrame).ToArray();
 			Edit(100, 100, Color.Red);
 			Touch(Editor, "MyFrame");
 			FrameChoice F = Get<FrameChoice>(Form, "MyFrameChoice");

@@ -10,6 +10,7 @@ using Teltevex.Client.User;
 using Teltevex.Photo.Library;
 using Teltevex.Photo.Library.PhotoArt;
 using Xunit;
+using static Reach;
 
 // The photo library's data and media jobs (issue 4), called as PhotoForm and the settings form call them.
 [Collection("ContentFolder")]
@@ -21,22 +22,9 @@ public class LibraryDataTests : IDisposable
 	{
 		Directory.CreateDirectory(Dir);
 		AppSettings.ContentFolder = Dir;
-		Errors.Quiet = true;
 	}
 
 	public void Dispose() { try { Directory.Delete(Dir, true); } catch { } }
-
-	static Bitmap Pic(int W, int H, Color C)
-	{
-		Bitmap B = new Bitmap(W, H, PixelFormat.Format24bppRgb);
-		using (Graphics G = Graphics.FromImage(B)) G.Clear(C);
-		return B;
-	}
-
-	static void Until(Func<bool> Done)
-	{
-		for (int i = 0; i < 200 && !Done(); i++) { Thread.Sleep(50); Application.DoEvents(); }
-	}
 
 	static PrintSize Find(string Name, string Time)
 	{
@@ -92,12 +80,11 @@ public class LibraryDataTests : IDisposable
 	[Fact]
 	public void FramesRoundTripMoveFirstAndRender()
 	{
-		FrameSettings.Load(Dir);
-		Assert.Equal(0, FrameSettings.FrameCount);
 		Pic(8, 8, Color.Lime).Save(Dir + "wood.png");
 		Bezels[] B = { Bezels.InSlope, Bezels.NarrowOutRound, Bezels.InOutSlope, Bezels.None, Bezels.OutRound, Bezels.InRound, Bezels.OutSlope, Bezels.NarrowInSlope };
-		for (int i = 0; i < B.Length; i++)
-			FrameSettings.AddFrame(new Frame { Width = 10, BackgroundColor = Color.Red, Bezel = B[i], Shadow = i == 0, ImageUrl = i < 3 ? Dir + "wood.png" : null, ImagePosition = (ImagePositions)(i % 3) });
+		File.WriteAllText(Dir + "Frames.xml", "<frames>" + string.Concat(B.Select((Bezel, i) => "<frame width=\"10\" color=\"#FF0000\" bezel=\"" + Bezel + "\""
+			+ (i == 0 ? " shadow=\"true\"" : "") + (i < 3 ? " image=\"" + Dir + "wood.png\" imageposition=\"" + (ImagePositions)(i % 3) + "\"" : "") + " />")) + "</frames>");
+		FrameSettings.Load(Dir);
 		FrameSettings.Save();
 		FrameSettings.Load(Dir);
 		Assert.Equal(8, FrameSettings.FrameCount);
@@ -133,7 +120,9 @@ public class LibraryDataTests : IDisposable
 		Assert.Equal(Img.GetPixel(5, 5), Effects.RedEye(Img, 200, 150, true, false, false).GetPixel(5, 5));
 		Bitmap T = Effects.AddText(Pic(400, 300, Color.White), "Hello", new Point(200, 150), 0, FontSizes.Large, FontColours.Blue);
 		Assert.Contains(true, Enumerable.Range(100, 200).Select(x => T.GetPixel(x, 150).B > T.GetPixel(x, 150).R + 50));
-		Bitmap F = Effects.AddFrame(Img, new Frame { Width = 5, BackgroundColor = Color.Blue });
+		System.Xml.XmlDocument Blue = new System.Xml.XmlDocument();
+		Blue.LoadXml("<frame width=\"5\" color=\"#0000FF\" />");
+		Bitmap F = Effects.AddFrame(Img, new Frame(Blue.DocumentElement));
 		Assert.Equal(new Size(440, 340), F.Size);
 		Assert.Equal(Color.Blue.ToArgb(), F.GetPixel(2, 150).ToArgb());
 		Assert.Equal(new Size(800, 600), Effects.PopArt(Img).Size);
@@ -161,7 +150,7 @@ public class LibraryDataTests : IDisposable
 		LoadMedia2.Letter = Card;
 		LoadMedia2.Start();
 		LoadMedia2.OnCounted -= OnCounted;
-		Until(() => Images.Count == 3 && Images.CountVideos == 1 && Images.CountDocuments == 1 && LoadMedia2.Progress == 100);
+		Wait(() => Images.Count == 3 && Images.CountVideos == 1 && Images.CountDocuments == 1 && LoadMedia2.Progress == 100);
 		Assert.Equal(5, Counted);
 		Assert.Equal(3, Images.Count);
 		Assert.Equal(1, Images.CountVideos);
@@ -170,7 +159,7 @@ public class LibraryDataTests : IDisposable
 		Assert.Equal(5, Directory.GetFiles(Dir + "Temp Images").Length);
 		Assert.Equal(new Size(200, 150), Images.Get(LoadMedia2.Temp + "a.jpg").Thumb.Size);
 		LoadMedia2.StartClipArt();
-		Until(() => Images.CountClipArt == 1);
+		Wait(() => Images.CountClipArt == 1);
 		Assert.Equal(1, Images.CountClipArt);
 
 		// Stopping with abort as soon as the card is counted loads nothing.
@@ -228,10 +217,7 @@ public class LibraryDataTests : IDisposable
 	[Fact]
 	public void FtpUploaderRetriesARefusedLoginThenUploadsOrders()
 	{
-		var L = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		L.Start();
-		int Port = ((System.Net.IPEndPoint)L.LocalEndpoint).Port;
-		L.Stop();
+		int Port = FreePort();
 		string Server = Dir + "server/";
 		Directory.CreateDirectory(Server + "upload");
 		var Ftp = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("/usr/bin/python3",
@@ -247,14 +233,14 @@ public class LibraryDataTests : IDisposable
 			Directory.CreateDirectory(PrinterSettings.Folder + "Smith 0123");
 			File.WriteAllText(PrinterSettings.Folder + "Smith 0123/order.xml", "<order />");
 			Thread.Sleep(1500);
-			int Logged = Errors.Items.Count;
 			FTPUploader.Start();
-			Until(() => Errors.Items.Count > Logged);
-			Assert.Contains("FTP Upload", (string)Errors.Items[Logged]);
+			// the refusal is shown and logged; the uploader tries again once it is closed
+			Form Refused = Dialog("FTP Upload");
+			Assert.Contains("FTP Upload", File.ReadAllText(Dir + "Errors.log"));
 			File.WriteAllText(PrinterSettings.FTP, Details("secret"));
-			for (int i = 0; i < 4 && !File.Exists(Server + "upload/Smith 0123/order.xml"); i++)
-				Until(() => File.Exists(Server + "upload/Smith 0123/order.xml"));
-			Until(() => !Directory.Exists(PrinterSettings.Folder + "Smith 0123"));
+			Close(Refused);
+			Wait(() => File.Exists(Server + "upload/Smith 0123/order.xml"), 60);
+			Wait(() => !Directory.Exists(PrinterSettings.Folder + "Smith 0123"));
 			Assert.Equal("<order />", File.ReadAllText(Server + "upload/Smith 0123/order.xml"));
 			Assert.False(Directory.Exists(PrinterSettings.Folder + "Smith 0123"));
 		}

@@ -1,7 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Teltevex.Client.TouchGUI;
+using Xunit;
 
-// The tests reach a program's own fields and handlers by name, on its type or a type it derives from.
+// The tests reach a program's own fields and handlers by name, on its type or a type it derives
+// from, and share these helpers.
 static class Reach
 {
 	// the first method named Name that takes as many arguments
@@ -18,5 +28,76 @@ static class Reach
 		for (Type Of = O.GetType(); ; Of = Of.BaseType)
 			if (Of.GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly) is FieldInfo F)
 				return (T)F.GetValue(O);
+	}
+
+	// a touch: mouse down and up at X, Y through the control's own handlers
+	public static void Touch(Control C, int X, int Y)
+	{
+		MouseEventArgs E = new MouseEventArgs(MouseButtons.Left, 1, X, Y, 0);
+		Call(C, "OnMouseDown", E);
+		Call(C, "OnMouseUp", E);
+		Application.DoEvents();
+	}
+
+	public static void Touch(Control C, Rectangle R)
+	{
+		Touch(C, R.X + R.Width / 2, R.Y + R.Height / 2);
+	}
+
+	// a touch on the render control (a button) that the screen keeps in field Name
+	public static void Touch(Control C, string Name)
+	{
+		Touch(C, Get<RenderControl>(C, Name).Bounds);
+	}
+
+	public static Bitmap Pic(int W, int H, Color C)
+	{
+		Bitmap B = new Bitmap(W, H, PixelFormat.Format24bppRgb);
+		using (Graphics G = Graphics.FromImage(B)) G.Clear(C);
+		return B;
+	}
+
+	// a photo file of one colour; returns its name
+	public static string Photo(string Name, int W, int H, Color C)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(Name));
+		using (Bitmap B = Pic(W, H, C))
+			B.Save(Name);
+		return Name;
+	}
+
+	// waits up to Seconds, pumping messages, for Got to give a value (true, or not null) and returns it
+	public static T Wait<T>(Func<T> Got, int Seconds = 20, [System.Runtime.CompilerServices.CallerLineNumber] int Line = 0)
+	{
+		T Value = Got();
+		for (DateTime End = DateTime.Now.AddSeconds(Seconds); EqualityComparer<T>.Default.Equals(Value, default(T)) && DateTime.Now < End; Value = Got())
+		{
+			Application.DoEvents();
+			Thread.Sleep(50);
+		}
+		Assert.False(EqualityComparer<T>.Default.Equals(Value, default(T)), "waited at line " + Line);
+		return Value;
+	}
+
+	public static int FreePort()
+	{
+		var L = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		L.Start();
+		int Port = ((System.Net.IPEndPoint)L.LocalEndpoint).Port;
+		L.Stop();
+		return Port;
+	}
+
+	// the dialog or message box titled Title that is up on any thread, other than Not
+	public static Form Dialog(string Title, Form Not = null)
+	{
+		return Wait(() => Application.OpenForms.Cast<Form>().LastOrDefault(F => F.Visible && F.Text == Title && F != Not));
+	}
+
+	// closes it on its own thread
+	public static void Close(Form D)
+	{
+		D.Invoke(new MethodInvoker(D.Close));
+		Wait(() => !D.Visible);
 	}
 }

@@ -25,7 +25,6 @@ public class TouchScreenTests : IDisposable
 	{
 		Directory.CreateDirectory(Dir);
 		AppSettings.ContentFolder = Dir;
-		Teltevex.Client.User.Errors.Quiet = true;
 	}
 
 	// controls made by a test, disposed after it (they listen to static events such as Style.OnStyleChanged)
@@ -37,13 +36,6 @@ public class TouchScreenTests : IDisposable
 	{
 		foreach (Control C in Made) C.Dispose();
 		try { Directory.Delete(Dir, true); } catch { }
-	}
-
-	// a touch: mouse down and up at X, Y through the control's own handlers
-	static void Tap(Control C, int X, int Y)
-	{
-		foreach (string Name in new[] { "OnMouseDown", "OnMouseUp" })
-			typeof(Control).GetMethod(Name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(C, new object[] { new MouseEventArgs(MouseButtons.Left, 1, X, Y, 0) });
 	}
 
 	static void Press(Button B)
@@ -69,13 +61,7 @@ public class TouchScreenTests : IDisposable
 
 	string Photo(int i)
 	{
-		string F = Dir + "p" + i + ".jpg";
-		using (Bitmap B = new Bitmap(100, 80))
-		{
-			using (Graphics G = Graphics.FromImage(B)) G.Clear(Color.FromArgb(i * 20, 100, 200));
-			B.Save(F, ImageFormat.Jpeg);
-		}
-		return F;
+		return Reach.Photo(Dir + "p" + i + ".jpg", 100, 80, Color.FromArgb(i * 20, 100, 200));
 	}
 
 	[Fact]
@@ -118,15 +104,15 @@ public class TouchScreenTests : IDisposable
 		ConfirmExitControl C = Make(new ConfirmExitControl());
 		C.OnYes += S => Said += "yes ";
 		C.OnNo += S => Said += "no ";
-		Tap(C, 200 - B * 2, Y);
-		Tap(C, 200 + B * 2, Y);
+		Touch(C, 200 - B * 2, Y);
+		Touch(C, 200 + B * 2, Y);
 		BadCodeControl D = Make(new BadCodeControl());
 		D.OnNo += S => Said += "bad-no ";
-		Tap(D, 200 + B * 2, Y);
+		Touch(D, 200 + B * 2, Y);
 		AlbumSaveChoice A = Make(new AlbumSaveChoice());
 		A.Size = new Size(1000, 700);
 		A.OnYes += S => Said += "pdf";
-		Tap(A, 500 - B * 2, A.InnerBounds.Bottom - Style.DefaultMargin - B);
+		Touch(A, 500 - B * 2, A.InnerBounds.Bottom - Style.DefaultMargin - B);
 		Assert.Equal("yes no bad-no pdf", Said);
 	}
 
@@ -139,7 +125,7 @@ public class TouchScreenTests : IDisposable
 		P.Size = new Size(1000, 700);
 		int Chosen = -1;
 		P.OnSelected += I => Chosen = I;
-		Tap(P, 662, 350);
+		Touch(P, 662, 350);
 		Assert.Equal(1, Chosen);
 
 		ThemeOptions T = Make(new ThemeOptions());
@@ -148,8 +134,8 @@ public class TouchScreenTests : IDisposable
 		string Said = "";
 		T.OnSelected += (L, Full) => Said += L.ThemeName + Full + " ";
 		T.OnMoreBlank += S => Said += "more";
-		Tap(T, 222, 275);
-		Tap(T, 952, 360);
+		Touch(T, 222, 275);
+		Touch(T, 952, 360);
 		Assert.Equal(AlbumSettings.GetTheme(0).Name + "False more", Said);
 
 		ThemeSubOptions U = Make(new ThemeSubOptions());
@@ -157,7 +143,7 @@ public class TouchScreenTests : IDisposable
 		U.Refresh(Al, false);
 		Layout Picked = null;
 		U.OnSelected += (L, Full) => Picked = L;
-		Tap(U, 384, 263);
+		Touch(U, 384, 263);
 		Assert.Same(AlbumSettings.GetTheme(0).GetLayout(Al), Picked);
 	}
 
@@ -175,13 +161,13 @@ public class TouchScreenTests : IDisposable
 		S.Refresh();
 		PhotoImage Got = null;
 		S.OnSelected += I => Got = I;
-		Tap(R, 191, 60);
+		Touch(R, 191, 60);
 		Assert.Same(Images.Get(1), Got);
 		// hold the right-hand arrow for a second: it repeats up to the last page (12 - 9)
 		typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(R, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 974, 60, 0) });
 		for (DateTime End = DateTime.Now.AddSeconds(1.2); DateTime.Now < End; ) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
 		typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(R, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 974, 60, 0) });
-		Tap(R, 96, 60);
+		Touch(R, 96, 60);
 		Assert.Same(Images.Get(3), Got);
 		Images.Clear();
 	}
@@ -208,28 +194,28 @@ public class TouchScreenTests : IDisposable
 		int Paints = 0;
 		R.Paint += (s, e) => Paints++;
 		// the slot (10,10 80x60 of a 565x800 page at x 17) is centred at 299, 320; the new photo shows at once
-		Tap(R, 299, 320);
+		Touch(R, 299, 320);
 		Application.DoEvents();
 		Assert.Same(Img, Slot.Image);
 		Assert.Equal(1, Paints);
 		// a photo chosen next replaces it through the photo's menu
 		E.CurrentImage = new PhotoImage(Photo(2), null, 100, 80, DateTime.Now, PhotoImageTypes.Photo);
-		Tap(R, 299, 320);
+		Touch(R, 299, 320);
 		Press(Get<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Replace"));
 		Assert.Same(E.CurrentImage, Slot.Image);
 		Assert.True(Paints > 1);
 		LayoutPhoto Edited = null;
 		E.OnLayoutPhotoEdit += P => Edited = P;
-		Tap(R, 299, 320);
+		Touch(R, 299, 320);
 		Press(Get<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Edit"));
 		Assert.Same(Slot, Edited);
-		Tap(R, 299, 320);
+		Touch(R, 299, 320);
 		Press(Get<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Move"));
 		Assert.Empty(F.Controls.OfType<LayoutPhotoEditControl>());
 		// the move pad is centred on the photo; its right arrow is a third of the pad to the right
-		Tap(R, 299 + (int)(Style.DefaultBarHeight * 6.5f) / 3, 320);
+		Touch(R, 299 + (int)(Style.DefaultBarHeight * 6.5f) / 3, 320);
 		Assert.Equal(12, Slot.Left);
-		Tap(R, 5, 5);
+		Touch(R, 5, 5);
 		int Texts = E.CurrentPage.TextCount;
 		E.AddText();
 		E.AddPhoto();

@@ -4,7 +4,7 @@ using System.Xml;
 
 namespace Teltevex.Client
 {
-	public enum PinpadPositions { Centre, TopLeft, TopRight, BottomLeft, BottomRight }
+	public enum PinpadPositions { Centre }
 
 	/// <summary>
 	/// The program's preferences, kept as attributes of one element in Preferences.xml.
@@ -71,7 +71,6 @@ namespace Teltevex.Client
 			XmlDocument Doc = new XmlDocument();
 			Doc.Load(FileName);
 			XmlElement E = Doc.DocumentElement;
-			PinpadPosition = (PinpadPositions)Enum.Parse(typeof(PinpadPositions), E.GetAttribute("pinpadposition"));
 			AutoUpdate = bool.Parse(E.GetAttribute("autoupdate"));
 			ConfirmExit = bool.Parse(E.GetAttribute("confirmexit"));
 			Timeout = int.Parse(E.GetAttribute("timeout"));
@@ -88,7 +87,6 @@ namespace Teltevex.Client
 			XmlDocument Doc = new XmlDocument();
 			XmlElement E = Doc.CreateElement("preferences");
 			Doc.AppendChild(E);
-			E.SetAttribute("pinpadposition", PinpadPosition.ToString());
 			E.SetAttribute("autoupdate", AutoUpdate.ToString());
 			E.SetAttribute("confirmexit", ConfirmExit.ToString());
 			E.SetAttribute("timeout", Timeout.ToString());

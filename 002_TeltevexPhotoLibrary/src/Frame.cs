@@ -21,10 +21,6 @@ namespace Teltevex.Photo.Library
         public bool Shadow = false;
         public bool Join = false;
 
-        public Frame()
-        {
-        }
-
         public Frame(XmlNode N)
         {
             if (N.Attributes["width"] != null)

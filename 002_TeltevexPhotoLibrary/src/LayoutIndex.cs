@@ -19,7 +19,6 @@ namespace Teltevex.Photo.Library
         private double MyHeight = 0;
         private Color MyBackgroundColor = Color.Black;
         private string MyFontName = "Century Gothic";
-        private Theme Owner = null;
         private bool MyLocked = false;
         private float MyRotate = 0;
 
@@ -29,12 +28,10 @@ namespace Teltevex.Photo.Library
 
         public LayoutIndex(Theme NewOwner)
         {
-            Owner = NewOwner;
         }
 
         public LayoutIndex(Theme NewOwner, XmlNode N)
         {
-            Owner = NewOwner;
             if (N.Attributes["left"] != null)
                 Left = Tools.ToDouble(N.Attributes["left"].Value);
             if (N.Attributes["top"] != null)

@@ -33,7 +33,7 @@ namespace Teltevex.Photo.Library
             ThemeFilename = Path.GetFileName(NewFilename);
             XmlDocument doc = new XmlDocument();
             doc.Load(NewFilename);
-            // The trailing backslash is required because every path in this class is built by
+            // The trailing separator is required because every path in this class is built by
             // plain concatenation onto Folder. Folder must be set before Filename is assigned,
             // since the setter compares against it.
             Folder = Path.GetDirectoryName(NewFilename) + Path.DirectorySeparatorChar;

@@ -43,10 +43,7 @@ namespace Teltevex.Photo
 			{
 				PhotoImage PI = Images.Get(i);
 				if (PI.Burn)
-				{
-					string EditFile = PrinterSettings.GetEditFile(PI.Filename);
-					MyFiles.Add(File.Exists(EditFile) ? EditFile : PI.Filename);
-				}
+					MyFiles.Add(PrintMedia.GetFile(PI));
 			}
 			for (int i = 0; i < Images.CountVideos; i++)
 			{

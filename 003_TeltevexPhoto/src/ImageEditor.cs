@@ -116,10 +116,7 @@ namespace Teltevex.Photo
 		{
 			Clear();
 			MyImage = Images.Get(Index);
-			string Name = PrinterSettings.GetEditFile(MyImage.Filename);
-			if (!File.Exists(Name))
-				Name = MyImage.Filename;
-			using (FileStream S = File.OpenRead(Name))
+			using (FileStream S = File.OpenRead(PrintMedia.GetFile(MyImage)))
 			using (Bitmap Source = new Bitmap(S))
 				MyBitmap = To24(Source);
 			Bitmap Small = Effects.Shrink(MyBitmap);
@@ -272,8 +269,6 @@ namespace Teltevex.Photo
 					case 1: Apply(Effects.Bright(MyBitmap, -20)); break;
 					case 2: Apply(Effects.Contrast(MyBitmap, -20)); break;
 					case 3: Apply(Effects.Contrast(MyBitmap, 20)); break;
-					case 4: Apply(Effects.GreyScale(MyBitmap)); break;
-					case 5: Apply(Effects.Sepia(MyBitmap)); break;
 				}
 			}
 			else if (MyTool == MyRedEye)
@@ -324,7 +319,7 @@ namespace Teltevex.Photo
 			if (MyTool == MyRotate)
 				return new string[] { Language.Get("EditRotateLeft"), Language.Get("EditRotateRight"), Language.Get("EditFlipHorizontal"), Language.Get("EditFlipVertical") };
 			if (MyTool == MyColour)
-				return new string[] { Language.Get("EditBrighter"), Language.Get("EditDarker"), Language.Get("EditMoreContrast"), Language.Get("EditLessContrast"), Language.Get("EditGreyScale"), Language.Get("EditSepia") };
+				return new string[] { Language.Get("EditBrighter"), Language.Get("EditDarker"), Language.Get("EditMoreContrast"), Language.Get("EditLessContrast") };
 			if (MyTool == MyRedEye)
 				return new string[] { Language.Get("EyeBrown"), Language.Get("EyeBlue"), Language.Get("EyeGreen") };
 			if (MyTool == MyText)

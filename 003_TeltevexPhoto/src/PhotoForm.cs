@@ -807,7 +807,8 @@ namespace Teltevex.Photo {
 							  }
 				case "Auto Update" : {
 										 AutoUpdate.Checked = !AutoUpdate.Checked;
-											AppSettings.AutoUpdate = AutoUpdate.Checked; AppSettings.Save();
+											AppSettings.AutoUpdate = AutoUpdate.Checked;
+											AppSettings.Save();
 										break;
 									 }
 				case "Printer Settings" : {
@@ -815,7 +816,8 @@ namespace Teltevex.Photo {
 											 PrinterSettingsForm Window =  new PrinterSettingsForm();
 											 Window.ShowDialog((IWin32Window)this);
 											 Window.Dispose();
-											 PrinterSettings.Save(); AppSettings.Save();
+											 PrinterSettings.Save();
+											 AppSettings.Save();
 											 UpdateCursor();
 											 break;
 										  }

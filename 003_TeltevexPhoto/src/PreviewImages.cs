@@ -87,13 +87,10 @@ namespace Teltevex.Photo
 			for (int s = 0; s < PrinterSettings.SizeCount; s++)
 			{
 				PrintSize PS = PrinterSettings.GetSize(s);
-				for (int i = 0; i < Images.Count; i++)
+				foreach (PhotoImage PI in PrintMedia.GetPhotos(PS))
 				{
-					if (PS.GetCopies(Images.Get(i)) > 0)
-					{
-						MyLineSizes.Add(PS);
-						MyLinePhotos.Add(Images.Get(i));
-					}
+					MyLineSizes.Add(PS);
+					MyLinePhotos.Add(PI);
 				}
 			}
 			MyTop = 0;

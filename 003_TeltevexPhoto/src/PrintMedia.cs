@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.IO;
 using System.Windows.Forms;
-using System.Xml;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using Teltevex.Client;
@@ -19,9 +18,8 @@ namespace Teltevex.Photo
 {
 	/// <summary>
 	/// Works through every size of the order by its type: prints the photos on the size's
-	/// printer, copies them into a folder for the order, or writes them as a PDF there, with an
-	/// Order.xml beside them; then prints the receipt and the new order. Shows the progress and
-	/// raises OnComplete at the end.
+	/// printer, copies them into a folder for the order, or writes them as a PDF there; then
+	/// prints the receipt and the new order. Shows the progress and raises OnComplete at the end.
 	/// </summary>
 	public class PrintMedia : RenderContainer
 	{
@@ -86,7 +84,6 @@ namespace Teltevex.Photo
 			Step(0);
 
 			string Folder = PrinterSettings.Folder + Clean(OrderNumber + " " + UserName).Trim() + "\\";
-			bool Saved = false;
 			for (int s = 0; s < PrinterSettings.SizeCount; s++)
 			{
 				PrintSize PS = PrinterSettings.GetSize(s);
@@ -101,11 +98,9 @@ namespace Teltevex.Photo
 							PrintPhotos(PS, Photos);
 							break;
 						case IPrintSizeType.SaveToFolderAndCollectLater:
-							Saved = true;
 							SavePhotos(PS, Photos, Folder + GetName(PS, Options) + "\\");
 							break;
 						case IPrintSizeType.SaveAsPdfAndCollectLater:
-							Saved = true;
 							SavePdf(PS, Photos, Folder + GetName(PS, Options) + ".pdf");
 							break;
 					}
@@ -115,8 +110,6 @@ namespace Teltevex.Photo
 					Errors.AddError("Print Media", E.Message, false);
 				}
 			}
-			if (Saved)
-				SaveOrder(Folder, Options, UserName, UserPhone);
 
 			string[] Lines = GetOrder(Options, UserName, UserPhone).ToArray();
 			Print(PrinterSettings.ReceiptPrinter, Lines);
@@ -149,7 +142,7 @@ namespace Teltevex.Photo
 		}
 
 		// the photos with copies of this size, in the order they were loaded
-		private static List<PhotoImage> GetPhotos(PrintSize PS)
+		internal static List<PhotoImage> GetPhotos(PrintSize PS)
 		{
 			List<PhotoImage> Photos = new List<PhotoImage>();
 			for (int i = 0; i < Images.Count; i++)
@@ -190,7 +183,7 @@ namespace Teltevex.Photo
 		}
 
 		// the edited file where there is one
-		private static string GetFile(PhotoImage PI)
+		internal static string GetFile(PhotoImage PI)
 		{
 			string Edit = PrinterSettings.GetEditFile(PI.Filename);
 			return File.Exists(Edit) ? Edit : PI.Filename;
@@ -340,47 +333,6 @@ namespace Teltevex.Photo
 			FileName = FileName.Replace('\\', Path.DirectorySeparatorChar);
 			Directory.CreateDirectory(Path.GetDirectoryName(FileName));
 			Doc.Save(FileName);
-		}
-
-		// Order.xml: who, when, the total and each size with its option, file and photos
-		private void SaveOrder(string Folder, string[] Options, string UserName, string UserPhone)
-		{
-			XmlDocument Doc = new XmlDocument();
-			XmlElement Order = Doc.CreateElement("order");
-			Doc.AppendChild(Order);
-			Order.SetAttribute("number", OrderNumber);
-			Order.SetAttribute("date", MyOrderDate.ToString("s"));
-			Order.SetAttribute("name", UserName);
-			Order.SetAttribute("phone", UserPhone);
-			Order.SetAttribute("total", PrinterSettings.CurrencySymbol + Tools.ToMoney(PreviewImages.GetTotal()));
-			for (int s = 0; s < PrinterSettings.SizeCount; s++)
-			{
-				PrintSize PS = PrinterSettings.GetSize(s);
-				List<PhotoImage> Photos = GetPhotos(PS);
-				if (Photos.Count == 0)
-					continue;
-				XmlElement Size = Doc.CreateElement("size");
-				Order.AppendChild(Size);
-				Size.SetAttribute("name", PS.GetName());
-				Size.SetAttribute("time", PS.Time);
-				Size.SetAttribute("option", GetOption(PS, Options));
-				Size.SetAttribute("type", PS.Type.ToString());
-				if (PS.Type == IPrintSizeType.SaveAsPdfAndCollectLater)
-					Size.SetAttribute("file", GetName(PS, Options) + ".pdf");
-				else if (PS.Type == IPrintSizeType.SaveToFolderAndCollectLater)
-					Size.SetAttribute("file", GetName(PS, Options));
-				for (int i = 0; i < Photos.Count; i++)
-				{
-					XmlElement Photo = Doc.CreateElement("photo");
-					Size.AppendChild(Photo);
-					Photo.SetAttribute("source", GetFile(Photos[i]));
-					if (PS.Type == IPrintSizeType.SaveToFolderAndCollectLater)
-						Photo.SetAttribute("file", GetSavedName(i, Photos[i], 1));
-					Photo.SetAttribute("copies", PS.GetCopies(Photos[i]).ToString());
-				}
-			}
-			Directory.CreateDirectory(Folder);
-			Doc.Save(Folder + "Order.xml");
 		}
 
 		// the lines of a receipt or a new order

@@ -18,9 +18,8 @@ namespace Teltevex.Photo
 			Array MyIcons = Enum.GetValues(typeof(Teltevex.Client.GUI.Tico));
 			Teltevex.Client.GUI.Icons.LoadIcons(MyIcons as Teltevex.Client.GUI.Tico[]);
 
-			// preferences, strings and the kiosk's settings
+			// preferences and the kiosk's settings (the strings load on first use)
 			AppSettings.Load();
-			Language.Load();
 			PrinterSettings.Load();
 			FrameSettings.Load();
 

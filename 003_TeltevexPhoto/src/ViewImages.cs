@@ -16,36 +16,23 @@ namespace Teltevex.Photo
 	/// folders of the shown Folder first when ShowFolders. Touching a photo raises OnView with its
 	/// index in Images; Print and Burn raise OnPrint and OnBurn.
 	/// </summary>
-	public class ViewImages : RenderContainer
+	public class ViewImages : PagedCells
 	{
 		public event VInt OnView;
 		public event SimpleEventHandler OnPrint;
 		public event SimpleEventHandler OnBurn;
 
-		private Button MyUp = new Button();
-		private Button MyDown = new Button();
 		private Button MyPrint = new Button();
 		private Button MyBurn = new Button();
 		private Progress MyProgress = new Progress();
 
 		private string MyFolder = null;
-		private int MyPage = 0;
 		// the cells: a folder name (string) or a photo's index in Images (int)
 		private ArrayList MyItems = new ArrayList();
-		private int Selected = -1;
 
-		public ViewImages()
+		public ViewImages() : base("ViewTitle", 6, Style.DefaultMargin / 2)
 		{
-			Text = Language.Get("ViewTitle");
 			AddRenderControl(MyProgress);
-
-			AddRenderControl(MyUp);
-			MyUp.Symbol = Symbols.ArrowUp;
-			MyUp.OnClick += new SimpleEventHandler(MyUp_OnClick);
-
-			AddRenderControl(MyDown);
-			MyDown.Symbol = Symbols.ArrowDown;
-			MyDown.OnClick += new SimpleEventHandler(MyDown_OnClick);
 
 			AddRenderControl(MyPrint);
 			MyPrint.Symbol = Symbols.Ok;
@@ -116,24 +103,9 @@ namespace Teltevex.Photo
 			return Count;
 		}
 
-		private int Pages
-		{
-			get { return Math.Max(1, (MyItems.Count + PrinterSettings.GetBrowseCount() - 1) / PrinterSettings.GetBrowseCount()); }
-		}
-
-		private void MyUp_OnClick(object Sender)
-		{
-			if (MyPage > 0)
-				MyPage--;
-			Invalidate();
-		}
-
-		private void MyDown_OnClick(object Sender)
-		{
-			if (MyPage < Pages - 1)
-				MyPage++;
-			Invalidate();
-		}
+		protected override int Count { get { return MyItems.Count; } }
+		protected override int Columns { get { return PrinterSettings.GetBrowseWidth(); } }
+		protected override int Rows { get { return PrinterSettings.GetBrowseHeight(); } }
 
 		private void MyPrint_OnClick(object Sender)
 		{
@@ -145,27 +117,6 @@ namespace Teltevex.Photo
 		{
 			if (OnBurn != null)
 				OnBurn(this);
-		}
-
-		// the grid: below the title, left of the button column
-		private Rectangle Grid
-		{
-			get
-			{
-				Rectangle R = InnerBounds;
-				int Top = R.Top + Style.DefaultMargin * 2 + Style.DefaultBarHeight;
-				return new Rectangle(R.Left + Style.DefaultMargin, Top, R.Width - Style.DefaultMargin * 3 - Style.DefaultBarHeight * 6 - Style.ShadowWidth, R.Bottom - Top - Style.DefaultMargin - Style.ShadowWidth);
-			}
-		}
-
-		private Rectangle GetCell(int Cell)
-		{
-			Rectangle G = Grid;
-			int W = G.Width / PrinterSettings.GetBrowseWidth();
-			int H = G.Height / PrinterSettings.GetBrowseHeight();
-			int X = Cell % PrinterSettings.GetBrowseWidth();
-			int Y = Cell / PrinterSettings.GetBrowseWidth();
-			return new Rectangle(G.Left + X * W, G.Top + Y * H, W - Style.DefaultMargin / 2, H - Style.DefaultMargin / 2);
 		}
 
 		protected override void OnResize(EventArgs e)
@@ -183,34 +134,8 @@ namespace Teltevex.Photo
 			base.OnResize(e);
 		}
 
-		private int ItemAt(int X, int Y)
+		protected override void OnCell(int Index)
 		{
-			for (int Cell = 0; Cell < PrinterSettings.GetBrowseCount(); Cell++)
-			{
-				int Index = MyPage * PrinterSettings.GetBrowseCount() + Cell;
-				if (Index < MyItems.Count && GetCell(Cell).Contains(X, Y))
-					return Index;
-			}
-			return -1;
-		}
-
-		protected override void OnMouseDown(MouseEventArgs e)
-		{
-			base.OnMouseDown(e);
-			Selected = ItemAt(e.X, e.Y);
-			Invalidate();
-		}
-
-		protected override void OnMouseUp(MouseEventArgs e)
-		{
-			base.OnMouseUp(e);
-			int Index = Selected;
-			Selected = -1;
-			if (Index == -1 || ItemAt(e.X, e.Y) != Index)
-			{
-				Invalidate();
-				return;
-			}
 			object Item = MyItems[Index];
 			if (Item is int)
 			{
@@ -242,26 +167,22 @@ namespace Teltevex.Photo
 				Art.DrawTextInMiddle(e.Graphics, Language.Get("MediaLoading"), Style.DefaultBarHeight * 0.4f, Style.TextBrush, new Rectangle(InnerBounds.Left + Style.DefaultMargin * 2, MyProgress.Bounds.Top, MyProgress.Bounds.Left - InnerBounds.Left - Style.DefaultMargin * 3, MyProgress.Bounds.Height));
 			if (Pages > 1)
 				Art.DrawTextInCenter(e.Graphics, (MyPage + 1) + " / " + Pages, Style.DefaultBarHeight * 0.5f, Style.TextBrush, new Rectangle(MyUp.Bounds.Left, MyUp.Bounds.Bottom, MyDown.Bounds.Right - MyUp.Bounds.Left, Style.DefaultBarHeight));
-			int NameHeight = PrinterSettings.ShowFileNames ? (int)(Style.DefaultBarHeight * 0.5f) : 0;
-			for (int Cell = 0; Cell < PrinterSettings.GetBrowseCount(); Cell++)
+		}
+
+		protected override void PaintCell(Graphics G, int Index, Rectangle R)
+		{
+			object Item = MyItems[Index];
+			if (Item is string)
 			{
-				int Index = MyPage * PrinterSettings.GetBrowseCount() + Cell;
-				if (Index >= MyItems.Count)
-					break;
-				Rectangle R = GetCell(Cell);
-				Art.FillRoundRectangle(e.Graphics, Index == Selected ? Style.HighlightBrush : Style.MenuBrush, R, 0.1f);
-				object Item = MyItems[Index];
-				if (Item is string)
-				{
-					Art.DrawImageInMiddle(e.Graphics, Icons.Get(Tico.Folder), new Rectangle(R.Left, R.Top, R.Width, R.Height - Style.DefaultBarHeight / 2), Style.DefaultMargin);
-					Art.DrawTextInCenter(e.Graphics, (string)Item, Style.DefaultBarHeight * 0.35f, Style.TextBrush, new Rectangle(R.Left, R.Bottom - Style.DefaultBarHeight / 2, R.Width, Style.DefaultBarHeight / 2));
-					continue;
-				}
-				PhotoImage PI = Images.Get((int)Item);
-				Art.DrawImageInMiddle(e.Graphics, PI.EditThumb ?? PI.Thumb, new Rectangle(R.Left, R.Top, R.Width, R.Height - NameHeight), Style.DefaultMargin / 2);
-				if (NameHeight > 0)
-					Art.DrawTextInCenter(e.Graphics, PI.GetFileOnly(), NameHeight * 0.7f, Style.TextBrush, new Rectangle(R.Left, R.Bottom - NameHeight, R.Width, NameHeight));
+				Art.DrawImageInMiddle(G, Icons.Get(Tico.Folder), new Rectangle(R.Left, R.Top, R.Width, R.Height - Style.DefaultBarHeight / 2), Style.DefaultMargin);
+				Art.DrawTextInCenter(G, (string)Item, Style.DefaultBarHeight * 0.35f, Style.TextBrush, new Rectangle(R.Left, R.Bottom - Style.DefaultBarHeight / 2, R.Width, Style.DefaultBarHeight / 2));
+				return;
 			}
+			int NameHeight = PrinterSettings.ShowFileNames ? (int)(Style.DefaultBarHeight * 0.5f) : 0;
+			PhotoImage PI = Images.Get((int)Item);
+			Art.DrawImageInMiddle(G, PI.EditThumb ?? PI.Thumb, new Rectangle(R.Left, R.Top, R.Width, R.Height - NameHeight), Style.DefaultMargin / 2);
+			if (NameHeight > 0)
+				Art.DrawTextInCenter(G, PI.GetFileOnly(), NameHeight * 0.7f, Style.TextBrush, new Rectangle(R.Left, R.Bottom - NameHeight, R.Width, NameHeight));
 		}
 	}
 }

@@ -3,15 +3,15 @@ using System.Drawing;
 using System.Windows.Forms;
 using Teltevex.Photo.Library;
 
-// Hosts the library's ThemeOptions screen over the albums in a folder: the first argument, else
-// the sample Albums folder beside this program. Touching a theme shows which one was chosen.
+// Hosts the library's ThemeOptions screen over the sample Albums folder beside this program.
+// Touching a theme shows which one was chosen.
 static class Program
 {
 	[STAThread]
-	static void Main(string[] Args)
+	static void Main()
 	{
 		// The library joins paths by adding names, so the folder ends with a backslash.
-		AlbumSettings.Load(Args.Length > 0 ? Args[0] : Application.StartupPath + "\\Albums\\");
+		AlbumSettings.Load(Application.StartupPath + "\\Albums\\");
 		LoadMedia2.Progress = 100; // no media is loading here, so no progress bar
 
 		ThemeOptions Options = new ThemeOptions();

@@ -40,6 +40,7 @@ namespace Teltevex.Client.GUI
 		{
 			Form Window = new Form();
 			InputControl Input = new InputControl(400);
+			Window.Tag = Input;
 			InputApply Apply = new InputApply(true, true);
 			Window.Text = Title;
 			Window.FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -54,13 +55,21 @@ namespace Teltevex.Client.GUI
 			Input.InputResult += Result;
 			Window.ClientSize = new Size(Input.Width, Input.Height + 40);
 			Apply.Bounds = new Rectangle(0, Input.Height, Input.Width, 40);
-			Apply.OnApply += delegate(object Sender) { Input.OK(); Window.Close(); };
+			Apply.OnApply += new SimpleEventHandler(Dialog_OnApply);
 			Window.Controls.Add(Input);
 			Window.Controls.Add(Apply);
 			ShowCursor(true);
 			Window.ShowDialog(this);
 			Window.Dispose();
 			UpdateCursor();
+		}
+
+		// Apply: the dialog's values go to its result handler, and the dialog closes
+		private void Dialog_OnApply(object Sender)
+		{
+			Form Window = ((Control)Sender).FindForm();
+			((InputControl)Window.Tag).OK();
+			Window.Close();
 		}
 
 		private void ShowPreferences()
@@ -73,7 +82,6 @@ namespace Teltevex.Client.GUI
 				new InputValue("Menu Lock", AppSettings.MenuLock),
 				new InputValue("Confirm Exit", AppSettings.ConfirmExit),
 				Pin,
-				new InputValue("Pin Pad Position", AppSettings.PinpadPosition.ToString(), Enum.GetNames(typeof(PinpadPositions))),
 				new InputValue("Update Server", AppSettings.UpdateServer, InputValueTypes.Text)
 			}, new InputResultEventHandler(Preferences_InputResult));
 		}
@@ -83,7 +91,6 @@ namespace Teltevex.Client.GUI
 			AppSettings.Timeout = (int)(long)Results["Timeout"];
 			AppSettings.ConfirmExit = (bool)Results["Confirm Exit"];
 			AppSettings.AdminPin = (string)Results["Admin Pin"];
-			AppSettings.PinpadPosition = (PinpadPositions)Enum.Parse(typeof(PinpadPositions), (string)Results["Pin Pad Position"]);
 			AppSettings.UpdateServer = (string)Results["Update Server"];
 			// these two raise OnTouchKeyboardChanged and OnMenuLockChanged
 			AppSettings.TouchKeyboard = (bool)Results["Touch Keyboard"];

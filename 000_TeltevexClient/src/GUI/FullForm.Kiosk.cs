@@ -87,18 +87,7 @@ namespace Teltevex.Client.GUI
 				MyPinPad.OnCancel += new SimpleEventHandler(MyPinPad_OnCancel);
 			}
 			MyPinPad.Pin = "";
-			int M = Style.DefaultMargin;
-			int X = (ClientSize.Width - MyPinPad.Width) / 2;
-			int Y = (ClientSize.Height - MyPinPad.Height) / 2;
-			if (AppSettings.PinpadPosition == PinpadPositions.TopLeft || AppSettings.PinpadPosition == PinpadPositions.BottomLeft)
-				X = M;
-			else if (AppSettings.PinpadPosition != PinpadPositions.Centre)
-				X = ClientSize.Width - MyPinPad.Width - M;
-			if (AppSettings.PinpadPosition == PinpadPositions.TopLeft || AppSettings.PinpadPosition == PinpadPositions.TopRight)
-				Y = M;
-			else if (AppSettings.PinpadPosition != PinpadPositions.Centre)
-				Y = ClientSize.Height - MyPinPad.Height - M;
-			MyPinPad.Location = new Point(X, Y);
+			MyPinPad.Location = new Point((ClientSize.Width - MyPinPad.Width) / 2, (ClientSize.Height - MyPinPad.Height) / 2);
 			Controls.Add(MyPinPad);
 			MyPinPad.BringToFront();
 		}

@@ -1,28 +1,19 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Windows.Forms;
 
 namespace Teltevex.Client.User
 {
 	/// <summary>
-	/// Keeps the program's errors, appends each to Errors.log in the content folder and shows those asked for.
+	/// Appends each of the program's errors to Errors.log in the content folder and shows those asked for.
 	/// </summary>
 	public static class Errors
 	{
-		public static ArrayList Items = new ArrayList();
-
-		/// <summary>
-		/// Set where no one is there to close a message box (tests).
-		/// </summary>
-		public static bool Quiet;
-
 		public static void AddError(string Title, string Message, bool Show)
 		{
 			string Line = DateTime.Now.ToString("s") + " " + Title + ": " + Message;
-			lock (Items)
+			lock (typeof(Errors))
 			{
-				Items.Add(Line);
 				try
 				{
 					Directory.CreateDirectory(AppSettings.ContentFolder);
@@ -30,7 +21,7 @@ namespace Teltevex.Client.User
 				}
 				catch (IOException) { }
 			}
-			if (Show && !Quiet)
+			if (Show)
 				MessageBox.Show(Message, Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 	}

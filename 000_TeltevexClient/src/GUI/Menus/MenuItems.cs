@@ -14,22 +14,17 @@ namespace Teltevex.Client.GUI.Menus
 	}
 
 	/// <summary>
-	/// A menu item with an icon and a shortcut; Text stays the plain caption, handlers switch on it.
+	/// A menu item with a shortcut; Text stays the plain caption, handlers switch on it. The icon and
+	/// the shortcut's text are not drawn.
 	/// </summary>
 	public class MenuItemPlus : MenuItem
 	{
-		public Tico Icon;
-		public string ShortcutText = null;
-
 		public MenuItemPlus(string Text, Tico NewIcon, EventHandler Handler) : base(Text, Handler)
 		{
-			Icon = NewIcon;
 		}
 
 		public MenuItemPlus(string Text, Tico NewIcon, EventHandler Handler, Shortcut NewShortcut, string NewShortcutText) : base(Text, Handler, NewShortcut)
 		{
-			Icon = NewIcon;
-			ShortcutText = NewShortcutText;
 		}
 	}
 }

@@ -1,46 +1,60 @@
+using System;
 using System.Drawing;
 using Teltevex.Client.GUI;
 
 namespace Teltevex.Client.TouchGUI
 {
 	/// <summary>
-	/// The admin pin pad: the digits, X to close and a tick to enter the typed Pin.
+	/// The admin pin pad: the digits, X to close and a tick to enter the typed Pin. It is made the
+	/// size of the pad; on a larger control the pad stands in the middle.
 	/// </summary>
-	internal class PinPad : RenderContainer
+	public class PinPad : RenderContainer
 	{
 		public event SimpleEventHandler OnEnter;
 		public event SimpleEventHandler OnCancel;
 
 		private Title MyStars = new Title();
+		private Button[] MyKeys = new Button[12];
 		private string MyPin = "";
 
 		public PinPad()
 		{
 			Text = Language.Get("PinTitle");
-			int M = Style.DefaultMargin;
-			int S = Style.DefaultBarHeight * 2;
-			Size = new Size(S * 3 + M * 4 + Style.ShadowWidth, Style.DefaultBarHeight * 2 + S * 4 + M * 7 + Style.ShadowWidth);
-			MyStars.Bounds = new Rectangle(M, M * 2 + Style.DefaultBarHeight, S * 3 + M * 2, Style.DefaultBarHeight);
 			AddRenderControl(MyStars);
 			string[] Keys = { "1", "2", "3", "4", "5", "6", "7", "8", "9", "", "0", "" };
 			for (int i = 0; i < Keys.Length; i++)
 			{
-				Button B = new Button();
-				B.Text = Keys[i];
-				if (i == 9)
-					B.Symbol = Symbols.X;
-				if (i == 11)
-					B.Symbol = Symbols.Check;
-				B.Bounds = new Rectangle(M + (i % 3) * (S + M), M * 3 + Style.DefaultBarHeight * 2 + (i / 3) * (S + M), S, S);
-				B.OnClick += new SimpleEventHandler(Key_OnClick);
-				AddRenderControl(B);
+				MyKeys[i] = new Button();
+				MyKeys[i].Text = Keys[i];
+				MyKeys[i].OnClick += new SimpleEventHandler(Key_OnClick);
+				AddRenderControl(MyKeys[i]);
 			}
+			MyKeys[9].Symbol = Symbols.X;
+			MyKeys[11].Symbol = Symbols.Check;
+			int S = Style.DefaultBarHeight * 2;
+			Size = new Size(S * 3 + Style.DefaultMargin * 4 + Style.ShadowWidth, Style.DefaultBarHeight * 2 + S * 4 + Style.DefaultMargin * 7 + Style.ShadowWidth);
 		}
 
 		public string Pin
 		{
 			get { return MyPin; }
 			set { MyPin = value; MyStars.Text = new string('*', value.Length); }
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			int M = Style.DefaultMargin;
+			int S = Style.DefaultBarHeight * 2;
+			// as wide as the title bar needs, the pad in the middle
+			int W = Math.Max(S * 3 + M * 4, Width * 3 / 10 + M * 2) + Style.ShadowWidth;
+			int H = Style.DefaultBarHeight * 2 + S * 4 + M * 7 + Style.ShadowWidth;
+			InnerBounds = new Rectangle((Width - W) / 2, (Height - H) / 2, W, H);
+			int X = InnerBounds.Left + (W - Style.ShadowWidth - S * 3 - M * 2) / 2;
+			int Y = InnerBounds.Top + M * 2 + Style.DefaultBarHeight;
+			MyStars.Bounds = new Rectangle(X, Y, S * 3 + M * 2, Style.DefaultBarHeight);
+			for (int i = 0; i < MyKeys.Length; i++)
+				MyKeys[i].Bounds = new Rectangle(X + (i % 3) * (S + M), Y + Style.DefaultBarHeight + M + (i / 3) * (S + M), S, S);
+			base.OnResize(e);
 		}
 
 		private void Key_OnClick(object Sender)
