@@ -397,6 +397,12 @@ namespace Teltevex.Photo.Library
             }
         }
 
+        // whether the path ends in Name and a separator of either kind ("" for any folder)
+        private static bool EndsIn(string Value, string Name)
+        {
+            return Value.EndsWith(Name + "\\") || Value.EndsWith(Name + "/");
+        }
+
         /// <summary>
         /// The stored value is kept relative to the content folder and the full path is rebuilt on
         /// each read. Example: content folder "C:\Kiosk\" and value "C:\Kiosk\Orders\Photo Orders"
@@ -416,13 +422,13 @@ namespace Teltevex.Photo.Library
                     Folder = NewFolder.LocalPath;
                 }
                 catch { }
-                if (!Folder.EndsWith("\\") && !Folder.EndsWith("/"))
+                if (!EndsIn(Folder, ""))
                 {
                     Folder += "\\";
                 }
                 // The getter always returns a path ending in "Photo Orders\", whether or not the
                 // stored value had it.
-                if (!Folder.EndsWith("Photo Orders\\") && !Folder.EndsWith("Photo Orders/"))
+                if (!EndsIn(Folder, "Photo Orders"))
                 {
                     Folder += "Photo Orders\\";
                 }
@@ -431,15 +437,15 @@ namespace Teltevex.Photo.Library
             set
             {
                 string Folder = AppSettings.ContentFolder;
-                if (!Folder.EndsWith("\\") && !Folder.EndsWith("/"))
+                if (!EndsIn(Folder, ""))
                 {
                     Folder += "\\";
                 }
-                if (!value.EndsWith("\\") && !value.EndsWith("/"))
+                if (!EndsIn(value, ""))
                 {
                     value += "\\";
                 }
-                if (value.EndsWith("Photo Orders\\") || value.EndsWith("Photo Orders/"))
+                if (EndsIn(value, "Photo Orders"))
                 {
                     value = value.Substring(0, value.Length - "Photo Orders\\".Length);
                 }
@@ -523,7 +529,7 @@ namespace Teltevex.Photo.Library
                 {
 
                 }
-                if (!Folder.EndsWith("\\") && !Folder.EndsWith("/"))
+                if (!EndsIn(Folder, ""))
                 {
                     Folder += "\\";
                 }
@@ -532,7 +538,7 @@ namespace Teltevex.Photo.Library
             set
             {
                 string Folder = AppSettings.ContentFolder;
-                if (!value.EndsWith("\\") && !value.EndsWith("/"))
+                if (!EndsIn(value, ""))
                 {
                     value += "\\";
                 }

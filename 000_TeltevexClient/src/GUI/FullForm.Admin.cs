@@ -40,7 +40,6 @@ namespace Teltevex.Client.GUI
 		{
 			Form Window = new Form();
 			InputControl Input = new InputControl(400);
-			Window.Tag = Input;
 			InputApply Apply = new InputApply(true, true);
 			Window.Text = Title;
 			Window.FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -68,7 +67,11 @@ namespace Teltevex.Client.GUI
 		private void Dialog_OnApply(object Sender)
 		{
 			Form Window = ((Control)Sender).FindForm();
-			((InputControl)Window.Tag).OK();
+			foreach (Control C in Window.Controls)
+			{
+				if (C is InputControl)
+					((InputControl)C).OK();
+			}
 			Window.Close();
 		}
 

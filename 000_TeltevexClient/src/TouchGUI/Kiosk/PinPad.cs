@@ -31,8 +31,18 @@ namespace Teltevex.Client.TouchGUI
 			}
 			MyKeys[9].Symbol = Symbols.X;
 			MyKeys[11].Symbol = Symbols.Check;
-			int S = Style.DefaultBarHeight * 2;
-			Size = new Size(S * 3 + Style.DefaultMargin * 4 + Style.ShadowWidth, Style.DefaultBarHeight * 2 + S * 4 + Style.DefaultMargin * 7 + Style.ShadowWidth);
+			Size = PadSize;
+		}
+
+		// the title, the stars and four rows of keys
+		private static Size PadSize
+		{
+			get
+			{
+				int M = Style.DefaultMargin;
+				int S = Style.DefaultBarHeight * 2;
+				return new Size(S * 3 + M * 4 + Style.ShadowWidth, Style.DefaultBarHeight * 2 + S * 4 + M * 7 + Style.ShadowWidth);
+			}
 		}
 
 		public string Pin
@@ -46,8 +56,8 @@ namespace Teltevex.Client.TouchGUI
 			int M = Style.DefaultMargin;
 			int S = Style.DefaultBarHeight * 2;
 			// as wide as the title bar needs, the pad in the middle
-			int W = Math.Max(S * 3 + M * 4, Width * 3 / 10 + M * 2) + Style.ShadowWidth;
-			int H = Style.DefaultBarHeight * 2 + S * 4 + M * 7 + Style.ShadowWidth;
+			int W = Math.Max(PadSize.Width, Width * 3 / 10 + M * 2 + Style.ShadowWidth);
+			int H = PadSize.Height;
 			InnerBounds = new Rectangle((Width - W) / 2, (Height - H) / 2, W, H);
 			int X = InnerBounds.Left + (W - Style.ShadowWidth - S * 3 - M * 2) / 2;
 			int Y = InnerBounds.Top + M * 2 + Style.DefaultBarHeight;
