@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Teltevex.Help;
 using Xunit;
@@ -225,8 +226,11 @@ public class HelpTests : IDisposable
 			Assert.True((At = All.IndexOf(Part, At + 1)) > 0, Part);
 		// the description's line after its link stands clear of the next part
 		string Boxes = PdfText("-bbox", Pdf);
-		double Y(string Word, string Edge) => double.Parse(System.Text.RegularExpressions.Regex.Match(Boxes, Edge + "=\"([0-9.]+)\"[^>]*>" + Word + "<").Groups[1].Value);
+		double Y(string Word, string Edge) => double.Parse(Regex.Match(Boxes, Edge + "=\"([0-9.]+)\"[^>]*>" + Word + "<").Groups[1].Value);
 		Assert.True(Y("lines.", "yMax") <= Y("small", "yMin"));
+		// every sheet at the same scale: each footer (a sheet's last "Page") at the same height
+		Assert.Single(Boxes.Split(new[] { "<page " }, StringSplitOptions.None).Skip(1)
+			.Select(P => Regex.Matches(P, "yMin=\"([0-9.]+)\"[^>]*>Page<").Cast<Match>().Last().Groups[1].Value).Distinct());
 	}
 
 	static string PdfText(string Option, string Pdf) =>

@@ -284,9 +284,10 @@ namespace Teltevex.Help
         {
             Rectangle PBounds = e.PageBounds;
             // Mono's printing places text in points and shapes in page units: draw both in points, scaled to hundredths of an inch;
-            // the scale stands outside a container, so a part that resets its own transform keeps it
+            // the scale stands outside a container, so a part that resets its own transform keeps it;
+            // both are undone at the end, since the next sheet is drawn on the same Graphics
             e.Graphics.ScaleTransform(0.72f, 0.72f);
-            e.Graphics.BeginContainer();
+            System.Drawing.Drawing2D.GraphicsContainer Parts = e.Graphics.BeginContainer();
             e.Graphics.PageUnit = GraphicsUnit.Point;
             Brush GradBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new Rectangle(PBounds.Left, PBounds.Top + 60, PBounds.Width, 12), SystemColors.ControlDark, Color.Transparent, 90);
             e.Graphics.FillRectangle(TitleBack, new Rectangle(PBounds.Left, PBounds.Top, PBounds.Width, Convert.ToInt32(60)));
@@ -317,6 +318,8 @@ namespace Teltevex.Help
 
             e.Graphics.DrawString("Page " + PageNumber, StandardFonts.HeaderFont, SystemBrushes.ControlDark, PBounds.Left + 10, PBounds.Bottom - 30);
             PageNumber++;
+            e.Graphics.EndContainer(Parts);
+            e.Graphics.ResetTransform();
         }
         #endregion
         public void LoadRelative(string Url)
