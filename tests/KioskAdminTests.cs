@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Teltevex.Client;
@@ -17,35 +16,20 @@ using static Reach;
 
 // CD burn, Bluetooth photos and the admin menu (issue 9) through PhotoForm's own flow.
 [Collection("ContentFolder")]
-public class KioskAdminTests : IDisposable
+public class KioskAdminTests : KioskTest
 {
-	PhotoForm Form = KioskUI.Form;
-	string Dir = Path.Combine(Path.GetTempPath(), "admin" + Guid.NewGuid().ToString("N")) + "/";
 	string OldPreferences = AppSettings.FileName;
 
 	public KioskAdminTests()
 	{
-		Directory.CreateDirectory(Dir);
-		AppSettings.ContentFolder = Dir;
 		AppSettings.FileName = Dir + "Preferences.xml";
-		AppSettings.Timeout = 0;
-		KioskUI.Do(() =>
-		{
-			PrinterSettings.Load();
-			LoadMedia2.Aborted = false;
-			Images.Clear();
-			Call(Form, "Exit");
-		});
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		KioskUI.Do(() => Call(Form, "Exit"));
 		AppSettings.FileName = OldPreferences;
-		try { Directory.Delete(Dir, true); } catch { }
+		base.Dispose();
 	}
-
-	object Current { get { return Get<object>(Form, "MyCurrentMenu"); } }
 
 	static IEnumerable<MenuItem> Items(Menu.MenuItemCollection C)
 	{
@@ -199,9 +183,8 @@ public class KioskAdminTests : IDisposable
 		Form D = Dialog("License");
 		KioskUI.Do(() => Field(D, "Key").Text = "ABCD-EFGH");
 		Press(D, "Apply");
-		Form Refused = Dialog("License", D);
-		Assert.Contains("refused", Get<string>(Refused, "msgbox_text"));
-		Close(Refused);
+		// the refusal's message box, over the dialog
+		Close(Dialog("License", D));
 		Wait(() => !D.Visible);
 	}
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using PdfSharp.Pdf.IO;
@@ -18,35 +17,21 @@ using static Reach;
 
 // The kiosk's order and print (issue 8) through PhotoForm's own flow and the screens' own touches.
 [Collection("ContentFolder")]
-public class KioskOrderTests : IDisposable
+public class KioskOrderTests : KioskTest
 {
-	PhotoForm Form = KioskUI.Form;
-	string Dir = Path.Combine(Path.GetTempPath(), "order" + Guid.NewGuid().ToString("N")) + "/";
 	PhotoImage Big, Small;
 	PrintSize Save, Pdf, Direct;
 
 	public KioskOrderTests()
 	{
-		Directory.CreateDirectory(Dir);
-		AppSettings.ContentFolder = Dir;
-		AppSettings.Timeout = 0;
-		PrinterSettings.Load();
 		PrinterSettings.ClearSizes();
 		PrinterSettings.RequestUserDetails = false;
 		PrinterSettings.RequestAgreement = false;
 		Save = Size(new PrintSize(null, 4, 6, "1 Hour", 800, 600, 0.5, "matt,gloss", null), IPrintSizeType.SaveToFolderAndCollectLater);
 		Pdf = Size(new PrintSize(null, 5, 7, null, 0, 0, 1, null, null), IPrintSizeType.SaveAsPdfAndCollectLater);
 		Direct = Size(new PrintSize("Instant", 6, 4, null, 0, 0, 2, null, null), IPrintSizeType.SendDirectlyToPrinter);
-		LoadMedia2.Aborted = false;
-		Images.Clear();
 		Big = Add("big.png", 1200, 800, Color.Red);
 		Small = Add("small.png", 400, 300, Color.Blue);
-	}
-
-	public void Dispose()
-	{
-		KioskUI.Do(() => Call(Form, "Exit"));
-		try { Directory.Delete(Dir, true); } catch { }
 	}
 
 	static PrintSize Size(PrintSize PS, IPrintSizeType Type)
@@ -62,8 +47,6 @@ public class KioskOrderTests : IDisposable
 		Images.Add(Photo(Dir + Name, W, H, C), null);
 		return Images.Get(Dir + Name);
 	}
-
-	object Current { get { return Get<object>(Form, "MyCurrentMenu"); } }
 
 	static string[] Printed()
 	{
@@ -185,7 +168,7 @@ public class KioskOrderTests : IDisposable
 			PrinterSettings.ReceiptPrinter = "PDF";
 			PrinterSettings.NewOrderPrinter = "PDF";
 			PrinterSettings.RequestAgreement = true;
-			typeof(PhotoForm).GetField("PrintSubOptions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, new[] { "gloss" });
+			Field(Form, "PrintSubOptions").SetValue(Form, new[] { "gloss" });
 			Call(Form, "MyUserPhone_OnComplete", Form);
 			PrintPhotoAgreement A = Get<PrintPhotoAgreement>(Form, "MyPrintPhotoAgreement");
 			Assert.Same(A, Current);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Teltevex.Client;
@@ -16,32 +15,12 @@ using static Reach;
 
 // The kiosk's start (issue 6): attract, insert media, exit, timeout, back, admin pin pad, quit.
 [Collection("ContentFolder")]
-public class KioskStartTests : IDisposable
+public class KioskStartTests : KioskTest
 {
-	PhotoForm Form = KioskUI.Form;
-	string Dir = Path.Combine(Path.GetTempPath(), "start" + Guid.NewGuid().ToString("N")) + "/";
-
 	public KioskStartTests()
 	{
-		Directory.CreateDirectory(Dir);
-		AppSettings.ContentFolder = Dir;
-		AppSettings.Timeout = 0;
 		AppSettings.ConfirmExit = true;
-		KioskUI.Do(() =>
-		{
-			PrinterSettings.Load();
-			Call(Form, "Exit");
-		});
 	}
-
-	public void Dispose()
-	{
-		AppSettings.Timeout = 0;
-		KioskUI.Do(() => Call(Form, "Exit"));
-		try { Directory.Delete(Dir, true); } catch { }
-	}
-
-	object Current => Get<object>(Form, "MyCurrentMenu");
 
 	[Fact]
 	public void OpensFullScreenOnTheAttractScreen()
@@ -121,13 +100,13 @@ public class KioskStartTests : IDisposable
 		{
 			foreach (string Pin in new[] { AppSettings.AdminPin + "9", AppSettings.AdminPin })
 			{
-				Control Pad = null;
+				gui.PinPad Pad = null;
 				KioskUI.Do(() =>
 				{
 					Call(Form, "ShowPinPad");
-					Pad = Get<Control>(Form, "MyPinPad");
+					Pad = Get<gui.PinPad>(Form, "MyPinPad");
 					Assert.Same(Form, Pad.Parent);
-					Pad.GetType().GetProperty("Pin").SetValue(Pad, Pin);
+					Pad.Pin = Pin;
 					Call(Form, "MyPinPad_OnEnter", Pad);
 				});
 				Assert.Null(Pad.Parent);

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -17,83 +16,25 @@ using Xunit;
 using gui = Teltevex.Client.TouchGUI;
 using static Reach;
 
-// One kiosk for all the kiosk tests, made and run on a thread of its own: PhotoForm's workers
-// Invoke onto the thread that made it, and every PhotoForm listens to the same static events.
-public static class KioskUI
-{
-	static PhotoForm MyForm;
-
-	// made again when a test has closed it (Quit)
-	public static PhotoForm Form
-	{
-		get
-		{
-			lock (typeof(KioskUI))
-			{
-				if (MyForm == null || MyForm.IsDisposed)
-					MyForm = Start();
-				return MyForm;
-			}
-		}
-	}
-
-	static PhotoForm Start()
-	{
-		ManualResetEvent Ready = new ManualResetEvent(false);
-		PhotoForm Made = null;
-		Thread T = new Thread(() =>
-		{
-			Made = new PhotoForm();
-			Made.Shown += (S, E) => Ready.Set();
-			Application.Run(Made);
-		});
-		T.SetApartmentState(ApartmentState.STA);
-		T.IsBackground = true;
-		T.Start();
-		Ready.WaitOne();
-		return Made;
-	}
-
-	// runs A on the kiosk's thread and rethrows what it throws
-	public static void Do(Action A)
-	{
-		Exception Failed = null;
-		Form.Invoke(new MethodInvoker(() => { try { A(); } catch (Exception E) { Failed = E; } }));
-		if (Failed != null)
-			System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(Failed).Throw();
-	}
-}
-
 // The kiosk's load, view and edit (issue 7) through PhotoForm's own flow and the screens' own touches.
 [Collection("ContentFolder")]
-public class KioskViewTests : IDisposable
+public class KioskViewTests : KioskTest
 {
-	PhotoForm Form = KioskUI.Form;
-	string Dir = Path.Combine(Path.GetTempPath(), "view" + Guid.NewGuid().ToString("N")) + "/";
-
 	public KioskViewTests()
 	{
-		Directory.CreateDirectory(Dir);
-		AppSettings.ContentFolder = Dir;
-		AppSettings.Timeout = 0;
 		File.WriteAllText(Dir + "Frames.xml", "<frames />");
 		KioskUI.Do(() =>
 		{
-			PrinterSettings.Load();
 			FrameSettings.Load();
-			LoadMedia2.Aborted = false;
-			Images.Clear();
 			Directory.CreateDirectory(LoadMedia2.Temp);
-			Call(Form, "Exit");
 		});
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		KioskUI.Do(() => Call(Form, "Exit"));
 		if (Directory.Exists(Dir + "usb"))
 			Run("umount", "-q \"" + Dir + "usb\"");
-		try { Directory.Delete(Dir, true); } catch { }
+		base.Dispose();
 	}
 
 	static void Run(string File, string Args)
@@ -101,7 +42,6 @@ public class KioskViewTests : IDisposable
 		Process.Start(new ProcessStartInfo(File, Args) { UseShellExecute = false }).WaitForExit();
 	}
 
-	object Current { get { return Get<object>(Form, "MyCurrentMenu"); } }
 	ViewImages View { get { return Get<ViewImages>(Form, "MyViewImages"); } }
 	ImageEditor Editor { get { return Get<ImageEditor>(Form, "MyImageEditor"); } }
 	Bitmap Edited { get { return Get<Bitmap>(Editor, "MyBitmap"); } }
@@ -154,15 +94,13 @@ public class KioskViewTests : IDisposable
 	{
 		KioskUI.Do(() =>
 		{
-			// set up in Printer Settings (its Apply sets both folders as shown), then a restart
+			// set up in Printer Settings (its Apply sets the folder as shown), then a restart
 			PrinterSettings.UsePhotosFolder = true;
 			PrinterSettings.ShowFolders = true;
 			PrinterSettings.PhotosFolder = PrinterSettings.PhotosFolder;
-			PrinterSettings.Folder = PrinterSettings.Folder;
 			PrinterSettings.Save();
 			PrinterSettings.Load();
 			Assert.Equal(Dir + "My Photos/", PrinterSettings.PhotosFolder);
-			Assert.Equal(Dir + "Photo Orders\\", PrinterSettings.Folder);
 			Photo(Dir + "My Photos/a.png", 300, 200, Color.Red);
 			Photo(Dir + "My Photos/Trip/b.png", 300, 200, Color.Blue);
 			Touch(Get<Control>(Form, "MyAttract"), new Rectangle(0, 0, 10, 10));

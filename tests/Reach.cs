@@ -7,7 +7,10 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Teltevex.Client;
 using Teltevex.Client.TouchGUI;
+using Teltevex.Photo;
+using Teltevex.Photo.Library;
 using Xunit;
 
 // The tests reach a program's own fields and handlers by name, on its type or a type it derives
@@ -23,11 +26,16 @@ static class Reach
 					return M.Invoke(O, Args);
 	}
 
-	public static T Get<T>(object O, string Name)
+	public static FieldInfo Field(object O, string Name)
 	{
 		for (Type Of = O.GetType(); ; Of = Of.BaseType)
 			if (Of.GetField(Name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly) is FieldInfo F)
-				return (T)F.GetValue(O);
+				return F;
+	}
+
+	public static T Get<T>(object O, string Name)
+	{
+		return (T)Field(O, Name).GetValue(O);
 	}
 
 	// a touch: mouse down and up at X, Y through the control's own handlers
@@ -99,5 +107,86 @@ static class Reach
 	{
 		D.Invoke(new MethodInvoker(D.Close));
 		Wait(() => !D.Visible);
+	}
+}
+
+// One kiosk for all the kiosk tests, made and run on a thread of its own: PhotoForm's workers
+// Invoke onto the thread that made it, and every PhotoForm listens to the same static events.
+public static class KioskUI
+{
+	static PhotoForm MyForm;
+
+	// made again when a test has closed it (Quit)
+	public static PhotoForm Form
+	{
+		get
+		{
+			lock (typeof(KioskUI))
+			{
+				if (MyForm == null || MyForm.IsDisposed)
+					MyForm = Start();
+				return MyForm;
+			}
+		}
+	}
+
+	static PhotoForm Start()
+	{
+		ManualResetEvent Ready = new ManualResetEvent(false);
+		PhotoForm Made = null;
+		Thread T = new Thread(() =>
+		{
+			Made = new PhotoForm();
+			Made.Shown += (S, E) => Ready.Set();
+			Application.Run(Made);
+		});
+		T.SetApartmentState(ApartmentState.STA);
+		T.IsBackground = true;
+		T.Start();
+		Ready.WaitOne();
+		return Made;
+	}
+
+	// runs A on the kiosk's thread and rethrows what it throws
+	public static void Do(Action A)
+	{
+		Exception Failed = null;
+		Form.Invoke(new MethodInvoker(() => { try { A(); } catch (Exception E) { Failed = E; } }));
+		if (Failed != null)
+			System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(Failed).Throw();
+	}
+}
+
+// What every kiosk test class starts and ends with: a content folder of its own, no timeout,
+// the printer settings read from it, no photos, and the kiosk back on its attract screen.
+public abstract class KioskTest : IDisposable
+{
+	protected PhotoForm Form = KioskUI.Form;
+	protected string Dir = Path.Combine(Path.GetTempPath(), "kiosk" + Guid.NewGuid().ToString("N")) + "/";
+
+	protected KioskTest()
+	{
+		Directory.CreateDirectory(Dir);
+		AppSettings.ContentFolder = Dir;
+		AppSettings.Timeout = 0;
+		KioskUI.Do(() =>
+		{
+			PrinterSettings.Load();
+			LoadMedia2.Aborted = false;
+			Images.Clear();
+			Reach.Call(Form, "Exit");
+		});
+	}
+
+	public virtual void Dispose()
+	{
+		AppSettings.Timeout = 0;
+		KioskUI.Do(() => Reach.Call(Form, "Exit"));
+		try { Directory.Delete(Dir, true); } catch { }
+	}
+
+	protected object Current
+	{
+		get { return Reach.Get<object>(Form, "MyCurrentMenu"); }
 	}
 }

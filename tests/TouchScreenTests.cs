@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Teltevex.Client;
 using Teltevex.Client.GUI;
@@ -71,7 +70,7 @@ public class TouchScreenTests : IDisposable
 		PrinterSettingsForm F = Make(new PrinterSettingsForm());
 		F.Show();
 		Control List = F.Controls.OfType<TabControl>().Single().TabPages.OfType<RCTabPage>().Single().Controls[0];
-		Call(List, "OnMenuPress", List.ContextMenu.MenuItems.Cast<MenuItem>().Single(M => M.Text == "Create New"), EventArgs.Empty);
+		List.ContextMenu.MenuItems.Cast<MenuItem>().Single(M => M.Text == "Create New").PerformClick();
 		TabPage Create = F.Controls.OfType<TabControl>().Single().SelectedTab;
 		Assert.Equal("Create Size", Create.Text);
 		Create.Controls[0].Controls["Name"].Text = "Mug";
@@ -164,9 +163,10 @@ public class TouchScreenTests : IDisposable
 		Touch(R, 191, 60);
 		Assert.Same(Images.Get(1), Got);
 		// hold the right-hand arrow for a second: it repeats up to the last page (12 - 9)
-		typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(R, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 974, 60, 0) });
+		MouseEventArgs Arrow = new MouseEventArgs(MouseButtons.Left, 1, 974, 60, 0);
+		Call(R, "OnMouseDown", Arrow);
 		for (DateTime End = DateTime.Now.AddSeconds(1.2); DateTime.Now < End; ) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
-		typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(R, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 974, 60, 0) });
+		Call(R, "OnMouseUp", Arrow);
 		Touch(R, 96, 60);
 		Assert.Same(Images.Get(3), Got);
 		Images.Clear();
@@ -198,12 +198,15 @@ public class TouchScreenTests : IDisposable
 		Application.DoEvents();
 		Assert.Same(Img, Slot.Image);
 		Assert.Equal(1, Paints);
-		// a photo chosen next replaces it through the photo's menu
+		// a photo chosen next replaces it through the photo's menu, and shows before the menu closes
 		E.CurrentImage = new PhotoImage(Photo(2), null, 100, 80, DateTime.Now, PhotoImageTypes.Photo);
 		Touch(R, 299, 320);
+		Paints = 0;
+		int Shown = -1;
+		E.OnLayoutPhotoReplace += P => Shown = Paints;
 		Press(Get<Button>(F.Controls.OfType<LayoutPhotoEditControl>().Single(), "Replace"));
 		Assert.Same(E.CurrentImage, Slot.Image);
-		Assert.True(Paints > 1);
+		Assert.Equal(1, Shown);
 		LayoutPhoto Edited = null;
 		E.OnLayoutPhotoEdit += P => Edited = P;
 		Touch(R, 299, 320);
@@ -221,6 +224,13 @@ public class TouchScreenTests : IDisposable
 		E.AddPhoto();
 		Assert.Equal(Texts + 1, E.CurrentPage.TextCount);
 		Assert.Equal(2, E.CurrentPage.PhotoCount);
+		// a page turn closes the move pad; with nothing open, a host's Next shows the next page at once
+		E.Page = 1;
+		Application.DoEvents();
+		Paints = 0;
+		E.Page = 2;
+		Application.DoEvents();
+		Assert.Equal(1, Paints);
 		using (Bitmap B = new Bitmap(600, 800)) R.DrawToBitmap(B, new Rectangle(0, 0, 600, 800));
 	}
 }

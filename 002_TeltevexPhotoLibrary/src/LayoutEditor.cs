@@ -1030,6 +1030,7 @@ namespace Teltevex.Photo.Library
 
                 }
 
+                Invalidate();
                 if (OnPageTurn != null) OnPageTurn(this);
 
             }

@@ -87,9 +87,7 @@ namespace Teltevex.Photo.Library
                 {
                     Aborted = true;
                 }
-                // a card's files may still be loading on their threads: the last to end completes the progress
-                if (Abort || MyEnded >= Total)
-                    Progress = 100;
+                Progress = 100;
                 Thread.Sleep(500);
                 Application.DoEvents();
                 Images.SendUpdate();

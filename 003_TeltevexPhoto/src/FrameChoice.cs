@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
-using System.Windows.Forms;
 using Teltevex.Client;
-using Teltevex.Client.GUI;
 using Teltevex.Client.TouchGUI;
 using Teltevex.Photo.Library;
 
