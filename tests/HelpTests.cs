@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using System.Xml;
 using Teltevex.Help;
 using Xunit;
 using static Reach;
@@ -43,6 +44,19 @@ public class HelpTests : IDisposable
 	static MouseEventArgs At(int Y, MouseButtons B = MouseButtons.Left) => new MouseEventArgs(B, 1, 300, Y, 0);
 
 	void Open(string Page) => Border.Load(Path.Combine(Root, "XML", Page));
+
+	// the viewer's page as drawn on screen
+	byte[] Shown()
+	{
+		using (Bitmap B = new Bitmap(Viewer.Width, Viewer.Height))
+		using (Graphics G = Graphics.FromImage(B))
+		using (MemoryStream M = new MemoryStream())
+		{
+			Call(Viewer, "OnPaint", new PaintEventArgs(G, new Rectangle(0, 0, B.Width, B.Height)));
+			B.Save(M, System.Drawing.Imaging.ImageFormat.Png);
+			return M.ToArray();
+		}
+	}
 
 	// runs Act on the first modal form of the given kind, once it shows; closes any other after 10 s
 	static void OnModal(string Kind, Action<Form> Act)
@@ -127,9 +141,17 @@ public class HelpTests : IDisposable
 		string[] Kinds = Get<ArrayList>(Viewer, "Sections").Cast<object>().SelectMany(S => Get<ArrayList>(S, "Parts").Cast<object>())
 			.Select(P => P.GetType().Name).Distinct().ToArray();
 		Assert.Equal(17, Kinds.Length);
-		using (Bitmap B = new Bitmap(Viewer.Width, Viewer.Height))
-		using (Graphics G = Graphics.FromImage(B))
-			Call(Viewer, "OnPaint", new PaintEventArgs(G, new Rectangle(0, 0, B.Width, B.Height)));
+		Shown();
+		// an event with no description; a grid item whose picture stands taller than its words
+		XmlNode Node(string Xml) { XmlDocument D = new XmlDocument(); D.LoadXml(Xml); return D.DocumentElement; }
+		using (Graphics G = Viewer.CreateGraphics())
+		{
+			var Raised = new Teltevex.Help.Parts.Event(Viewer, Node("<event name=\"Cleared\" type=\"SimpleEventHandler\" />"));
+			Raised.Render(G, Viewer.ClientRectangle, 100, 400, false);
+			Assert.True(Raised.GetHeight(G, 100, 400) > 0);
+			var Item = new Teltevex.Help.Parts.GridItem(Viewer, Node("<griditem title=\"Large\" image=\"Large.png\">Wide.</griditem>"));
+			Assert.True(Item.GetHeight(G, 100, 600) >= 600 * 0.35 * 600 / 900);
+		}
 	}
 
 	[Fact]
@@ -209,9 +231,12 @@ public class HelpTests : IDisposable
 		string Out = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PDF");
 		DateTime Start = DateTime.Now;
 		Open("Page_Parts.xml");
+		byte[] Before = Shown();
 		OnModal("DialogForm", F => F.AcceptButton.PerformClick());
 		ToolBar Tools = Form.Controls.OfType<ToolBar>().Single();
 		Call(Tools, "OnButtonClick", new ToolBarButtonClickEventArgs(Tools.Buttons[3]));
+		// the screen draws the page as it did before the sheets
+		Assert.Equal(Before, Shown());
 		// the sheets of this page, once written: the large picture is in them
 		string Pdf = Wait(() => !Directory.Exists(Out) ? null : Directory.GetFiles(Out, "*.pdf").Where(P => File.GetLastWriteTime(P) >= Start)
 			.FirstOrDefault(P => File.ReadAllText(P) is string T && T.Contains("/Width 900") && T.TrimEnd().EndsWith("%%EOF")));

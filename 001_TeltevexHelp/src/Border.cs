@@ -100,6 +100,7 @@ internal class Border : Control
 		}
 		else
 		{
+			if(ShadowRight != null) { ShadowRight.Dispose(); ShadowBottom.Dispose(); ShadowBottomRight.Dispose(); ShadowTopRight.Dispose(); ShadowBottomLeft.Dispose(); }
 			ShadowRight = new LinearGradientBrush(new Rectangle(Width - BorderWidth, BorderWidth + BorderWidth, BorderWidth, Height - (BorderWidth * 3)), SystemColors.ControlDarkDark, Color.Transparent, 0f);
 			ShadowBottom = new LinearGradientBrush(new Rectangle(BorderWidth + BorderWidth, Height - BorderWidth, Width - (BorderWidth * 3), BorderWidth), SystemColors.ControlDarkDark, Color.Transparent, 90);
 			ShadowBottomRightPoints = new Point[3] {

@@ -123,6 +123,7 @@ namespace Teltevex.Help
                     ImageViewer IV=new ImageViewer(((Picture)Over).Image);
                     IV.ShowDialog();
                     IV.Close();
+                    IV.Dispose();
                 }
                 else
                 {
@@ -276,6 +277,8 @@ namespace Teltevex.Help
                 // the following call is blocking, so no more code is run until the document is printed
                 PD.Print();
             }
+            PDialog.Dispose();
+            PD.Dispose();
         }
         int PrintSection = 0;
         int PartNumber = 0;
@@ -318,6 +321,7 @@ namespace Teltevex.Help
 
             e.Graphics.DrawString("Page " + PageNumber, StandardFonts.HeaderFont, SystemBrushes.ControlDark, PBounds.Left + 10, PBounds.Bottom - 30);
             PageNumber++;
+            GradBrush.Dispose();
             e.Graphics.EndContainer(Parts);
             e.Graphics.ResetTransform();
         }

@@ -21,6 +21,13 @@ namespace Teltevex.Help
 			Canvas.Dispose();
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				Blue.Dispose();
+			base.Dispose(disposing);
+		}
+
 		public Size GetSize(Graphics Canvas)
 		{
 			return Size.Ceiling(Canvas.MeasureString(Text, StandardFonts.LinkFont));

@@ -177,7 +177,7 @@ namespace Teltevex.Help
         protected override void OnMouseDown(MouseEventArgs e)
         {
             int Ofs = (e.Y - 50) / 20;
-            if (Ofs < 0)
+            if (e.Y < 50)
             {
                 Selected = -1;
             }

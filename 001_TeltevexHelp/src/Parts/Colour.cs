@@ -30,6 +30,7 @@ namespace Teltevex.Help.Parts
 
 		public void Dispose()
 		{
+			MyColor.Dispose();
 		}
 
 		public IPart GetOver(Graphics Canvas,int Y,int Pos)

@@ -57,7 +57,9 @@ namespace Teltevex.Help.Parts {
 		#region IDisposablePart Members
 
 		public void Dispose() {
-			
+			for(int i=0;i<Parts.Count;i++) {
+				((IPart)Parts[i]).Dispose();
+			}
 		}
 
 		#endregion

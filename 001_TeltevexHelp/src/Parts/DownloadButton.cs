@@ -22,6 +22,16 @@ internal class DownloadButton : Control
 		TT.SetToolTip(this, "Download " + this.Name);
 	}
 
+	protected override void Dispose(bool disposing)
+	{
+		if(disposing)
+		{
+			TT.Dispose();
+			Blue.Dispose();
+		}
+		base.Dispose(disposing);
+	}
+
 	protected override void OnPaint(PaintEventArgs e)
 	{
 		Size MySize = e.Graphics.MeasureString(Name, StandardFonts.BoldFont).ToSize();

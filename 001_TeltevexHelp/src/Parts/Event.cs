@@ -61,15 +61,15 @@ namespace Teltevex.Help.Parts
 					string []Param=new string[2]{MyNode.Attributes["name"].Value,MyNode.Attributes["type"].Value};
 					Parameters.Add(Param);
 
-					if (LinkButton!=null)
+					PageLink MyLinkButton=null;
+					if (MyNode.Attributes["typeurl"]!=null)
 					{
-						PageLink MyLinkButton=new PageLink(MyNode.Attributes["type"].Value);
+						MyLinkButton=new PageLink(MyNode.Attributes["type"].Value);
 						MyLinkButton.Name=MyNode.Attributes["typeurl"].Value;
 						MyLinkButton.Click+=new EventHandler(LB_Click);
 						NewViewer.Controls.Add(MyLinkButton);
-
-						LinkButtons.Add(MyLinkButton);
 					}
+					LinkButtons.Add(MyLinkButton);
 				}
 			}
 
@@ -124,6 +124,8 @@ namespace Teltevex.Help.Parts
 					Loc.Offset(2,2);
 					LinkButton.Location=Loc;
 				}
+				else
+					MyDraw.SkipString(Canvas,MyType,StandardFonts.BoldFont);
 				MyDraw.SkipString(Canvas,"]",StandardFonts.TextFont);
 
 				MyDraw.SkipString(Canvas,MyName+"(",StandardFonts.BoldFont);
@@ -141,6 +143,8 @@ namespace Teltevex.Help.Parts
 						Loc.Offset(3,2);
 						((PageLink)LinkButtons[i]).Location=Loc;
 					}
+					else
+						MyDraw.SkipString(Canvas,Param[1],StandardFonts.BoldFont);
 					MyDraw.SkipString(Canvas,"]",StandardFonts.TextFont);
 					MyDraw.SkipString(Canvas,Param[0],StandardFonts.BoldFont);
 				}
@@ -149,7 +153,8 @@ namespace Teltevex.Help.Parts
 				LastHeight=MyDraw.Pos-Pos;
 				TextPos=MyDraw.Pos;
 
-				LastHeight=LastHeight+MyDescription.GetHeight(Canvas,MyDraw.Pos,Width);
+				if (MyDescription!=null)
+					LastHeight=LastHeight+MyDescription.GetHeight(Canvas,MyDraw.Pos,Width);
 			}
 
 			return LastHeight;
@@ -185,7 +190,8 @@ namespace Teltevex.Help.Parts
 				MyDraw.NewLine();
 				LastPrintHeight=MyDraw.Pos-Pos;
 
-				LastPrintHeight=LastPrintHeight+MyDescription.GetPrintHeight(Canvas,MyDraw.Pos,Width);
+				if (MyDescription!=null)
+					LastPrintHeight=LastPrintHeight+MyDescription.GetPrintHeight(Canvas,MyDraw.Pos,Width);
 			}
 
 			return LastPrintHeight;
@@ -224,7 +230,8 @@ namespace Teltevex.Help.Parts
 			MyDraw.NewLine();
 			Pos=MyDraw.Pos;
 
-			MyDescription.Render(Canvas,ClipRectangle,Pos,Width,Print);
+			if (MyDescription!=null)
+				MyDescription.Render(Canvas,ClipRectangle,Pos,Width,Print);
 		}
 
 

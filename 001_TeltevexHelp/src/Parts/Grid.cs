@@ -36,6 +36,7 @@ internal class Grid: IPart
 	// Events & Handlers
 	public void Dispose()
 	{
+		for(int i = 0; i < Items.Count; i++) { ((IPart)Items[i]).Dispose(); }
 	}
 
 	public IPart GetOver(Graphics Canvas, int Y, int Pos)

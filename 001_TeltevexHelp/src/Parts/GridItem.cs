@@ -49,7 +49,8 @@ namespace Teltevex.Help.Parts
 
 		public void Dispose()
 		{
-
+			if (MyImage!=null)
+				MyImage.Dispose();
 		}
 
 		public IPart GetOver(Graphics Canvas,int Y,int Pos)
@@ -64,6 +65,7 @@ namespace Teltevex.Help.Parts
 				LastWidth=Width;
 
 				int ImageWidth=0;
+				int ImageHeight=0;
 				if (MyImage!=null)
 				{
 					float Zoom=1.0f;
@@ -73,11 +75,12 @@ namespace Teltevex.Help.Parts
 						Zoom=(float)(MaxWidth)/(float)(MyImage.Width);
 
 					ImageWidth=(int)(MyImage.Width*Zoom)+10;
+					ImageHeight=(int)(MyImage.Height*Zoom)+10;
 				}
 
 				SizeF TitleSize=Canvas.MeasureString(MyTitle,Art.TitleFont,Width-ImageWidth,Art.SFormat);
 				SizeF TextSize=Canvas.MeasureString(MyText,Art.StandardFont,Width-ImageWidth,Art.SFormat);
-				LastHeight=(int)(TitleSize.Height+TextSize.Height+20f);
+				LastHeight=Math.Max((int)(TitleSize.Height+TextSize.Height+20f),ImageHeight);
 			}
 
 			return LastHeight;
@@ -90,6 +93,7 @@ namespace Teltevex.Help.Parts
 				LastPrintWidth=Width;
 
 				int ImageWidth=0;
+				int ImageHeight=0;
 				if (MyImage!=null)
 				{
 					float Zoom=1.0f;
@@ -99,11 +103,12 @@ namespace Teltevex.Help.Parts
 						Zoom=(float)(MaxWidth)/(float)(MyImage.Width);
 
 					ImageWidth=(int)(MyImage.Width*Zoom)+10;
+					ImageHeight=(int)(MyImage.Height*Zoom)+10;
 				}
 
 				SizeF TitleSize=Canvas.MeasureString(MyTitle,Art.TitleFont,Width-ImageWidth,Art.SFormat);
 				SizeF TextSize=Canvas.MeasureString(MyText,Art.StandardFont,Width-ImageWidth,Art.SFormat);
-				LastPrintHeight=(int)(TitleSize.Height+TextSize.Height+15f);
+				LastPrintHeight=Math.Max((int)(TitleSize.Height+TextSize.Height+15f),ImageHeight);
 			}
 
 			return LastPrintHeight;

@@ -37,6 +37,8 @@ internal class Important: IPart
 	// Handlers //
 	public void Dispose()
 	{
+		BackBrush.Dispose();
+		BorderPen.Dispose();
 	}
 
 	public IPart GetOver(Graphics Canvas, int Y, int Pos)

@@ -24,6 +24,14 @@ namespace Teltevex.Help.Parts
 			TT.SetToolTip(this, "Download the latest version of Teltevex " + Name);
 		}
 
+		protected override void Dispose(bool disposing) {
+			if(disposing) {
+				TT.Dispose();
+				Blue.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
 		protected override void OnPaint(PaintEventArgs e) {
 			Size Width = e.Graphics.MeasureString("Teltevex " + this.Name + " 3",StandardFonts.BoldFont).ToSize();			
 			e.Graphics.DrawString("Teltevex " + this.Name + " 3", StandardFonts.BoldFont, Blue, 0, 0, Art.SFormat);

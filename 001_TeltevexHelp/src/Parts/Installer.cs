@@ -46,12 +46,13 @@ namespace Teltevex.Help.Parts
 
 		public void Dispose()
 		{
-			LinkButton.Dispose();
+			if (LinkButton!=null)
+				LinkButton.Dispose();
 		}
 
 		public int GetHeight(Graphics Canvas,int Pos,int Width)
 		{
-			if (LastWidth!=Width)
+			if (LastWidth!=Width && LinkButton!=null)
 			{
 				LinkButton.Location=new Point(BorderWidth,Pos);
 				LastWidth=Width;

@@ -63,6 +63,7 @@ namespace Teltevex.Help.Parts
 				Process p = new Process();
 				p.StartInfo = psi;
 				p.Start();
+				p.Dispose();
 			}
 			else if (MyOpen)
 			{
@@ -71,6 +72,7 @@ namespace Teltevex.Help.Parts
 				Process p = new Process();
 				p.StartInfo = psi;
 				p.Start();
+				p.Dispose();
 			}
 			else
 			{

@@ -23,6 +23,7 @@ namespace Teltevex.Help.Parts
 		private int Zoomer = 100;
 		private int TextPos = 0;
 		private float Zoom = 1;
+		private float PrintZoom = 1;
 		private float Max = 0.5f;
 		private bool MyBorder = false;
 		private bool MyFill = false;
@@ -136,8 +137,8 @@ namespace Teltevex.Help.Parts
 					// text
 					if (MyText != null)
 					{
-						TextPos = MyP;
-						LastHeight += MyText.GetHeight(Canvas, MyP, Width);
+						TextPos = Pos;
+						LastHeight += MyText.GetHeight(Canvas, Pos, Width);
 					}
 				}
 				else
@@ -217,18 +218,18 @@ namespace Teltevex.Help.Parts
 
 					// text
 					if (MyText != null)
-						LastPrintHeight += MyText.GetPrintHeight(Canvas, MyP, Width);
+						LastPrintHeight += MyText.GetPrintHeight(Canvas, Pos, Width);
 				}
 				else
 				{
-					Zoom = Zoomer / 100f;
+					PrintZoom = Zoomer / 100f;
 
 					// check fits on page
-					if (MyImage.Width * Zoom > Width * Max - BorderWidth - BorderWidth)
-						Zoom = ((Width * Max - BorderWidth - BorderWidth) / MyImage.Width); // lose the zoom level
+					if (MyImage.Width * PrintZoom > Width * Max - BorderWidth - BorderWidth)
+						PrintZoom = ((Width * Max - BorderWidth - BorderWidth) / MyImage.Width); // lose the zoom level
 
-					int MyImageHeight = 10 + (int)(MyImage.Height * Zoom);
-					int MyWidth = Width - 10 - (int)(MyImage.Width * Zoom);
+					int MyImageHeight = 10 + (int)(MyImage.Height * PrintZoom);
+					int MyWidth = Width - 10 - (int)(MyImage.Width * PrintZoom);
 					if (MyWidth > 100 && MyAlign == "right")
 					{
 						// text
@@ -257,6 +258,9 @@ namespace Teltevex.Help.Parts
 
 		public void Render(Graphics Canvas, Rectangle ClipRectangle, int Pos, int Width, bool Print)
 		{
+			// the zoom its height pass found: the sheet's or the screen's
+			float Zoom = Print ? PrintZoom : this.Zoom;
+
 			// name
 			if (!string.IsNullOrEmpty(MyName))
 			{
@@ -282,7 +286,7 @@ namespace Teltevex.Help.Parts
 					new RectangleF(BorderWidth + 2 + 24, Pos + 4 - 1, Width - BorderWidth - BorderWidth - 4 - 24, MyOutageSize.Height + 20),
 					Art.SFormat);
 
-				Pos += MyOutageSize.Height + 2;
+				Pos += 10 + MyOutageSize.Height + 2;
 			}
 			else
 			{
