@@ -272,5 +272,12 @@ public class LibraryDataTests : IDisposable
 			Assert.Contains("src=\"r.jpg\"", Xml);
 			Assert.Contains("backimage=\"r.jpg\" backimagelocation=\"Content\"", Xml);
 		}
+		// a save that cannot write its file says so; the box that shows why is closed
+		Directory.CreateDirectory(Dir + "Saved Albums/Busy.album");
+		var T = new System.Windows.Forms.Timer { Interval = 300 };
+		T.Tick += (s, e) => { foreach (Form F in Application.OpenForms.Cast<Form>().Where(X => X.Text == "Save Album").ToArray()) F.Close(); };
+		T.Start();
+		Assert.False(E.Save("Busy", "Leather", true));
+		T.Dispose();
 	}
 }

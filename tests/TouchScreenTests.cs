@@ -78,6 +78,13 @@ public class TouchScreenTests : IDisposable
 		Assert.Equal(Before + 1, PrinterSettings.SizeCount);
 		Assert.Equal("Mug", PrinterSettings.GetSize(Before).Name);
 		Assert.Equal(IPrintSizeType.SaveToFolderAndCollectLater, PrinterSettings.GetSize(Before).Type);
+		// editing it keeps its variable length
+		PrinterSettings.GetSize(Before).AllowVariableLength = true;
+		Call(List, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 30, 20 + 32 * Before + 5, 0));
+		List.ContextMenu.MenuItems.Cast<MenuItem>().Single(M => M.Text == "Edit").PerformClick();
+		Assert.Equal("Edit Size", F.Controls.OfType<TabControl>().Single().SelectedTab.Text);
+		F.Controls.OfType<InputApply>().Single().Controls.OfType<System.Windows.Forms.Button>().Single(B => B.Text == "Apply").PerformClick();
+		Assert.True(PrinterSettings.GetSize(Before).AllowVariableLength);
 		PrinterSettings.RemoveSize(Before);
 	}
 
@@ -169,6 +176,18 @@ public class TouchScreenTests : IDisposable
 		Call(R, "OnMouseUp", Arrow);
 		Touch(R, 96, 60);
 		Assert.Same(Images.Get(3), Got);
+		// in clip art mode the scroll thumb is the visible share of the clip art, 9.5 of 24
+		for (int i = 0; i < 24; i++) Images.AddClipArt(Dir + "p" + i % 12 + ".jpg");
+		LoadMedia2.ClipArtTotal = 24;
+		S.ClipArt = true;
+		int BS = (int)(Style.DefaultBarHeight * 1.3), SH = (int)(9.5f / 24 * (1000 - Style.DefaultMargin / 2 - BS * 4)), White = 0;
+		using (Bitmap B = new Bitmap(1000, 120))
+		{
+			using (Graphics G = Graphics.FromImage(B)) S.Render(G);
+			for (int x = 0; x < 1000; x++)
+				if (B.GetPixel(x, 120 - Style.DefaultMargin / 2) == Color.FromArgb(255, 255, 255)) White++;
+		}
+		Assert.InRange(White, SH - Style.DefaultMargin, SH);
 		Images.Clear();
 	}
 
@@ -219,6 +238,12 @@ public class TouchScreenTests : IDisposable
 		Touch(R, 299 + (int)(Style.DefaultBarHeight * 6.5f) / 3, 320);
 		Assert.Equal(12, Slot.Left);
 		Touch(R, 5, 5);
+		// of two texts on one spot, the one drawn last (on top) gets the menu
+		LayoutText Over = new LayoutText();
+		Over.Left = 10; Over.Top = 80; Over.Width = 80; Over.Height = 10; Over.Text = "Top";
+		E.CurrentPage.AddText(Over);
+		Touch(R, 299, 680);
+		Assert.Same(Over, Get<LayoutText>(Get<Control>(E, "MyTextEditMenu"), "MyText"));
 		int Texts = E.CurrentPage.TextCount;
 		E.AddText();
 		E.AddPhoto();
@@ -232,5 +257,16 @@ public class TouchScreenTests : IDisposable
 		Application.DoEvents();
 		Assert.Equal(1, Paints);
 		using (Bitmap B = new Bitmap(600, 800)) R.DrawToBitmap(B, new Rectangle(0, 0, 600, 800));
+		// a vertical fold doubles a spread downwards: a new photo is centred on the spread, a new text on the lower page
+		E.Layout = new Layout(AlbumSettings.GetTheme(0), 4, 21, 29.7, AlbumFolds.Vertical);
+		E.Page = 2;
+		E.AddPhoto();
+		LayoutPhoto Added = E.CurrentPage.GetPhoto(E.CurrentPage.PhotoCount - 1);
+		Assert.Equal(new double[] { 25, 75 }, new double[] { Added.Left, Added.Top });
+		E.TwoPages = false;
+		E.Page = 3;
+		E.AddText();
+		LayoutText Caption = E.CurrentPage.GetText(E.CurrentPage.TextCount - 1);
+		Assert.Equal(new double[] { 10, 140 }, new double[] { Caption.Left, Caption.Top });
 	}
 }

@@ -280,6 +280,7 @@ namespace Teltevex.Photo.Library
             Path.AddArc(0, Height - 1 - Style.Corner - Style.Corner, Style.Corner + Style.Corner, Style.Corner + Style.Corner, 90, 90);
 
             Canvas.FillPath(Brushes.Black, Path);
+            Path.Dispose();
 
             int ImgCount = 0;
             if (ClipArt)
@@ -295,31 +296,35 @@ namespace Teltevex.Photo.Library
                 int BS = (int)(Style.DefaultBarHeight * 1.3);
                 int Pos = 0;
                 int Lim = 0;
+                int Total = 0;
                 if (ClipArt)
                 {
                     Pos = (int)Math.Floor(ClipArtPage);
+                    Total = LoadMedia2.ClipArtTotal;
                 }
                 else
                 {
                     Pos = (int)Math.Floor(Page);
+                    Total = LoadMedia2.Total;
                 }
                 float ScrollFactor = 0;
                 // The scroll thumb's width is the visible share of the list. For example, 9.5 of
                 // 38 items gives a quarter of the track. Its offset is Pos / (Total - List) of the
                 // free travel, so Pos 14 sits about 0.49 along.
-                ScrollFactor = List / (float)LoadMedia2.Total;
+                ScrollFactor = List / (float)Total;
                 Rectangle r = new Rectangle(BS + Style.DefaultMargin / 4, Style.DefaultMargin / 2, Width - Style.DefaultMargin / 2 - BS - BS, Height - Style.DefaultMargin - Style.DefaultMargin / 2);
                 if (ScrollFactor < 1 && ImgCount > List)
                 {
                     int SH = (int)(ScrollFactor * (r.Width - BS - BS));
                     Art.FillRoundRectangle(Canvas, VDarkGrey, new Rectangle(r.Left, Height - Style.DefaultMargin / 2 - Style.DefaultMargin / 4, r.Width, Style.DefaultMargin / 2 - 2), 0.5F);
-                    Art.FillRoundRectangle(Canvas, Brushes.White, new Rectangle(r.Left + (int)((Pos / (float)(LoadMedia2.Total - List) * (r.Width - SH))), Height - Style.DefaultMargin / 2 - Style.DefaultMargin / 4, SH, Style.DefaultMargin / 2 - 2), 0.5F);
+                    Art.FillRoundRectangle(Canvas, Brushes.White, new Rectangle(r.Left + (int)((Pos / (float)(Total - List) * (r.Width - SH))), Height - Style.DefaultMargin / 2 - Style.DefaultMargin / 4, SH, Style.DefaultMargin / 2 - 2), 0.5F);
                 }
 
                 Region OldClip = Canvas.Clip;
                 // Clipping to the thumbnail area hides the partly scrolled first cell and the half
                 // cell on the right. The previous clip is restored once drawing is done.
-                Canvas.Clip = new Region(r);
+                Region ThumbClip = new Region(r);
+                Canvas.Clip = ThumbClip;
                 float ImageWidth = r.Width / List;
                 Rectangle Cell = new Rectangle();
                 Rectangle Extra = new Rectangle();
@@ -456,6 +461,8 @@ namespace Teltevex.Photo.Library
                 Canvas.FillRectangle(LGB, new Rectangle(r.Left - 1, r.Top - 1, (int)(ImageWidth / 2) + 1, r.Height + 2));
                 LGB.Dispose();
                 Canvas.Clip = OldClip;
+                ThumbClip.Dispose();
+                OldClip.Dispose();
             }
         }
 

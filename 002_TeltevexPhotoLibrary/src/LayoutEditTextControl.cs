@@ -119,13 +119,6 @@ namespace Teltevex.Photo.Library
             BackOpacity.Bounds = new Rectangle(Right, (int)(Client.TouchGUI.Style.DefaultBarHeight * 5.45f), HalfWidth, ButtonHeight);
             Clear.Bounds = new Rectangle(Left, (int)(Client.TouchGUI.Style.DefaultBarHeight * 6.7f), HalfWidth, ButtonHeight);
             Delete.Bounds = new Rectangle(Right, (int)(Client.TouchGUI.Style.DefaultBarHeight * 6.7f), HalfWidth, ButtonHeight);
-
-            SizeChanged += new EventHandler(LayoutEditTextControl_SizeChanged);
-        }
-
-        void LayoutEditTextControl_SizeChanged(object sender, EventArgs e)
-        {
-            MessageBox.Show(new System.Diagnostics.StackTrace().ToString());
         }
 
         void BackOpacity_OnClick(object Sender)
@@ -211,6 +204,8 @@ namespace Teltevex.Photo.Library
                     Area.Left + (Area.Width - TextSize.Width) / 2f,
                     Area.Top + (Area.Height - TextSize.Height) / 2f,
                     Client.GUI.Art.SFormat);
+                TextBrush.Dispose();
+                TextFont.Dispose();
             }
         }
 

@@ -123,7 +123,7 @@ namespace Teltevex.Photo.Library
 
         /// <summary>
         /// Writes the layout XML into a fresh temporary folder and zips that folder into
-        /// Name.album. Returns false when no destination can be found.
+        /// Name.album. Returns false when no destination can be found or the save fails.
         /// </summary>
         public bool Save(string Name, string CoverName, bool ToHardDrive)
         {
@@ -214,6 +214,7 @@ namespace Teltevex.Photo.Library
             catch (Exception ex)
             {
                 Errors.AddError("Save Album", ex.Message, true);
+                return false;
             }
             return true;
         }
@@ -608,6 +609,12 @@ namespace Teltevex.Photo.Library
                 }
             }
             p.Top = 25;
+            // A vertical fold doubles the spread downwards, so there the offset goes to Top.
+            if (MyLayout.Fold == AlbumFolds.Vertical)
+            {
+                p.Top += p.Left - 25;
+                p.Left = 25;
+            }
 
             p.Width = 50;
             p.Height = 50;
@@ -798,6 +805,12 @@ namespace Teltevex.Photo.Library
             }
 
             t.Top = 40;
+            // As for photos, a vertical fold takes the offset on Top.
+            if (MyLayout.Fold == AlbumFolds.Vertical)
+            {
+                t.Top += t.Left - 10;
+                t.Left = 10;
+            }
             t.Width = 80;
             t.Height = 20;
 
@@ -833,7 +846,7 @@ namespace Teltevex.Photo.Library
         {
             if (ApplyToAll)
             {
-                for (int x = 0; x <= MyLayout.Pages; x++)
+                for (int x = 1; x <= MyLayout.Pages; x++)
                 {
                     if (ApplyToLeft)
                     {
@@ -874,7 +887,7 @@ namespace Teltevex.Photo.Library
         {
             if (ApplyToAll)
             {
-                for (int x = 0; x <= MyLayout.Pages; x++)
+                for (int x = 1; x <= MyLayout.Pages; x++)
                 {
                     if (ApplyToLeft)
                     {
@@ -1086,7 +1099,8 @@ namespace Teltevex.Photo.Library
                 System.Drawing.Region r = Canvas.Clip;
                 Rectangle r2 = new Rectangle(0, 0, Width, Height);
                 r2.Intersect(b);
-                Canvas.Clip = new System.Drawing.Region(r2);
+                System.Drawing.Region Clip = new System.Drawing.Region(r2);
+                Canvas.Clip = Clip;
 
                 Canvas.FillRectangle(Art.ShadowBrush, b.Left + Style.ShadowWidth, b.Top + Style.ShadowWidth, b.Width, b.Height);
                 if (CurrentPage.Double)
@@ -1236,12 +1250,14 @@ namespace Teltevex.Photo.Library
                             Brush B = new LinearGradientBrush(new RectangleF(r1.Left, r1.Top - 1f,
                                 r1.Width, r1.Height + 1f), Color.FromArgb(50, Color.Black), Color.Transparent, 270);
                             Canvas.FillRectangle(B, r1);
+                            B.Dispose();
 
                             RectangleF r5 = new RectangleF((float)b.Left, (float)(b.Top + b.Height * 0.5f),
                                  (float)b.Width, (float)(b.Height * 0.1f));
                             Brush B2 = new LinearGradientBrush(r5,
                                  Color.FromArgb(50, Color.Black), Color.Transparent, 90);
                             Canvas.FillRectangle(B2, r5);
+                            B2.Dispose();
 
                             Canvas.DrawLine(Pens.DarkGray, (float)b.Left, (float)(b.Top + b.Height / 2f), (float)b.Right, (float)(b.Top + b.Height / 2f));
 
@@ -1254,6 +1270,7 @@ namespace Teltevex.Photo.Library
                             Brush B3 = new LinearGradientBrush(new RectangleF(r3.Left - 1f, r3.Top,
                                 r3.Width + 1f, r3.Height), Color.FromArgb(50, Color.Black), Color.Transparent, 180);
                             Canvas.FillRectangle(B3, r3);
+                            B3.Dispose();
 
 
                             RectangleF r4 = new RectangleF((float)(b.Left + b.Width * 0.5f), (float)b.Top,
@@ -1261,6 +1278,7 @@ namespace Teltevex.Photo.Library
                             Brush B4 = new LinearGradientBrush(r4,
                                  Color.FromArgb(50, Color.Black), Color.Transparent, 0f);
                             Canvas.FillRectangle(B4, r4);
+                            B4.Dispose();
 
                             Canvas.DrawLine(Pens.DarkGray, (float)(b.Left + b.Width / 2f), (float)b.Top, (float)(b.Left + b.Width / 2f), (float)b.Bottom);
 
@@ -1272,6 +1290,8 @@ namespace Teltevex.Photo.Library
                 }
 
                 Canvas.Clip = r;
+                Clip.Dispose();
+                r.Dispose();
             }
         }
 
@@ -1313,7 +1333,7 @@ namespace Teltevex.Photo.Library
                     bool pMenu = false;
                     LayoutText pT = null;
                     Rectangle pR;
-                    for (int x = CurrentPage.TextCount; x >= 0; x--)
+                    for (int x = CurrentPage.TextCount - 1; x >= 0; x--)
                     {
                         pT = CurrentPage.GetText(x);
                         if (pT.Visible)
@@ -1342,6 +1362,7 @@ namespace Teltevex.Photo.Library
                                     ShowGhost(MyTextEditMenu);
                                 }
                                 Invalidate();
+                                break;
                             }
                         }
                     }

@@ -636,7 +636,7 @@ namespace Teltevex.Photo.Library
 			i.Icon = Tico.Number;
 			MyEditSize.Add(i);
 			MyEditSize.Add(new InputValue("HelpSource","The variable length and options values are only valid for the direct printing type.",InputValueTypes.Label));
-			i = new InputValue("Allow Variable Length",false);
+			i = new InputValue("Allow Variable Length",Per.AllowVariableLength);
 			i.Icon = Tico.Number;
 			MyEditSize.Add(i);
 			i = new InputValue("Options",String.Join(",",Per.Options),InputValueTypes.Text); 

@@ -182,7 +182,7 @@ namespace Teltevex.Photo.Library
 						B = SystemBrushes.WindowText;
 					}
 					// Text starts at x = 25 to clear the 24-pixel icon drawn at x = 0.
-					e.Graphics.DrawString(Values[i], Art.StandardFont, B, new Rectangle(25, Y+3, 171, BarHeight), Art.SFormat);
+					e.Graphics.DrawString(Values[i], Art.StandardFont, B, new Rectangle(25, Y+3, 148, BarHeight), Art.SFormat);
 					e.Graphics.DrawString(Types[i], Art.StandardFont, B, new Rectangle(177, Y+3, 121, BarHeight), Art.SFormat);
 					e.Graphics.DrawString(MaxPrices[i], Art.StandardFont, B, new Rectangle(302, Y+3, 96, BarHeight), Art.SFormat);
 					e.Graphics.DrawString(MinPrices[i], Art.StandardFont, B, new Rectangle(402, Y+3, 96, BarHeight), Art.SFormat);
