@@ -42,9 +42,11 @@ public class LibraryDataTests : IDisposable
 		Find("4 x 6", "1 Hour").TenPrice = 0.12;
 		PrinterSettings.SaveJobPrice = 1;
 		PrinterSettings.CurrencySymbol = "£";
+		PrinterSettings.PromotionPercent = 0;
 		PrinterSettings.Save();
 		PrinterSettings.Load();
 		Assert.Equal("£", PrinterSettings.CurrencySymbol);
+		Assert.Equal(0, PrinterSettings.PromotionPercent);
 		Assert.Equal(1, PrinterSettings.SaveJobPrice);
 		Assert.Equal(12, PrinterSettings.SizeCount);
 		PrintSize S = Find("4 x 6", "1 Hour");
@@ -158,6 +160,11 @@ public class LibraryDataTests : IDisposable
 		Assert.Equal(100, LoadMedia2.Progress);
 		Assert.Equal(5, Directory.GetFiles(Dir + "Temp Images").Length);
 		Assert.Equal(new Size(200, 150), Images.Get(LoadMedia2.Temp + "a.jpg").Thumb.Size);
+		// the same video or document again is refused and listed once
+		Assert.Null(Images.AddVideo(LoadMedia2.Temp + "clip.avi"));
+		Assert.Null(Images.AddDocument(LoadMedia2.Temp + "note.pdf"));
+		Assert.Equal(1, Images.CountVideos);
+		Assert.Equal(1, Images.CountDocuments);
 		LoadMedia2.StartClipArt();
 		Wait(() => Images.CountClipArt == 1);
 		Assert.Equal(1, Images.CountClipArt);
@@ -169,6 +176,22 @@ public class LibraryDataTests : IDisposable
 		LoadMedia2.OnCounted -= OnCounted;
 		Assert.True(LoadMedia2.Aborted);
 		Assert.Equal(0, Images.Count);
+
+		// A card taken out once counted ends that load, and the next card, of more than a
+		// thousand files, loads its first thousand.
+		OnCounted = () => Directory.Delete(Card, true);
+		LoadMedia2.OnCounted += OnCounted;
+		LoadMedia2.Start();
+		LoadMedia2.OnCounted -= OnCounted;
+		Assert.Equal(100, LoadMedia2.Progress);
+		LoadMedia2.Letter = Dir + "big/";
+		Directory.CreateDirectory(LoadMedia2.Letter);
+		for (int i = 0; i <= 1000; i++)
+			File.WriteAllText(LoadMedia2.Letter + i + ".txt", "");
+		LoadMedia2.Start();
+		Assert.Equal(1000, Directory.GetFiles(Dir + "Temp Images").Length);
+		Wait(() => Images.CountDocuments == 1000 && LoadMedia2.Progress == 100, 60);
+		Assert.Equal(1000, Images.CountDocuments);
 	}
 
 	[Fact]
@@ -219,7 +242,7 @@ public class LibraryDataTests : IDisposable
 	{
 		int Port = FreePort();
 		string Server = Dir + "server/";
-		Directory.CreateDirectory(Server + "upload");
+		Directory.CreateDirectory(Server + "upload/Old Smith 0123");
 		var Ftp = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("/usr/bin/python3",
 			"-m pyftpdlib -i 127.0.0.1 -p " + Port + " -u kiosk -P secret -w -d " + Server) { UseShellExecute = false, RedirectStandardError = true });
 		try
@@ -233,6 +256,7 @@ public class LibraryDataTests : IDisposable
 			Directory.CreateDirectory(PrinterSettings.Folder + "Smith 0123");
 			File.WriteAllText(PrinterSettings.Folder + "Smith 0123/order.xml", "<order />");
 			Thread.Sleep(1500);
+			File.WriteAllText(PrinterSettings.Folder + "loose.xml", "<order />");
 			FTPUploader.Start();
 			// the refusal is shown and logged; the uploader tries again once it is closed
 			Form Refused = Dialog("FTP Upload");
@@ -243,6 +267,10 @@ public class LibraryDataTests : IDisposable
 			Wait(() => !Directory.Exists(PrinterSettings.Folder + "Smith 0123"));
 			Assert.Equal("<order />", File.ReadAllText(Server + "upload/Smith 0123/order.xml"));
 			Assert.False(Directory.Exists(PrinterSettings.Folder + "Smith 0123"));
+			// the last file, straight in the orders folder, goes up and the orders folder stays
+			Wait(() => File.Exists(Server + "upload/loose.xml"), 60);
+			Wait(() => FTPUploader.Status == "No files to upload.");
+			Assert.True(Directory.Exists(PrinterSettings.Folder));
 		}
 		finally
 		{

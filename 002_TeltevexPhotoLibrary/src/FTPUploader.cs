@@ -150,10 +150,10 @@ namespace Teltevex.Photo.Library
                                             {
                                                 System.Diagnostics.Debug.WriteLine("Dir " + currentDirs[x]);
                                                 string dname = (string)currentDirs[x];
-                                                // Any listed name that ends with the folder name
+                                                // Only a listed name equal to the folder name
                                                 // counts as an existing folder, so no MakeDir is
                                                 // sent for it.
-                                                if (dname.EndsWith(dirs[w]))
+                                                if (dname == dirs[w])
                                                 {
                                                     currentSubdirExists = true;
                                                 }
@@ -201,8 +201,8 @@ namespace Teltevex.Photo.Library
                                 Status = "Uploading " + SubFile + " complete.";
                                 string Dir = Path.GetDirectoryName(NextFile);
                                 // Removes the photo's folder only when it holds no files and no
-                                // subfolders.
-                                if ((System.IO.Directory.GetFiles(Dir).Length == 0) && (System.IO.Directory.GetDirectories(Dir).Length==0)) {
+                                // subfolders, and never the orders folder itself.
+                                if ((Dir.TrimEnd('\\', '/') != PrinterSettings.Folder.TrimEnd('\\', '/')) && (System.IO.Directory.GetFiles(Dir).Length == 0) && (System.IO.Directory.GetDirectories(Dir).Length==0)) {
                                     System.IO.Directory.Delete(Dir,true);
                                 }
                             }

@@ -190,7 +190,7 @@ namespace Teltevex.Photo.Library
             pat.AddRectangle(InnerBounds);
 
             // The colour goes down first, so transparent parts of the image show it.
-            Canvas.FillPath(new SolidBrush(F.BackgroundColor),pat);
+            using (SolidBrush Back = new SolidBrush(F.BackgroundColor)) Canvas.FillPath(Back,pat);
             // This is set after the base fill, so that fill uses whatever smoothing the caller
             // had. Everything after it is anti-aliased, and both settings stay on the caller's
             // Graphics after return.
@@ -232,14 +232,14 @@ namespace Teltevex.Photo.Library
                                 ti.Dispose();
                                 break;
                             case ImagePositions.ExactFit:
-                                Canvas.Clip = new Region(pat);
+                                Canvas.SetClip(pat);
                                 // The image is stretched to the outer rectangle whatever its
                                 // aspect ratio; the clip keeps it out of the opening.
                                 Canvas.DrawImage(img, OuterBounds);
                                 Canvas.Clip = Clip;
                                 break;
                             case ImagePositions.Fill:
-                                Canvas.Clip = new Region(pat);
+                                Canvas.SetClip(pat);
                                 // Scales to cover the whole outer rectangle while keeping the
                                 // aspect ratio, then centres the image so the excess is cropped
                                 // evenly. Example: a 300x300 image in a 400x600 frame first gets

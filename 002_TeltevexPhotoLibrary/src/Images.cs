@@ -297,7 +297,7 @@ namespace Teltevex.Photo.Library
                 // Width and Height are taken again so the entry records the reduced size.
                 if ((ImageScale < 1.0f) && (!PrinterSettings.UsePhotosFolder))
                 {
-                    Bitmap bb = (Bitmap)b.GetThumbnailImage((int)(b.Width * ImageScale), (int)(b.Height * ImageScale), ThumbnailAbort, System.IntPtr.Zero);
+                    Bitmap bb = new Bitmap(b, (int)(b.Width * ImageScale), (int)(b.Height * ImageScale));
                     b.Dispose();
                     b = bb;
                     Width = b.Width;
@@ -316,6 +316,7 @@ namespace Teltevex.Photo.Library
                     ImageScale = (float)200 / b.Height;
                 }
                 Bitmap Thumb = (Bitmap)b.GetThumbnailImage((int)(b.Width * ImageScale), (int)(b.Height * ImageScale), ThumbnailAbort, System.IntPtr.Zero);
+                b.Dispose();
 
                 Teltevex.Client.GUI.Native.FlushMemory();
                 AddImageBusy--;
@@ -443,10 +444,10 @@ namespace Teltevex.Photo.Library
                 g.Dispose();
 
                 PI = new PhotoImage(NewImage, Thumb, Width, Height, fi.CreationTimeUtc, PhotoImageTypes.Video);
-                MyVideos.Add(PI);
-                // Add throws when the path is already in MyFiles, so the catch reports it and the
-                // call returns null.
+                // Add throws when the path is already in MyFiles, so the catch reports it, the
+                // call returns null and the video is not listed twice.
                 MyFiles.Add(NewImage, PI);
+                MyVideos.Add(PI);
                 if (cg != null) cg();
                 return Thumb;
             }
@@ -493,8 +494,8 @@ namespace Teltevex.Photo.Library
                     g.Dispose();
                 }
                 PI = new PhotoImage(NewImage, Thumb, Width, Height, fi.CreationTimeUtc, PhotoImageTypes.Document);
-                MyDocuments.Add(PI);
                 MyFiles.Add(NewImage, PI);
+                MyDocuments.Add(PI);
                 if (cg != null) cg();
                 return Thumb;
             }

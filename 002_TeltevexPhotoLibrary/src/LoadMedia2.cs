@@ -23,6 +23,7 @@ namespace Teltevex.Photo.Library
         private static int MyProgress = 0;
         private static int MyClipArtTotal = 0;
         private static int MyEnded = 0;
+        private static int MyStarted = 0;
 
         private static Dictionary<string, string> MyVideoFormats = LoadVideoFormats();
         private static Dictionary<string, string> MyImageFormats = LoadImageFormats();
@@ -100,6 +101,7 @@ namespace Teltevex.Photo.Library
                 Teltevex.Client.User.Reports.Count("Customer");
                 Progress = 0;
                 MyEnded = 0;
+                MyStarted = 0;
                 DateTime Now = DateTime.Today;
                 if (!PrinterSettings.UsePhotosFolder || Now > LastClear)
                 {
@@ -169,6 +171,7 @@ namespace Teltevex.Photo.Library
             catch (Exception E)
             {
                 Teltevex.Client.User.Errors.AddError("Load Media", E.ToString(), false);
+                Stop(false);
             }
 
         }
@@ -297,13 +300,14 @@ namespace Teltevex.Photo.Library
                 }
                 for (int y = 0; y < Files.Length; y++)
                 {
-                    if (Images.Count >= 1000)
+                    if (MyStarted >= 1000)
                     {
                         return;
                     }
                     ext = Path.GetExtension(Files[y]).ToLower();
                     if (MyImageFormats.ContainsKey(ext))
                     {
+                        MyStarted++;
                         Name = Path.GetFileName(Files[y]);
                         Output = Temp + Name;
                         if (File.Exists(Output))
@@ -339,6 +343,7 @@ namespace Teltevex.Photo.Library
                     }
                     else if (MyVideoFormats.ContainsKey(ext))
                     {
+                        MyStarted++;
                         Name = Path.GetFileName(Files[y]);
                         Output = Temp + Name;
                         if (File.Exists(Output))
@@ -368,6 +373,7 @@ namespace Teltevex.Photo.Library
                     }
                     else if (MyDocumentFormats.ContainsKey(ext))
                     {
+                        MyStarted++;
                         Name = Path.GetFileName(Files[y]);
                         Output = Temp + Name;
                         if (File.Exists(Output))

@@ -886,7 +886,7 @@ namespace Teltevex.Photo.Library
             {
                 Sb.Append(" promotioncode=\"" + Tools.XmlEncode(PromotionCode) + "\"");
             }
-            if (PromotionPercent!= 0)
+            if (PromotionPercent!= 10)
             {
                 Sb.Append(" promotionpercent=\"" + PromotionPercent + "\"");
             }

@@ -179,10 +179,10 @@ namespace Teltevex.Photo.Library.PhotoArt
 			Bitmap I = new Bitmap(Img.Width * 2, Img.Height * 2, PixelFormat.Format24bppRgb);
 			Graphics G = Graphics.FromImage(I);
 
-			G.DrawImage(PopSection(Img, 0), 0, 0, Img.Width, Img.Height);
-			G.DrawImage(PopSection(Img, 2), Img.Width, 0, Img.Width, Img.Height);
-			G.DrawImage(PopSection(Img, 3), 0, Img.Height, Img.Width, Img.Height);
-			G.DrawImage(PopSection(Img, 1), Img.Width, Img.Height, Img.Width, Img.Height);
+			using (Bitmap S = PopSection(Img, 0)) G.DrawImage(S, 0, 0, Img.Width, Img.Height);
+			using (Bitmap S = PopSection(Img, 2)) G.DrawImage(S, Img.Width, 0, Img.Width, Img.Height);
+			using (Bitmap S = PopSection(Img, 3)) G.DrawImage(S, 0, Img.Height, Img.Width, Img.Height);
+			using (Bitmap S = PopSection(Img, 1)) G.DrawImage(S, Img.Width, Img.Height, Img.Width, Img.Height);
 			G.Dispose();
 
 			if (Disp)
@@ -315,7 +315,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 				PixelFormat.Format24bppRgb);
 			Graphics G = Graphics.FromImage(I);
 
-			G.DrawImage(Img, W, W);
+			G.DrawImage(Img, W, W, Img.Width, Img.Height);
 
 			FrameSettings.RenderFrame(G, new Rectangle(0, 0, I.Width, I.Height),
 				new Rectangle(W, W, Img.Width, Img.Height), F);
@@ -383,11 +383,11 @@ namespace Teltevex.Photo.Library.PhotoArt
 				Pixel = Img.GetPixel(XY[0, i], XY[1, i]);
 
 				if (MyRandom.Next(3) == 0)
-				G.FillEllipse(new SolidBrush(Color.FromArgb(50, Pixel)), 
+				using (SolidBrush Br = new SolidBrush(Color.FromArgb(50, Pixel))) G.FillEllipse(Br, 
 					XY[0, i] - Size - XX, XY[1, i] - Size - YY, 
 					Size + Size + XX + XX, Size + Size + YY + YY);
 
-				G.FillEllipse(new SolidBrush(Pixel), 
+				using (SolidBrush Br = new SolidBrush(Pixel)) G.FillEllipse(Br, 
 					XY[0, i] - Size, XY[1, i] - Size, 
 					Size + Size, Size + Size);
 
@@ -397,13 +397,13 @@ namespace Teltevex.Photo.Library.PhotoArt
 						XX = 0 - Size + MyRandom.Next(Size + Size);
 						YY = 0 - Size + MyRandom.Next(Size + Size);
 
-						G.FillEllipse(new SolidBrush(Pixel), 
+						using (SolidBrush Br = new SolidBrush(Pixel)) G.FillEllipse(Br, 
 							XY[0, i] - Size + XX, XY[1, i] - Size + YY, 
 							Size + Size, Size + Size);
 					}
 				
 				if (MyRandom.Next(3) == 0)
-					G.FillEllipse(new SolidBrush(Art.Adjust(Pixel, MyRandom.Next(20))), 
+					using (SolidBrush Br = new SolidBrush(Art.Adjust(Pixel, MyRandom.Next(20)))) G.FillEllipse(Br, 
 						XY[0, i] - Size2, XY[1, i] - Size2, 
 						Size, Size);
 			}
@@ -473,6 +473,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 						G.FillEllipse(br, xx - pixelSize / 2, yy - pixelSize / 2, 
 							pixelSize, pixelSize);
 					}
+					br.Dispose();
 				}
 
 			for (int i = 0; i < Img.Width / pixelSize; i++)
@@ -514,6 +515,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 						G.FillEllipse(br, xx - pixelSize / 4, yy - pixelSize / 8, 
 							pixelSize / 2, pixelSize / 4);
 					}
+					br.Dispose();
 				}
 
 			G.Dispose();
@@ -765,11 +767,21 @@ namespace Teltevex.Photo.Library.PhotoArt
 			// Blurring twice, brightening by 20 and applying Contrast with -25 (which raises
 			// contrast) come before the posterisation below. The pixel-format check below depends
 			// on those steps returning 24bpp images.
+			// Each step's bitmap is disposed once the next is made from it; the caller's bitmap is
+			// kept.
+			Bitmap Step = img;
 			for (int i = 0; i < 2; i++)
+			{
 				img = Correlation.Blur(img);
+				if (i > 0) Step.Dispose();
+				Step = img;
+			}
 
 			img = Bright(img, 20);
+			Step.Dispose();
+			Step = img;
 			img = Contrast(img, -25);
+			Step.Dispose();
 
 			// check pixel format
 			if (img.PixelFormat != PixelFormat.Format24bppRgb)
@@ -825,6 +837,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 
 			// unlock source bitmap
 			img.UnlockBits(srcData);
+			img.Dispose();
 
 			Native.FlushMemory();
 
@@ -874,7 +887,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 					// Colour is sampled at the unjittered corner, which always lies inside the
 					// image.
 					c = img.GetPixel((int)(i * Size), (int)(j * Size));
-					G.FillPolygon(new SolidBrush(c), p);
+					using (SolidBrush Br = new SolidBrush(c)) G.FillPolygon(Br, p);
 
 					// Dark lines on the bottom and right edges and light lines on the top and left
 					// make the tiles look raised. The grout outline is drawn last, over both.
@@ -890,6 +903,9 @@ namespace Teltevex.Photo.Library.PhotoArt
 					G.DrawPolygon(pn, p);
 				}	
 
+			pn.Dispose();
+			pn2.Dispose();
+			pn3.Dispose();
 			G.Dispose();
 			
 			return I;
