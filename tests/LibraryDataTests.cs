@@ -223,12 +223,33 @@ public class LibraryDataTests : IDisposable
 		AlbumSettings.GetTheme("Blue").Rename("Sky");
 		AlbumSettings.GetTheme("Sky").Save();
 		Assert.True(File.Exists(A + "Themes/Sky/Blue.xml"));
+		// a theme made from a document under a new name shows the preview of its new folder, else of its old one
+		System.Xml.XmlDocument Doc = new System.Xml.XmlDocument();
+		Doc.LoadXml("<theme name=\"Sky\" image=\"bg.png\" />");
+		Assert.NotNull(new Theme(Doc, "Sky").Image);
+		Assert.NotNull(new Theme(Doc, "Sea").Image);
+		// a name with no allowed character leaves the Themes folder alone
+		Directory.CreateDirectory(Dir + "Loose");
+		File.WriteAllText(Dir + "Loose/L.xml", "<theme name=\"L\" />");
+		new Theme(Dir + "Loose/L.xml").Rename("?");
+		Assert.True(File.Exists(A + "Themes/Sky/Blue.xml"));
 
 		// Built from scratch, the four known products get their preset pages.
 		Assert.Equal(4, new Layout(Blue, 40, 20, 15, AlbumFolds.None).GetPage(2).PhotoCount);
 		Assert.Equal(1, new Layout(Blue, 40, 30, 30, AlbumFolds.Horizontal).GetPage(1).PhotoCount);
 		Assert.Equal(1, new Layout(Blue, 13, 22, 31, AlbumFolds.None).GetPage(2).CalendarCount);
 		Assert.Equal(1, new Layout(Blue, 26, 29.7, 21, AlbumFolds.Vertical).GetPage(2).CalendarCount);
+		// the folded calendar's month sits in the right half of its spread; sizes are saved alike in every culture
+		Layout Cal = new Layout(Blue, 26, 29.7, 21, AlbumFolds.Vertical);
+		Assert.Equal(105, Cal.GetPage(2).GetCalendar(0).Left);
+		System.Globalization.CultureInfo Was = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Assert.Contains(" width=\"29.7\"", Cal.ToXml(null, null, false));
+			Assert.Contains(" height=\"29.7\"", new Album().ToXml());
+		}
+		finally { Thread.CurrentThread.CurrentCulture = Was; }
 		Layout L = new Layout(Blue, 40, 20, 15, AlbumFolds.None);
 		Images.Clear();
 		Pic(50, 50, Color.Red).Save(Dir + "r.jpg", ImageFormat.Jpeg);

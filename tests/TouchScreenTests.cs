@@ -133,6 +133,9 @@ public class TouchScreenTests : IDisposable
 		P.OnSelected += I => Chosen = I;
 		Touch(P, 662, 350);
 		Assert.Equal(1, Chosen);
+		// a press just left of the tiles chooses nothing
+		Touch(P, 100, 350);
+		Assert.Equal(1, Chosen);
 
 		ThemeOptions T = Make(new ThemeOptions());
 		T.Size = new Size(1000, 700);
@@ -147,6 +150,8 @@ public class TouchScreenTests : IDisposable
 		ThemeSubOptions U = Make(new ThemeSubOptions());
 		U.Size = new Size(1000, 700);
 		U.Refresh(Al, false);
+		// the panel is laid out for the 2 x 2 themes: two quarter-width cells and their margins
+		Assert.Equal(500, U.InnerBounds.Width);
 		Layout Picked = null;
 		U.OnSelected += (L, Full) => Picked = L;
 		Touch(U, 384, 263);

@@ -98,16 +98,17 @@ namespace Teltevex.Photo.Library
                 MyFilename = value;
                 if (!string.IsNullOrEmpty(MyFilename) && File.Exists(MyFilename))
                 {
+                    Bitmap NewImage = null;
                     try
                     {
-                        Bitmap NewImage = new Bitmap(MyFilename);
+                        NewImage = new Bitmap(MyFilename);
                         // A file outside the folder is saved into it under its own name, replacing
                         // any file of that name, so the stored name resolves on the next load.
                         if (!MyFilename.StartsWith(AlbumSettings.Folder))
                         {
                             string Filename = System.IO.Path.GetFileName(MyFilename);
+                            NewImage.Save(AlbumSettings.Folder + Filename);
                             MyFilename = AlbumSettings.Folder + Filename;
-                            NewImage.Save(MyFilename);
                         }
                         // Copying into a fresh bitmap lets NewImage be disposed, which releases
                         // the lock that a file-loaded Bitmap keeps on its file.
@@ -119,6 +120,8 @@ namespace Teltevex.Photo.Library
                     }
                     catch (Exception ex)
                     {
+                        if (NewImage != null)
+                            NewImage.Dispose();
                         Client.User.Errors.AddError("Load Album Image", ex.Message, true);
                     }
                 }
@@ -171,8 +174,8 @@ namespace Teltevex.Photo.Library
             if (!string.IsNullOrEmpty(Name)) SB.Append(" name=\"" + Tools.XmlEncode(Name) + "\"");
             if (!string.IsNullOrEmpty(CoverGroups)) SB.Append(" covergroups=\"" + Tools.XmlEncode(CoverGroups) + "\"");
             if (Fold != AlbumFolds.None) SB.Append(" fold=\"" + Fold.ToString() + "\"");
-            if (Width > 0) SB.Append(" width=\"" + Width.ToString() + "\"");
-            if (Height > 0) SB.Append(" height=\"" + Height.ToString() + "\"");
+            if (Width > 0) SB.Append(" width=\"" + Tools.DoubleToString(Width) + "\"");
+            if (Height > 0) SB.Append(" height=\"" + Tools.DoubleToString(Height) + "\"");
             if (Pages > 0) SB.Append(" pages=\"" + Pages.ToString() + "\"");
             if (Price > 0) SB.Append(" price=\"" + Tools.ToMoney((float)Price) + "\"");
             // The image is written only when the bitmap actually loaded.

@@ -87,8 +87,8 @@ namespace Teltevex.Photo.Library
             int w = (int)(nWidth * sw) - Style.DefaultMargin;
             int h = (int)(nHeight * sh) - Style.DefaultMargin;
 
-            int sx = (int)((e.X - rc.Left - (rc.Width - w) / 2) / sw);
-            int sy = (int)((e.Y - rc.Top - (rc.Height - h) / 2) / sh);
+            int sx = (int)Math.Floor((e.X - rc.Left - (rc.Width - w) / 2) / sw);
+            int sy = (int)Math.Floor((e.Y - rc.Top - (rc.Height - h) / 2) / sh);
 
             // Cleared first so that a press outside both tiles leaves nothing for OnMouseUp to
             // report.

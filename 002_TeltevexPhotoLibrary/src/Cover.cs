@@ -114,9 +114,10 @@ namespace Teltevex.Photo.Library
 				if (!String.IsNullOrEmpty(MyFilename)
 					&& System.IO.File.Exists(MyFilename))
 				{
+					Bitmap Img = null;
 					try
 					{
-						Bitmap Img = new Bitmap(MyFilename);
+						Img = new Bitmap(MyFilename);
 
 
 						// Files outside the album folder are copied into it under their bare file
@@ -125,8 +126,8 @@ namespace Teltevex.Photo.Library
 						if (!MyFilename.StartsWith(AlbumSettings.Folder))
 						{
 							string TempFilename = System.IO.Path.GetFileName(MyFilename);
+							Img.Save(AlbumSettings.Folder + TempFilename);
 							MyFilename = AlbumSettings.Folder + TempFilename;
-							Img.Save(MyFilename);
 
 						}
 
@@ -141,6 +142,8 @@ namespace Teltevex.Photo.Library
 					}
 					catch (Exception e)
 					{
+						if (Img != null)
+							Img.Dispose();
 						// Load errors are reported, not thrown; Image stays null.
 						Teltevex.Client.User.Errors.AddError("Load Cover Image", e.Message, true);
 					}

@@ -323,11 +323,11 @@ namespace Teltevex.Photo.Library
 			// Sizes that are not positive are left out, so loading the XML keeps the defaults.
 			if (Width>0)
 			{
-				S.Append(" width=\""+Width+"\"");
+				S.Append(" width=\""+Teltevex.Client.Tools.DoubleToString(Width)+"\"");
 			}
 			if (Height>0)
 			{
-				S.Append(" height=\""+Height+"\"");
+				S.Append(" height=\""+Teltevex.Client.Tools.DoubleToString(Height)+"\"");
 			}
 			if (Pages>0)
 			{

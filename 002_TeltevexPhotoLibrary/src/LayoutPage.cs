@@ -631,22 +631,23 @@ namespace Teltevex.Photo.Library
                     }
                     else
                     {
-                        // The file name is stored before the copy, so it stays set even when the
-                        // copy fails and the error is swallowed.
+                        // The file name is stored only once the copy is made; a failed copy is
+                        // reported and keeps the earlier name.
                         try
                         {
-                            MyDefaultLeftBackImage = Path.GetFileName(value);
                             // Plain concatenation, so the theme folder is expected to end with a
                             // separator.
-                            string newsrc = this.OwnerLayout.Theme.Folder + MyDefaultLeftBackImage;
+                            string newsrc = this.OwnerLayout.Theme.Folder + Path.GetFileName(value);
                             if (!Directory.Exists(OwnerLayout.Theme.Folder))
                             {
                                 Directory.CreateDirectory(OwnerLayout.Theme.Folder);
                             }
                             File.Copy(value, newsrc, true);
+                            MyDefaultLeftBackImage = Path.GetFileName(value);
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            Client.User.Errors.AddError("Copy Theme Image", ex.Message, true);
                         }
                     }
                 }
@@ -678,16 +679,17 @@ namespace Teltevex.Photo.Library
                     {
                         try
                         {
-                            MyDefaultRightBackImage = Path.GetFileName(value);
-                            string newsrc = this.OwnerLayout.Theme.Folder + MyDefaultRightBackImage;
+                            string newsrc = this.OwnerLayout.Theme.Folder + Path.GetFileName(value);
                             if (!Directory.Exists(OwnerLayout.Theme.Folder))
                             {
                                 Directory.CreateDirectory(OwnerLayout.Theme.Folder);
                             }
                             File.Copy(value, newsrc, true);
+                            MyDefaultRightBackImage = Path.GetFileName(value);
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            Client.User.Errors.AddError("Copy Theme Image", ex.Message, true);
                         }
                     }
                 }

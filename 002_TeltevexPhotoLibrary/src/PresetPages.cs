@@ -28,10 +28,10 @@ namespace Teltevex.Photo.Library
                 case "Double":
                     Page.Clear();
                     // AddPhoto returns the frame so its Style can be set after it is added. The
-                    // photo fills 0 to 100, and the calendar starts at 105, 5 past the photo's
-                    // lower edge.
+                    // photo fills the left half, 0 to 100, and the calendar starts at 105 in the
+                    // right half, 5 past the photo's right edge.
                     PresetPages.AddPhoto(Page, 0, 0, 100, 100).Style = PhotoStyles.Fill;
-                    PresetPages.AddCalendar(Page, 5, 105, 90, 90, Month);
+                    PresetPages.AddCalendar(Page, 105, 5, 90, 90, Month);
                     break;
             }
         }
@@ -49,8 +49,6 @@ namespace Teltevex.Photo.Library
                 {
                     case "Blank":
                         Page.Clear(false);
-                        int t = Page.TextCount;
-                        MessageBox.Show(t.ToString());
                         break;
                     // Double-spread names give the left half, then the right half, after the
                     // comma. Right-half frames use left-half coordinates plus 100 on X, for

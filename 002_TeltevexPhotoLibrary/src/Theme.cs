@@ -55,6 +55,7 @@ namespace Teltevex.Photo.Library
                         gra.DrawImage(temp, 0, 0, temp.Width, temp.Height);
                         gra.Dispose();
                         temp.Dispose();
+                        MyImage.Dispose();
                     }
                     catch (Exception ex)
                     {
@@ -111,9 +112,9 @@ namespace Teltevex.Photo.Library
                 {
                     try
                     {
-                        Bitmap temp = new Bitmap(Folder + Filename);
-                        Bitmap MyImage = new Bitmap(temp.Width, temp.Height);
-                        Graphics gra = Graphics.FromImage(MyImage);
+                        Bitmap temp = new Bitmap((Folder + Filename).Replace('\\', '/'));
+                        Image = new Bitmap(temp.Width, temp.Height);
+                        Graphics gra = Graphics.FromImage(Image);
                         gra.DrawImage(temp, 0, 0, temp.Width, temp.Height);
                         gra.Dispose();
                         temp.Dispose();
@@ -127,9 +128,9 @@ namespace Teltevex.Photo.Library
                 {
                     try
                     {
-                        Bitmap temp = new Bitmap(OldFolder + Filename);
-                        Bitmap MyImage = new Bitmap(temp.Width, temp.Height);
-                        Graphics gra = Graphics.FromImage(MyImage);
+                        Bitmap temp = new Bitmap((OldFolder + Filename).Replace('\\', '/'));
+                        Image = new Bitmap(temp.Width, temp.Height);
+                        Graphics gra = Graphics.FromImage(Image);
                         gra.DrawImage(temp, 0, 0, temp.Width, temp.Height);
                         gra.Dispose();
                         temp.Dispose();
@@ -246,17 +247,18 @@ namespace Teltevex.Photo.Library
                 MyFilename = value;
                 if (!string.IsNullOrEmpty(MyFilename) && File.Exists(MyFilename))
                 {
+                    Bitmap temp = null;
                     try
                     {
-                        Bitmap temp = new Bitmap(MyFilename);
+                        temp = new Bitmap(MyFilename);
 
                         // An image from outside the theme folder is copied into it, and MyFilename
-                        // is rewritten to point at the copy.
+                        // is rewritten to point at the copy once it is written.
                         if (!MyFilename.StartsWith(Folder))
                         {
                             string Local = Path.GetFileName(MyFilename);
+                            temp.Save(Folder + Local);
                             MyFilename = Folder + Local;
-                            temp.Save(MyFilename);
                         }
 
 
@@ -271,6 +273,8 @@ namespace Teltevex.Photo.Library
                     }
                     catch (Exception ex)
                     {
+                        if (temp != null)
+                            temp.Dispose();
                         Client.User.Errors.AddError("Load Theme Image", ex.Message, true);
                     }
                 }
@@ -284,6 +288,9 @@ namespace Teltevex.Photo.Library
 
         public void Rename(string NewName)
         {
+            // A name with no allowed character would make the folder the Themes directory itself.
+            if (GetName(NewName) == null)
+                return;
             Name = NewName;
             string OldFolder = Folder;
             // Name and Folder are updated before the move, so they keep the new values even if the

@@ -342,6 +342,7 @@ namespace Teltevex.Photo.Library
                         {
                             e.Graphics.FillPath(Style.MenuBrush, GP);
                         }
+                        GP.Dispose();
                         FontSize = RFull.Height * .08f;
                         S = e.Graphics.MeasureString(Name, Style.GetFont(FontSize), (int)(R.Width * .9), Art.SCFormat);
                         e.Graphics.DrawString(Name, Style.GetFont(FontSize), Brushes.Black, new Rectangle(R.Left + (int)(R.Width * .05), R.Top + (int)(R.Height * .05), (int)(R.Width * .9), (int)(R.Height * .9)), Art.SCFormat);
@@ -396,6 +397,7 @@ namespace Teltevex.Photo.Library
                             GP.AddArc(RBlankTop.Right - 1 - Corner1, RBlankTop.Bottom - 1 - Corner1, Corner1, Corner1, 0, 90);
                             GP.AddArc(RBlankTop.Left, RBlankTop.Bottom - 1 - Corner1, Corner1, Corner1, 90, 90);
                             e.Graphics.FillPath(Brushes.Black, GP);
+                            GP.Dispose();
                             FontSize = RFull.Height * .06f;
                             string Txt = Language.Get("ThemeBlank");
                             S = e.Graphics.MeasureString(Txt, Style.GetFont(FontSize), RBlankTop.Width, Art.SCFormat);

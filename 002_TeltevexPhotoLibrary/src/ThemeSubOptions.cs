@@ -81,7 +81,7 @@ namespace Teltevex.Photo.Library
             {
                 this.MyThemes = this.MyAlbum.GetAvailableBlankThemes();
             }
-            base.OnResize(null);
+            this.OnResize(null);
             base.Refresh();
         }
 
@@ -207,6 +207,7 @@ namespace Teltevex.Photo.Library
                     {
                         e.Graphics.FillPath(Style.MenuBrush, pth);
                     }
+                    pth.Dispose();
                     // Title font scales with cell height: 8% of it.
                     float NewFontSize = a * 0.08f;
                     SizeF sF = e.Graphics.MeasureString(Text, Style.GetFont(NewFontSize), (int)(bounds.Width * 0.9), Art.SCFormat);
@@ -264,6 +265,7 @@ namespace Teltevex.Photo.Library
                         BPth.AddArc((CBounds.Right - 1) - SC, (CBounds.Bottom - 1) - SC, SC, SC, 0f, 90f);
                         BPth.AddArc(CBounds.Left, (CBounds.Bottom - 1) - SC, SC, SC, 90f, 90f);
                         e.Graphics.FillPath(Brushes.Black, BPth);
+                        BPth.Dispose();
                         NewFontSize = a * 0.06f;
                         string ButtonText = Language.Get("ThemeBlank");
                         sF = e.Graphics.MeasureString(ButtonText, Style.GetFont(NewFontSize), CBounds.Width, Art.SCFormat);
