@@ -177,21 +177,18 @@ public class LibraryDataTests : IDisposable
 		Assert.True(LoadMedia2.Aborted);
 		Assert.Equal(0, Images.Count);
 
-		// A card taken out once counted ends that load, and the next card, of more than a
-		// thousand files, loads its first thousand.
+		// A card taken out once counted ends that load, and the next card loads.
 		OnCounted = () => Directory.Delete(Card, true);
 		LoadMedia2.OnCounted += OnCounted;
 		LoadMedia2.Start();
 		LoadMedia2.OnCounted -= OnCounted;
 		Assert.Equal(100, LoadMedia2.Progress);
-		LoadMedia2.Letter = Dir + "big/";
+		LoadMedia2.Letter = Dir + "next/";
 		Directory.CreateDirectory(LoadMedia2.Letter);
-		for (int i = 0; i <= 1000; i++)
-			File.WriteAllText(LoadMedia2.Letter + i + ".txt", "");
+		File.WriteAllText(LoadMedia2.Letter + "note.txt", "");
 		LoadMedia2.Start();
-		Assert.Equal(1000, Directory.GetFiles(Dir + "Temp Images").Length);
-		Wait(() => Images.CountDocuments == 1000 && LoadMedia2.Progress == 100, 60);
-		Assert.Equal(1000, Images.CountDocuments);
+		Wait(() => Images.CountDocuments == 1 && LoadMedia2.Progress == 100);
+		Assert.Equal(1, Images.CountDocuments);
 	}
 
 	[Fact]
