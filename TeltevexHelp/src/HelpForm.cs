@@ -25,18 +25,18 @@ namespace Teltevex.Help
 
 		private ToolBarPlus MyTools;
 
-		public HelpForm(string BackOffice, string PageName, bool NewPrint) : base("Teltevex Help", new Icon(typeof(HelpForm), "Help.ico"), false)
+		public HelpForm(string ContentFolder, string PageName, bool FromBackOffice) : base("Teltevex Help", new Icon(typeof(HelpForm), "Help.ico"), false)
 		{
 			// build tools
 			MyTools = new ToolBarPlus();
 			Controls.Add(MyTools);
 
 			// build box;
-			BorderViewer = new Border(BackOffice);
+			BorderViewer = new Border(ContentFolder);
 			BorderViewer.Change += new SimpleEventHandler(BorderViewer_Change);
 
 			// build xml
-			MyXML = BackOffice + @"\XML";
+			MyXML = ContentFolder + @"\XML";
 
 			// contents
 			MyContents = new ContentsTree(MyXML + @"\Contents.xml");

@@ -272,8 +272,7 @@ namespace Teltevex.Help
                 Application.DoEvents();
                 PrintSection=0;
                 PageNumber=1;
-                string State="Teltevex Help";
-                PD.DocumentName=State+" : "+MyTitle;
+                PD.DocumentName="Teltevex Help : "+MyTitle;
                 // the following call is blocking, so no more code is run until the document is printed
                 PD.Print();
             }
@@ -293,7 +292,7 @@ namespace Teltevex.Help
             System.Drawing.Drawing2D.GraphicsContainer Parts = e.Graphics.BeginContainer();
             e.Graphics.PageUnit = GraphicsUnit.Point;
             Brush GradBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new Rectangle(PBounds.Left, PBounds.Top + 60, PBounds.Width, 12), SystemColors.ControlDark, Color.Transparent, 90);
-            e.Graphics.FillRectangle(TitleBack, new Rectangle(PBounds.Left, PBounds.Top, PBounds.Width, Convert.ToInt32(60)));
+            e.Graphics.FillRectangle(TitleBack, new Rectangle(PBounds.Left, PBounds.Top, PBounds.Width, 60));
 
             e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
             e.Graphics.DrawImage(Teltevex.Client.GUI.Icons.TeltevexLogo, 8, 15, Teltevex.Client.GUI.Icons.TeltevexLogo.Width, Teltevex.Client.GUI.Icons.TeltevexLogo.Height);
@@ -405,7 +404,7 @@ namespace Teltevex.Help
             e.Graphics.Clear(BackColor);
             if (Logo != null)
             {
-                e.Graphics.FillRectangle(TitleBack, new Rectangle(0, 0, Width, Convert.ToInt32(60)));
+                e.Graphics.FillRectangle(TitleBack, new Rectangle(0, 0, Width, 60));
                 e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
                 e.Graphics.DrawImage(Teltevex.Client.GUI.Icons.TeltevexLogo, 8, 15, Teltevex.Client.GUI.Icons.TeltevexLogo.Width, Teltevex.Client.GUI.Icons.TeltevexLogo.Height);
                 int logowidth = 175;

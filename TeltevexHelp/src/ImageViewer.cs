@@ -37,10 +37,10 @@ namespace Teltevex.Help
 			float Zoom=1.0f;
 
 			if (MyImage.Width>this.Width)
-				Zoom=(float)(this.Width)/(float)(MyImage.Width);
+				Zoom=(float)this.Width/MyImage.Width;
 			
 			if (MyImage.Height*Zoom>this.Height)
-				Zoom=(float)(this.Height)/(float)(MyImage.Height);
+				Zoom=(float)this.Height/MyImage.Height;
 
 			e.Graphics.DrawImage(MyImage,(this.Width-MyImage.Width*Zoom)/2,(this.Height-MyImage.Height*Zoom)/2,MyImage.Width*Zoom,MyImage.Height*Zoom);
 			

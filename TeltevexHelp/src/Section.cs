@@ -80,19 +80,19 @@ namespace Teltevex.Help
 			}
 		}
 
-		// prints the parts from Part on; false when the page is full (Part is then the next to print)
-		public bool RenderPrint(Graphics Canvas, Rectangle PageBounds, ref int Y, int Width, ref int Part, int Bottom)
+		// prints the parts from PartNumber on; false when the page is full (PartNumber is then the next to print)
+		public bool RenderPrint(Graphics Canvas, Rectangle PageBounds, ref int Y, int Width, ref int PartNumber, int Bottom)
 		{
-			IPart P;
+			IPart Part;
 			int Height;
-			for (; Part < Parts.Count; Part++)
+			for (; PartNumber < Parts.Count; PartNumber++)
 			{
-				P = (IPart)Parts[Part];
-				Height = P.GetPrintHeight(Canvas, Y, Width);
+				Part = (IPart)Parts[PartNumber];
+				Height = Part.GetPrintHeight(Canvas, Y, Width);
 				// a part taller than a sheet is printed at the top of one
 				if (Y + Height > Bottom && Y > 100)
 					return false;
-				P.Render(Canvas, PageBounds, Y, Width, true);
+				Part.Render(Canvas, PageBounds, Y, Width, true);
 				Y += Height;
 			}
 			Y += Gap;

@@ -10,11 +10,11 @@ namespace Teltevex.Help
 		{
 			// admin
 			string Path = Application.StartupPath;
-			bool MyPrint = false;
+			bool FromBackOffice = false;
 			if (!System.IO.File.Exists(Path + @"\XML\Contents.xml"))
 			{
 				Path = @"C:\ZALDETO BackOffice\Installers\FendeTor 1\Files";
-				MyPrint = true;
+				FromBackOffice = true;
 
 				// exists?
 				if (!System.IO.File.Exists(Path + @"\XML\Contents.xml"))
@@ -33,7 +33,7 @@ namespace Teltevex.Help
 			Teltevex.Client.GUI.Icons.LoadIcons(MyIcons as Teltevex.Client.GUI.Tico[]);
 
 			// run and then destroy
-			Application.Run(new HelpForm(Path, null, MyPrint));
+			Application.Run(new HelpForm(Path, null, FromBackOffice));
 
 			// destroy icons
 			Teltevex.Client.GUI.Icons.Dispose();

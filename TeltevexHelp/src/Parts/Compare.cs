@@ -101,19 +101,19 @@ namespace Teltevex.Help.Parts
 			Canvas.FillRectangle(SystemBrushes.ControlLight,BorderWidth,Pos,Width-BorderWidth-BorderWidth,18);
 			Canvas.DrawRectangle(SystemPens.ControlDark,BorderWidth,Pos,Width-BorderWidth-BorderWidth,18);
 
-			int ColsWidth=(int)((Width-BorderWidth-BorderWidth)*0.50f);
-			int BorderPos=(int)((Width-BorderWidth-BorderWidth)*0.75f);
+			int FeatureWidth=(int)((Width-BorderWidth-BorderWidth)*0.50f);
+			int ColumnBLeft=(int)((Width-BorderWidth-BorderWidth)*0.75f);
 
 			Canvas.DrawString("Feature",StandardFonts.BoldFont,SystemBrushes.WindowText,BorderWidth+2,Pos);
 
 			Size TitleSize=Art.MeasureDisplayStringSize(Canvas,MyTitleA,StandardFonts.BoldFont);
-			Canvas.DrawString(MyTitleA,StandardFonts.BoldFont,SystemBrushes.WindowText,BorderWidth+ColsWidth+((ColsWidth/2)-TitleSize.Width)/2,Pos);
+			Canvas.DrawString(MyTitleA,StandardFonts.BoldFont,SystemBrushes.WindowText,BorderWidth+FeatureWidth+((FeatureWidth/2)-TitleSize.Width)/2,Pos);
 
 			TitleSize=Art.MeasureDisplayStringSize(Canvas,MyTitleB,StandardFonts.BoldFont);
-			Canvas.DrawString(MyTitleB,StandardFonts.BoldFont,SystemBrushes.WindowText,BorderWidth+BorderPos+((ColsWidth/2)-TitleSize.Width)/2,Pos);
+			Canvas.DrawString(MyTitleB,StandardFonts.BoldFont,SystemBrushes.WindowText,BorderWidth+ColumnBLeft+((FeatureWidth/2)-TitleSize.Width)/2,Pos);
 
-			Canvas.DrawLine(SystemPens.ControlDark,BorderWidth+ColsWidth,Pos,BorderWidth+ColsWidth,Pos+18);
-			Canvas.DrawLine(SystemPens.ControlDark,BorderWidth+BorderPos,Pos,BorderWidth+BorderPos,Pos+18);
+			Canvas.DrawLine(SystemPens.ControlDark,BorderWidth+FeatureWidth,Pos,BorderWidth+FeatureWidth,Pos+18);
+			Canvas.DrawLine(SystemPens.ControlDark,BorderWidth+ColumnBLeft,Pos,BorderWidth+ColumnBLeft,Pos+18);
 
 
 			Pos=Pos+18;

@@ -78,13 +78,12 @@ internal class CompareItem: IPart
 	{
 		Canvas.FillRectangle(SystemBrushes.ControlLight, BorderWidth, Pos, Width - BorderWidth - BorderWidth, LastHeight);
 		Canvas.DrawRectangle(SystemPens.ControlDark, BorderWidth, Pos, Width - BorderWidth - BorderWidth, LastHeight);
-		int MySpaceWidth = (int)((Width - BorderWidth - BorderWidth) * 0.5);
-		int MyWidthA = (int)((Width - BorderWidth - BorderWidth) * 0.75);
-		int MyAdjust = MySpaceWidth / 2 - 6;
-		Canvas.DrawString(MyTitle, StandardFonts.TextFont, SystemBrushes.WindowText, new Rectangle(BorderWidth + 2, Pos + 2, MySpaceWidth - 4, LastHeight - 2), Art.SFormat);
-		Art.DrawCheck(Canvas, MyA, new Rectangle(BorderWidth + MySpaceWidth + (MySpaceWidth / 4) - 6, Pos + 3, 12, 12), false);
-		Art.DrawCheck(Canvas, MyB, new Rectangle(BorderWidth + MyWidthA + (MySpaceWidth / 4) - 6, Pos + 3, 12, 12), false);
-		Canvas.DrawLine(SystemPens.ControlDark, BorderWidth + MySpaceWidth, Pos, BorderWidth + MySpaceWidth, Pos + LastHeight);
-		Canvas.DrawLine(SystemPens.ControlDark, BorderWidth + MyWidthA, Pos, BorderWidth + MyWidthA, Pos + LastHeight);
+		int MyFeatureWidth = (int)((Width - BorderWidth - BorderWidth) * 0.5);
+		int MyColumnBLeft = (int)((Width - BorderWidth - BorderWidth) * 0.75);
+		Canvas.DrawString(MyTitle, StandardFonts.TextFont, SystemBrushes.WindowText, new Rectangle(BorderWidth + 2, Pos + 2, MyFeatureWidth - 4, LastHeight - 2), Art.SFormat);
+		Art.DrawCheck(Canvas, MyA, new Rectangle(BorderWidth + MyFeatureWidth + (MyFeatureWidth / 4) - 6, Pos + 3, 12, 12), false);
+		Art.DrawCheck(Canvas, MyB, new Rectangle(BorderWidth + MyColumnBLeft + (MyFeatureWidth / 4) - 6, Pos + 3, 12, 12), false);
+		Canvas.DrawLine(SystemPens.ControlDark, BorderWidth + MyFeatureWidth, Pos, BorderWidth + MyFeatureWidth, Pos + LastHeight);
+		Canvas.DrawLine(SystemPens.ControlDark, BorderWidth + MyColumnBLeft, Pos, BorderWidth + MyColumnBLeft, Pos + LastHeight);
 	}
 }

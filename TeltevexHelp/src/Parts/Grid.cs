@@ -52,11 +52,11 @@ internal class Grid: IPart
 			int CurHeight = 0;
 			int X = 0;
 			LastHeight = 0;
-			int Middle = (int)((Width - BorderWidth - BorderWidth + 5) / 3f);
+			int ColumnWidth = (int)((Width - BorderWidth - BorderWidth + 5) / 3f);
 			for(int i = 0; i < Items.Count; i++)
 			{
 				CurPart = (IPart)Items[i];
-				CurHeight = Math.Max(CurHeight, CurPart.GetHeight(Canvas, Pos, Middle - 5));
+				CurHeight = Math.Max(CurHeight, CurPart.GetHeight(Canvas, Pos, ColumnWidth - 5));
 				X++;
 				if(X == 3)
 				{
@@ -79,11 +79,11 @@ internal class Grid: IPart
 			int CurHeight = 0;
 			int X = 0;
 			LastPrintHeight = 0;
-			int Middle = (int)((Width - BorderWidth - BorderWidth + 5) / 3f);
+			int ColumnWidth = (int)((Width - BorderWidth - BorderWidth + 5) / 3f);
 			for(int i = 0; i < Items.Count; i++)
 			{
 				CurPart = (IPart)Items[i];
-				CurHeight = Math.Max(CurHeight, CurPart.GetHeight(Canvas, Pos, Middle - 5));
+				CurHeight = Math.Max(CurHeight, CurPart.GetHeight(Canvas, Pos, ColumnWidth - 5));
 				X++;
 				if(X == 3)
 				{
@@ -104,15 +104,15 @@ internal class Grid: IPart
 		IPart CurPart = null;
 		int CurHeight = 0;
 		int X = 0;
-		int Middle = (int)((Width - BorderWidth - BorderWidth + 5) / 3f);
+		int ColumnWidth = (int)((Width - BorderWidth - BorderWidth + 5) / 3f);
 		for(int i = 0; i < Items.Count; i++)
 		{
 			CurPart = (IPart)Items[i];
-			CurHeight = Math.Max(CurHeight, CurPart.GetHeight(Canvas, Pos, Middle - 5));
+			CurHeight = Math.Max(CurHeight, CurPart.GetHeight(Canvas, Pos, ColumnWidth - 5));
 			if(Pos < ClipRectangle.Bottom && Pos + CurHeight > ClipRectangle.Top)
 			{
-				Canvas.TranslateTransform(BorderWidth + (Middle * X), 0);
-				CurPart.Render(Canvas, ClipRectangle, Pos, Middle - 5, Print);
+				Canvas.TranslateTransform(BorderWidth + (ColumnWidth * X), 0);
+				CurPart.Render(Canvas, ClipRectangle, Pos, ColumnWidth - 5, Print);
 				Canvas.ResetTransform();
 			}
 			X++;

@@ -72,7 +72,7 @@ namespace Teltevex.Help.Parts
 					int MaxWidth=(int)(Width*0.35f);
 
 					if (MyImage.Width>MaxWidth)
-						Zoom=(float)(MaxWidth)/(float)(MyImage.Width);
+						Zoom=(float)MaxWidth/MyImage.Width;
 
 					ImageWidth=(int)(MyImage.Width*Zoom)+10;
 					ImageHeight=(int)(MyImage.Height*Zoom)+10;
@@ -100,7 +100,7 @@ namespace Teltevex.Help.Parts
 					int MaxWidth=(int)(Width*0.35f);
 
 					if (MyImage.Width>MaxWidth)
-						Zoom=(float)(MaxWidth)/(float)(MyImage.Width);
+						Zoom=(float)MaxWidth/MyImage.Width;
 
 					ImageWidth=(int)(MyImage.Width*Zoom)+10;
 					ImageHeight=(int)(MyImage.Height*Zoom)+10;
@@ -127,7 +127,7 @@ namespace Teltevex.Help.Parts
 				float Zoom=1.0f;
 				int MaxWidth=(int)(Width*0.35f);
 				if (MyImage.Width>MaxWidth)
-					Zoom=(float)(MaxWidth)/(float)(MyImage.Width);
+					Zoom=(float)MaxWidth/MyImage.Width;
 
 				// then draw it :)
 				Canvas.DrawImage(MyImage,0,Pos,(int)(MyImage.Width*Zoom),(int)(MyImage.Height*Zoom));

@@ -33,20 +33,20 @@ namespace Teltevex.Help.Parts
 		}
 
 		protected override void OnPaint(PaintEventArgs e) {
-			Size Width = e.Graphics.MeasureString("Teltevex " + this.Name + " 3",StandardFonts.BoldFont).ToSize();			
+			Size TextSize = e.Graphics.MeasureString("Teltevex " + this.Name + " 3",StandardFonts.BoldFont).ToSize();			
 			e.Graphics.DrawString("Teltevex " + this.Name + " 3", StandardFonts.BoldFont, Blue, 0, 0, Art.SFormat);
-			e.Graphics.DrawImage(MyDownloadImage, Width.Width, 0, MyDownloadImage.Width, MyDownloadImage.Height);
+			e.Graphics.DrawImage(MyDownloadImage, TextSize.Width, 0, MyDownloadImage.Width, MyDownloadImage.Height);
 		}
 
 		protected override void OnClick(EventArgs e) {
-			string D = "http://www.downloads.example/CreateDownload.aspx?DownloadName=" + Name + " 3&Country=" + System.Globalization.CultureInfo.CurrentCulture.Name + "&EmailAddress=Help " + Tools.Version;
+			string Url = "http://www.downloads.example/CreateDownload.aspx?DownloadName=" + Name + " 3&Country=" + System.Globalization.CultureInfo.CurrentCulture.Name + "&EmailAddress=Help " + Tools.Version;
 
 			SaveFileDialog Saver = new SaveFileDialog();
 			Saver.Filter = "All files (*.*)|*.*";
 			Saver.RestoreDirectory = true;
 			Saver.FileName = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + @"\" + Name + " 3.exe";
 			if(Saver.ShowDialog() == DialogResult.OK) {
-				DownloadDialog DD = new DownloadDialog(D, Saver.FileName);
+				DownloadDialog DD = new DownloadDialog(Url, Saver.FileName);
 				DD.Show();
 			}
 		}

@@ -20,7 +20,7 @@ namespace Teltevex.Help.Parts
 		private int LastPrintWidth = 0;
 		private int LastPrintHeight = 0;
 		private int BorderWidth = 10;
-		private int Zoomer = 100;
+		private int ZoomPercent = 100;
 		private int TextPos = 0;
 		private float Zoom = 1;
 		private float PrintZoom = 1;
@@ -59,7 +59,7 @@ namespace Teltevex.Help.Parts
 
 			// zoom
 			if (NewPart.Attributes["zoom"] != null)
-				Zoomer = Convert.ToInt32(NewPart.Attributes["zoom"].Value);
+				ZoomPercent = Convert.ToInt32(NewPart.Attributes["zoom"].Value);
 
 			// url
 			try
@@ -129,8 +129,8 @@ namespace Teltevex.Help.Parts
 					LastHeight += 10;
 
 					// alert size
-					Size MyOutageSize = Art.MeasureDisplayStringSize(Canvas, MyError, StandardFonts.BoldFont, Width - BorderWidth - BorderWidth - 4 - 24);
-					LastHeight += MyOutageSize.Height + 2;
+					Size MyErrorSize = Art.MeasureDisplayStringSize(Canvas, MyError, StandardFonts.BoldFont, Width - BorderWidth - BorderWidth - 4 - 24);
+					LastHeight += MyErrorSize.Height + 2;
 
 					Pos += LastHeight;
 
@@ -143,7 +143,7 @@ namespace Teltevex.Help.Parts
 				}
 				else
 				{
-					Zoom = Zoomer / 100f;
+					Zoom = ZoomPercent / 100f;
 
 					// check fits on page
 					if (MyImage.Width * Zoom > Width * Max - BorderWidth - BorderWidth)
@@ -211,8 +211,8 @@ namespace Teltevex.Help.Parts
 					LastPrintHeight += 10;
 
 					// alert size
-					Size MyOutageSize = Art.MeasureDisplayStringSize(Canvas, MyError, StandardFonts.BoldFont, Width - BorderWidth - BorderWidth - 4 - 24);
-					LastPrintHeight += MyOutageSize.Height + 2;
+					Size MyErrorSize = Art.MeasureDisplayStringSize(Canvas, MyError, StandardFonts.BoldFont, Width - BorderWidth - BorderWidth - 4 - 24);
+					LastPrintHeight += MyErrorSize.Height + 2;
 
 					Pos += LastPrintHeight;
 
@@ -222,7 +222,7 @@ namespace Teltevex.Help.Parts
 				}
 				else
 				{
-					PrintZoom = Zoomer / 100f;
+					PrintZoom = ZoomPercent / 100f;
 
 					// check fits on page
 					if (MyImage.Width * PrintZoom > Width * Max - BorderWidth - BorderWidth)
@@ -279,14 +279,14 @@ namespace Teltevex.Help.Parts
 				Canvas.DrawImage(Icons.Get(Tico.Element), BorderWidth, Pos);
 
 				// alert size
-				Size MyOutageSize = Art.MeasureDisplayStringSize(Canvas, MyError, StandardFonts.BoldFont, Width - BorderWidth - BorderWidth - 4 - 24);
+				Size MyErrorSize = Art.MeasureDisplayStringSize(Canvas, MyError, StandardFonts.BoldFont, Width - BorderWidth - BorderWidth - 4 - 24);
 				Canvas.DrawString(MyError,
 					StandardFonts.BoldFont,
 					Brushes.Red,
-					new RectangleF(BorderWidth + 2 + 24, Pos + 4 - 1, Width - BorderWidth - BorderWidth - 4 - 24, MyOutageSize.Height + 20),
+					new RectangleF(BorderWidth + 2 + 24, Pos + 4 - 1, Width - BorderWidth - BorderWidth - 4 - 24, MyErrorSize.Height + 20),
 					Art.SFormat);
 
-				Pos += 10 + MyOutageSize.Height + 2;
+				Pos += 10 + MyErrorSize.Height + 2;
 			}
 			else
 			{

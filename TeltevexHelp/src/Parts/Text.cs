@@ -47,9 +47,9 @@ namespace Teltevex.Help.Parts
 			{
 				LastWidth=Width;
 
-				Size Theight=Art.MeasureDisplayStringSize(Canvas,MyText,StandardFonts.TextFont,Width-BorderWidth-BorderWidth-4);
+				Size TextSize=Art.MeasureDisplayStringSize(Canvas,MyText,StandardFonts.TextFont,Width-BorderWidth-BorderWidth-4);
 
-				LastHeight=Theight.Height+8;
+				LastHeight=TextSize.Height+8;
 			}
 
 			return LastHeight;
@@ -61,9 +61,9 @@ namespace Teltevex.Help.Parts
 			{
 				LastPrintWidth=Width;
 
-				Size Theight=Art.MeasureDisplayStringSize(Canvas,MyText,StandardFonts.TextFont,Width-BorderWidth-BorderWidth-4);
+				Size TextSize=Art.MeasureDisplayStringSize(Canvas,MyText,StandardFonts.TextFont,Width-BorderWidth-BorderWidth-4);
 
-				LastPrintHeight=Theight.Height+8;
+				LastPrintHeight=TextSize.Height+8;
 			}
 
 			return LastPrintHeight;
@@ -71,16 +71,16 @@ namespace Teltevex.Help.Parts
 		
 		public void Render(Graphics Canvas,Rectangle ClipRectangle,int Pos,int Width,bool Print)
 		{
-			Size Theight=Art.MeasureDisplayStringSize(Canvas,MyText,StandardFonts.TextFont,Width-BorderWidth-BorderWidth-4);
+			Size TextSize=Art.MeasureDisplayStringSize(Canvas,MyText,StandardFonts.TextFont,Width-BorderWidth-BorderWidth-4);
 
 
 			if ((!Print)&&(MyViewer.Selected==this))
 			{
-				Canvas.FillRectangle(SystemBrushes.Highlight,new Rectangle(BorderWidth,Pos,Width-BorderWidth-BorderWidth,Theight.Height));
-				Canvas.DrawString(MyText,StandardFonts.TextFont,SystemBrushes.HighlightText,new RectangleF(BorderWidth+2,Pos,Width-BorderWidth-BorderWidth-4,Theight.Height+20),Art.SFormat);
+				Canvas.FillRectangle(SystemBrushes.Highlight,new Rectangle(BorderWidth,Pos,Width-BorderWidth-BorderWidth,TextSize.Height));
+				Canvas.DrawString(MyText,StandardFonts.TextFont,SystemBrushes.HighlightText,new RectangleF(BorderWidth+2,Pos,Width-BorderWidth-BorderWidth-4,TextSize.Height+20),Art.SFormat);
 			}
 			else
-				Canvas.DrawString(MyText,StandardFonts.TextFont,SystemBrushes.WindowText,new RectangleF(BorderWidth+2,Pos,Width-BorderWidth-BorderWidth-4,Theight.Height+20),Art.SFormat);
+				Canvas.DrawString(MyText,StandardFonts.TextFont,SystemBrushes.WindowText,new RectangleF(BorderWidth+2,Pos,Width-BorderWidth-BorderWidth-4,TextSize.Height+20),Art.SFormat);
 
 		}
 
