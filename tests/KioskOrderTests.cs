@@ -202,7 +202,7 @@ public class KioskOrderTests : KioskTest
 			Direct.SetCopies(Big, 1);
 			PrinterSettings.DirectPrintPin = "9999";
 			PrinterSettings.ReceiptPrinter = "None";
-			Call(Form, "MyPrintAgreement_OnComplete", Form);
+			Call(Form, "MyPrintPhotoAgreement_OnComplete", Form);
 			LoginMenu L = Get<LoginMenu>(Form, "MyDirectPrintLogin");
 			Assert.Same(L, Current);
 			gui.Button[] Keys = Get<gui.Button[]>(L, "MyKeys");

@@ -128,7 +128,7 @@ namespace Teltevex.Photo {
 			MyPreviewImages.OnComplete += new SimpleEventHandler(MyPreviewImages_OnComplete);
 			MyChooseBurn.OnComplete += new SimpleEventHandler(MyChooseBurn_OnComplete);
 			MyPrintSubOptions.OnComplete += new SimpleEventHandler(MyPrintSubOptions_OnComplete);
-			MyPrintPhotoAgreement.OnComplete += new SimpleEventHandler(MyPrintAgreement_OnComplete);
+			MyPrintPhotoAgreement.OnComplete += new SimpleEventHandler(MyPrintPhotoAgreement_OnComplete);
 			MyCDBurnAgreement.OnComplete += new SimpleEventHandler(MyCDBurnAgreement_OnComplete);
 			MyPrintMedia.OnComplete += new SimpleEventHandler(MyPrintMedia_OnComplete);
 			MyBurner.OnComplete += new SimpleEventHandler(MyBurner_OnComplete);
@@ -318,7 +318,7 @@ namespace Teltevex.Photo {
 				
 			} else {
 				if(InvokeRequired) {
-					Invoke(new VStringString(TSNewPhoto), Filename, UserAddress);;
+					Invoke(new VStringString(TSNewPhoto), Filename, UserAddress);
 				} else {
 					TSNewPhoto(Filename, UserAddress);
 				}
@@ -443,7 +443,7 @@ namespace Teltevex.Photo {
 			}
 		}
 
-		private void MyPrintAgreement_OnComplete(object Sender) {
+		private void MyPrintPhotoAgreement_OnComplete(object Sender) {
 			MyPrintMedia.SetOrderDate();
 			if(PrinterSettings.HasSelectedType(Teltevex.Photo.Library.IPrintSizeType.SendDirectlyToPrinter) && !string.IsNullOrEmpty(PrinterSettings.DirectPrintPin)) {
 				if(InvokeRequired) {
@@ -480,7 +480,7 @@ namespace Teltevex.Photo {
 			if(PrinterSettings.RequestAgreement) {
 				ShowMenu(MenuTypes.Agreement);
 			} else {
-				MyPrintAgreement_OnComplete(MyPrintPhotoAgreement);
+				MyPrintPhotoAgreement_OnComplete(MyPrintPhotoAgreement);
 			}
 		}
 
@@ -637,9 +637,8 @@ namespace Teltevex.Photo {
 
 		private void TSLoadMedia() {
 			MyImageEditor.UpdateTemplates();
-			ThreadStart LoadMediaStart = new ThreadStart(LoadMedia2.Start);
-			Thread Start = new Thread(LoadMediaStart);
-			Start.Start();
+			Thread LoadMediaThread = new Thread(new ThreadStart(LoadMedia2.Start));
+			LoadMediaThread.Start();
 		}
 		protected override void Dispose(bool disposing) {
 			if(Timeout != null) {
@@ -656,8 +655,7 @@ namespace Teltevex.Photo {
 		private void MyToolbar_OnExit(object Sender) {
 			if(AppSettings.ConfirmExit && !(MyCurrentMenu is InsertMedia)) {
 				
-				FullForm Root = (FullForm)FindForm();
-				Root.ShowGhost(MyConfirmExit, -(int)(((Root.ClientSize.Height * 0.12) + Style.DefaultMargin) / 2));
+				ShowGhost(MyConfirmExit, -(int)(((ClientSize.Height * 0.12) + Style.DefaultMargin) / 2));
 			} else {
 				Exit();
 			}
@@ -814,7 +812,7 @@ namespace Teltevex.Photo {
 				case "Printer Settings" : {
 											 ShowCursor(true);
 											 PrinterSettingsForm Window =  new PrinterSettingsForm();
-											 Window.ShowDialog((IWin32Window)this);
+											 Window.ShowDialog(this);
 											 Window.Dispose();
 											 PrinterSettings.Save();
 											 AppSettings.Save();
