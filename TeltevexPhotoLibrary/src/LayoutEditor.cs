@@ -1,4 +1,4 @@
-using Teltevex.Photo.Library.ZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
