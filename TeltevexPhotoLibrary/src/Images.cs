@@ -284,7 +284,7 @@ namespace Teltevex.Photo.Library
                 int Height = b.Height;
                 //if we are not printer/database anything this big, scale it down with a html resize preset to the screen size.
                 float ImageScale = 1.0F;
-                int ScreenSize = PrinterSettings.GetMaxReolution();
+                int ScreenSize = PrinterSettings.GetMaxResolution();
                 if (b.Width > ScreenSize)
                 {
                     ImageScale = (float)ScreenSize / (float)b.Width;
@@ -370,7 +370,7 @@ namespace Teltevex.Photo.Library
                 int Width = b.Width;
                 int Height = b.Height;
                 float ImageScale = 1.0F;
-                int ScreenSize = PrinterSettings.GetMaxReolution();
+                int ScreenSize = PrinterSettings.GetMaxResolution();
                 if (b.Width > ScreenSize)
                 {
                     ImageScale = (float)ScreenSize / (float)b.Width;

@@ -282,7 +282,7 @@ namespace Teltevex.Photo.Library
                 // 3000 x 2000. 2000 x 5000 passes the width test but gives 0.6 on height and 1200
                 // x 3000.
                 float Ratio = 1.0f;
-                int Res = PrinterSettings.GetMaxReolution();
+                int Res = PrinterSettings.GetMaxResolution();
                 if (b.Width > Res)
                 {
                     Ratio = (float)Res / (float)b.Width;

@@ -641,7 +641,7 @@ namespace Teltevex.Photo.Library
         /// With no sizes the limit is 6000. Otherwise it is the largest MaxResolution among the
         /// sizes, or 0 if none is above 0.
         /// </summary>
-        public static int GetMaxReolution()
+        public static int GetMaxResolution()
         {
             int Total = 0;
             if (MySizes.Count == 0)

@@ -128,7 +128,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 
 		public static Bitmap Shrink(Bitmap Img)
 		{
-			return Shrink(Img, PrinterSettings.GetMaxReolution());
+			return Shrink(Img, PrinterSettings.GetMaxResolution());
 		}
 
 		public static Bitmap Shrink(Bitmap Img, int Max)
@@ -298,7 +298,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 		public static Bitmap AddFrame(Bitmap Img, Frame F)
 		{
 			bool Disp = false;
-			int width = PrinterSettings.GetMaxReolution();
+			int width = PrinterSettings.GetMaxResolution();
 			if (Img.Width > width || Img.Height > width)
 			{
 				Bitmap T = Shrink(Img);
