@@ -22,27 +22,27 @@ namespace Teltevex.Photo.Library
             // concurrent subscribers are not lost.
             add
             {
-                ThemeSelectedEventHandler handler2;
-                ThemeSelectedEventHandler onSelectedEvent = this.OnSelectedEvent;
+                ThemeSelectedEventHandler Test;
+                ThemeSelectedEventHandler Old = this.OnSelectedEvent;
                 do
                 {
-                    handler2 = onSelectedEvent;
-                    ThemeSelectedEventHandler handler3 = (ThemeSelectedEventHandler)Delegate.Combine(handler2, value);
-                    onSelectedEvent = System.Threading.Interlocked.CompareExchange<ThemeSelectedEventHandler>(ref this.OnSelectedEvent, handler3, handler2);
+                    Test = Old;
+                    ThemeSelectedEventHandler NewValue = (ThemeSelectedEventHandler)Delegate.Combine(Test, value);
+                    Old = System.Threading.Interlocked.CompareExchange<ThemeSelectedEventHandler>(ref this.OnSelectedEvent, NewValue, Test);
                 }
-                while (onSelectedEvent != handler2);
+                while (Old != Test);
             }
             remove
             {
-                ThemeSelectedEventHandler handler2;
-                ThemeSelectedEventHandler onSelectedEvent = this.OnSelectedEvent;
+                ThemeSelectedEventHandler Test;
+                ThemeSelectedEventHandler Old = this.OnSelectedEvent;
                 do
                 {
-                    handler2 = onSelectedEvent;
-                    ThemeSelectedEventHandler handler3 = (ThemeSelectedEventHandler)Delegate.Remove(handler2, value);
-                    onSelectedEvent = System.Threading.Interlocked.CompareExchange<ThemeSelectedEventHandler>(ref this.OnSelectedEvent, handler3, handler2);
+                    Test = Old;
+                    ThemeSelectedEventHandler NewValue = (ThemeSelectedEventHandler)Delegate.Remove(Test, value);
+                    Old = System.Threading.Interlocked.CompareExchange<ThemeSelectedEventHandler>(ref this.OnSelectedEvent, NewValue, Test);
                 }
-                while (onSelectedEvent != handler2);
+                while (Old != Test);
             }
         }
 
@@ -91,25 +91,25 @@ namespace Teltevex.Photo.Library
             {
                 // Columns are ceil(sqrt(n)), capped at 4, and rows are ceil(n / columns). For
                 // example, 7 themes give 3 columns and 3 rows, and 12 themes give 4 by 3.
-                int NewWidth = (int)Math.Ceiling(Math.Sqrt((double)this.MyThemes.Length));
-                if (NewWidth > 4)
+                int Columns = (int)Math.Ceiling(Math.Sqrt((double)this.MyThemes.Length));
+                if (Columns > 4)
                 {
-                    NewWidth = 4;
+                    Columns = 4;
                 }
-                int NewHeight = (int)Math.Ceiling((float)(((float)this.MyThemes.Length) / ((float)NewWidth)));
+                int Rows = (int)Math.Ceiling((float)(((float)this.MyThemes.Length) / ((float)Columns)));
                 Rectangle b = new Rectangle(Style.DefaultMargin, Style.DefaultBarHeight + Style.DefaultMargin, base.Width - Style.DefaultMargin - Style.DefaultMargin, (base.Height - Style.DefaultBarHeight) - Style.DefaultMargin - Style.DefaultMargin);
                 // Cells are always a quarter of the width and a third of the height, whatever the
                 // count. A full 4x3 grid fills the area, and smaller grids are centred. The
                 // division is integer before conversion to float.
-                float f = b.Width / 4;
-                float a = b.Height / 3;
-                int W = ((int)(NewWidth * f)) - Style.DefaultMargin;
+                float CellWidth = b.Width / 4;
+                float CellHeight = b.Height / 3;
+                int W = ((int)(Columns * CellWidth)) - Style.DefaultMargin;
                 // Even a single column keeps the panel at least six bar heights wide.
                 if (W < (Style.DefaultBarHeight * 6))
                 {
                     W = Style.DefaultBarHeight * 6;
                 }
-                int H = ((int)(NewHeight * a)) - Style.DefaultMargin;
+                int H = ((int)(Rows * CellHeight)) - Style.DefaultMargin;
                 // Centres the W by H block. It adds a margin on each side horizontally, and a bar
                 // height plus three margins vertically.
                 base.InnerBounds = new Rectangle((((base.Width - W) / 2) - Style.DefaultMargin), (((base.Height - H) / 2) - ((int)(Style.DefaultMargin * 1.5)) - (Style.DefaultBarHeight / 2)), W + (Style.DefaultMargin * 2), H + ((Style.DefaultMargin * 3) + Style.DefaultBarHeight));
@@ -119,28 +119,28 @@ namespace Teltevex.Photo.Library
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            int NewWidth = (int)Math.Ceiling(Math.Sqrt((double)this.MyThemes.Length));
-            if (NewWidth > 4)
+            int Columns = (int)Math.Ceiling(Math.Sqrt((double)this.MyThemes.Length));
+            if (Columns > 4)
             {
-                NewWidth = 4;
+                Columns = 4;
             }
-            int NewHeight = (int)Math.Ceiling((float)(((float)this.MyThemes.Length) / ((float)NewWidth)));
+            int Rows = (int)Math.Ceiling((float)(((float)this.MyThemes.Length) / ((float)Columns)));
             Rectangle b = new Rectangle(Style.DefaultMargin, Style.DefaultBarHeight + Style.DefaultMargin, base.Width - Style.DefaultMargin - Style.DefaultMargin, (base.Height - Style.DefaultBarHeight) - Style.DefaultMargin - Style.DefaultMargin);
-            float f = b.Width / 4;
-            float a = b.Height / 3;
-            int W = ((int)(NewWidth * f)) - Style.DefaultMargin;
-            int H = ((int)(NewHeight * a)) - Style.DefaultMargin;
+            float CellWidth = b.Width / 4;
+            float CellHeight = b.Height / 3;
+            int W = ((int)(Columns * CellWidth)) - Style.DefaultMargin;
+            int H = ((int)(Rows * CellHeight)) - Style.DefaultMargin;
             // Inverts the paint layout: the same centring offset is removed, then the result is
             // divided by the truncated cell size.
-            int X = ((int)((e.X - b.Left) - ((b.Width - W) / 2))) / ((int)f);
-            int Y = ((int)((e.Y - b.Top) - ((b.Height - H) / 2))) / ((int)a);
+            int X = ((int)((e.X - b.Left) - ((b.Width - W) / 2))) / ((int)CellWidth);
+            int Y = ((int)((e.Y - b.Top) - ((b.Height - H) / 2))) / ((int)CellHeight);
             // Cleared first, so a press outside every cell makes the release do nothing.
             this.Selected = -1;
-            if ((((X < 0) || (Y < 0)) || (X >= NewWidth)) || (Y >= NewHeight))
+            if ((((X < 0) || (Y < 0)) || (X >= Columns)) || (Y >= Rows))
             {
                 return;
             }
-            this.Selected = (Y * NewWidth) + X;
+            this.Selected = (Y * Columns) + X;
             // The last row may be partial. With 7 themes in a 3x3 grid, cell (2,2) gives index 8
             // and is rejected.
             if ((this.Selected < 0) || (this.Selected >= this.MyThemes.Length))
@@ -173,43 +173,43 @@ namespace Teltevex.Photo.Library
             base.OnPaint(e);
             if (this.MyThemes != null)
             {
-                int NewWidth = (int)Math.Ceiling(Math.Sqrt((double)this.MyThemes.Length));
-                if (NewWidth > 4)
+                int Columns = (int)Math.Ceiling(Math.Sqrt((double)this.MyThemes.Length));
+                if (Columns > 4)
                 {
-                    NewWidth = 4;
+                    Columns = 4;
                 }
-                int NewHeight = (int)Math.Ceiling((float)(((float)this.MyThemes.Length) / ((float)NewWidth)));
+                int Rows = (int)Math.Ceiling((float)(((float)this.MyThemes.Length) / ((float)Columns)));
                 int X = 0;
                 int Y = 0;
                 Rectangle b = new Rectangle(Style.DefaultMargin, Style.DefaultBarHeight + Style.DefaultMargin, base.Width - Style.DefaultMargin - Style.DefaultMargin, (base.Height - Style.DefaultBarHeight) - Style.DefaultMargin - Style.DefaultMargin);
-                float f = b.Width / 4;
-                float a = b.Height / 3;
-                int SW = ((int)(NewWidth * f)) - Style.DefaultMargin;
-                int SH = ((int)(NewHeight * a)) - Style.DefaultMargin;
+                float CellWidth = b.Width / 4;
+                float CellHeight = b.Height / 3;
+                int SW = ((int)(Columns * CellWidth)) - Style.DefaultMargin;
+                int SH = ((int)(Rows * CellHeight)) - Style.DefaultMargin;
                 // At most 12 are drawn, since the cell sizes fit a 4x3 grid.
                 for (int I = 0; (I < this.MyThemes.Length) && (I < 12); I++)
                 {
                     Theme T = this.MyThemes[I];
                     string Text = T.Name;
-                    Rectangle bounds = new Rectangle(b.Left + ((b.Width - SW) / 2) + ((int)(f * X)), b.Top + ((b.Height - SH) / 2) + ((int)(a * Y)), ((int)f) - Style.DefaultMargin, ((int)a) - Style.DefaultMargin);
+                    Rectangle bounds = new Rectangle(b.Left + ((b.Width - SW) / 2) + ((int)(CellWidth * X)), b.Top + ((b.Height - SH) / 2) + ((int)(CellHeight * Y)), ((int)CellWidth) - Style.DefaultMargin, ((int)CellHeight) - Style.DefaultMargin);
                     // Arc size is twice the corner value.
                     int C = Style.Corner + Style.Corner;
-                    GraphicsPath pth = new GraphicsPath();
-                    pth.AddArc(bounds.Left, bounds.Top, C, C, 180f, 90f);
-                    pth.AddArc((bounds.Right - 1) - C, bounds.Top, C, C, 270f, 90f);
-                    pth.AddArc((bounds.Right - 1) - C, (bounds.Bottom - 1) - C, C, C, 0f, 90f);
-                    pth.AddArc(bounds.Left, (bounds.Bottom - 1) - C, C, C, 90f, 90f);
+                    GraphicsPath CellPath = new GraphicsPath();
+                    CellPath.AddArc(bounds.Left, bounds.Top, C, C, 180f, 90f);
+                    CellPath.AddArc((bounds.Right - 1) - C, bounds.Top, C, C, 270f, 90f);
+                    CellPath.AddArc((bounds.Right - 1) - C, (bounds.Bottom - 1) - C, C, C, 0f, 90f);
+                    CellPath.AddArc(bounds.Left, (bounds.Bottom - 1) - C, C, C, 90f, 90f);
                     if (this.Selected == I)
                     {
-                        e.Graphics.FillPath(Style.HighlightBrush, pth);
+                        e.Graphics.FillPath(Style.HighlightBrush, CellPath);
                     }
                     else
                     {
-                        e.Graphics.FillPath(Style.MenuBrush, pth);
+                        e.Graphics.FillPath(Style.MenuBrush, CellPath);
                     }
-                    pth.Dispose();
+                    CellPath.Dispose();
                     // Title font scales with cell height: 8% of it.
-                    float NewFontSize = a * 0.08f;
+                    float NewFontSize = CellHeight * 0.08f;
                     SizeF sF = e.Graphics.MeasureString(Text, Style.GetFont(NewFontSize), (int)(bounds.Width * 0.9), Art.SCFormat);
                     e.Graphics.DrawString(Text, Style.GetFont(NewFontSize), Brushes.Black, new Rectangle(bounds.Left + ((int)(bounds.Width * 0.05)), bounds.Top + ((int)(bounds.Height * 0.05)), (int)(bounds.Width * 0.9), (int)(bounds.Height * 0.9)), Art.SCFormat);
                     Bitmap B = T.Image;
@@ -238,16 +238,16 @@ namespace Teltevex.Photo.Library
                         // Images are only ever scaled down, fitting width first, then height. A
                         // 400x300 image in a 200x200 area gets scale 0.5 and is drawn 200x150,
                         // with a 25-pixel top offset.
-                        float SM = 1f;
+                        float ImageScale = 1f;
                         if (B.Width > OBounds.Width)
                         {
-                            SM = ((float)OBounds.Width) / ((float)B.Width);
+                            ImageScale = ((float)OBounds.Width) / ((float)B.Width);
                         }
-                        if ((B.Height * SM) > OBounds.Height)
+                        if ((B.Height * ImageScale) > OBounds.Height)
                         {
-                            SM = ((float)OBounds.Height) / ((float)B.Height);
+                            ImageScale = ((float)OBounds.Height) / ((float)B.Height);
                         }
-                        Rectangle NBounds = new Rectangle(OBounds.Left + ((int)((OBounds.Width - (SM * B.Width)) / 2f)), OBounds.Top + ((int)((OBounds.Height - (SM * B.Height)) / 2f)), (int)(SM * B.Width), (int)(SM * B.Height));
+                        Rectangle NBounds = new Rectangle(OBounds.Left + ((int)((OBounds.Width - (ImageScale * B.Width)) / 2f)), OBounds.Top + ((int)((OBounds.Height - (ImageScale * B.Height)) / 2f)), (int)(ImageScale * B.Width), (int)(ImageScale * B.Height));
                         // Draw order matters: the offset shadow first, then the white frame, then
                         // the image on top.
                         e.Graphics.FillRectangle(Art.ShadowBrush, NBounds.Left - BorderSize + (Style.ShadowWidth / 2), NBounds.Top - BorderSize + (Style.ShadowWidth / 2), NBounds.Width + BorderSize + BorderSize, NBounds.Height + BorderSize + BorderSize);
@@ -257,23 +257,23 @@ namespace Teltevex.Photo.Library
                     if (!this.MyFull)
                     {
                         Rectangle CBounds = new Rectangle(bounds.Left + Style.DefaultMargin, (bounds.Bottom - Style.DefaultMargin) - Style.DefaultMargin, (bounds.Width - Style.DefaultMargin) - Style.DefaultMargin, ((int)(Style.DefaultMargin * 0.75)) + Style.DefaultMargin);
-                        GraphicsPath BPth = new GraphicsPath();
+                        GraphicsPath BarPath = new GraphicsPath();
                         // The bar uses corners half the size of the cell's.
                         int SC = C / 2;
-                        BPth.AddArc(CBounds.Left, CBounds.Top, SC, SC, 180f, 90f);
-                        BPth.AddArc((CBounds.Right - 1) - SC, CBounds.Top, SC, SC, 270f, 90f);
-                        BPth.AddArc((CBounds.Right - 1) - SC, (CBounds.Bottom - 1) - SC, SC, SC, 0f, 90f);
-                        BPth.AddArc(CBounds.Left, (CBounds.Bottom - 1) - SC, SC, SC, 90f, 90f);
-                        e.Graphics.FillPath(Brushes.Black, BPth);
-                        BPth.Dispose();
-                        NewFontSize = a * 0.06f;
+                        BarPath.AddArc(CBounds.Left, CBounds.Top, SC, SC, 180f, 90f);
+                        BarPath.AddArc((CBounds.Right - 1) - SC, CBounds.Top, SC, SC, 270f, 90f);
+                        BarPath.AddArc((CBounds.Right - 1) - SC, (CBounds.Bottom - 1) - SC, SC, SC, 0f, 90f);
+                        BarPath.AddArc(CBounds.Left, (CBounds.Bottom - 1) - SC, SC, SC, 90f, 90f);
+                        e.Graphics.FillPath(Brushes.Black, BarPath);
+                        BarPath.Dispose();
+                        NewFontSize = CellHeight * 0.06f;
                         string ButtonText = Language.Get("ThemeBlank");
                         sF = e.Graphics.MeasureString(ButtonText, Style.GetFont(NewFontSize), CBounds.Width, Art.SCFormat);
                         e.Graphics.DrawString(ButtonText, Style.GetFont(NewFontSize), Brushes.White, new Rectangle(CBounds.Left, CBounds.Top + ((int)((CBounds.Height - sF.Height) / 2f)), CBounds.Width, ((int)sF.Height) + 2), Art.SCFormat);
                     }
-                    // Moves to the next column, wrapping to a new row after NewWidth cells.
+                    // Moves to the next column, wrapping to a new row after Columns cells.
                     X++;
-                    if (X == NewWidth)
+                    if (X == Columns)
                     {
                         X = 0;
                         Y++;
