@@ -23,7 +23,7 @@ namespace Teltevex.Photo.Library
         /// Number of cells visible across the strip. The render loop runs while i &lt; 9.5, so it
         /// draws 10 cells, and the clip cuts the last one in half.
         /// </summary>
-        private float List = 9.5f;
+        private float VisibleCells = 9.5f;
         /// <summary>
         /// Scroll position in cells. The integer part is the first visible index and the fraction
         /// is how far that cell is shifted left. For example, 3.25 with 80 px cells starts at item
@@ -80,8 +80,8 @@ namespace Teltevex.Photo.Library
                 MyClipArt = value;
                 if (value)
                 {
-                    UpButton.Visible = Images.CountClipArt > List;
-                    DownButton.Visible = Images.CountClipArt > List;
+                    UpButton.Visible = Images.CountClipArt > VisibleCells;
+                    DownButton.Visible = Images.CountClipArt > VisibleCells;
                     if (OnSelected != null && SelectedClipArtFN != null)
                     {
                         OnSelected(Images.GetClipArt(SelectedClipArtFN));
@@ -89,8 +89,8 @@ namespace Teltevex.Photo.Library
                 }
                 else
                 {
-                    UpButton.Visible = Images.Count > List;
-                    DownButton.Visible = Images.Count > List;
+                    UpButton.Visible = Images.Count > VisibleCells;
+                    DownButton.Visible = Images.Count > VisibleCells;
                     if (OnSelected != null && SelectedFN != null)
                     {
                         OnSelected(Images.Get(SelectedFN));
@@ -158,19 +158,19 @@ namespace Teltevex.Photo.Library
             if (ClipArt)
             {
                 ClipArtPage += (float)MoveLength;
-                // Clamped so the last position still fills floor(List) whole cells. For example,
-                // with a total of 40, Page stops at 40 - 9 = 31.
-                if (ClipArtPage >= LoadMedia2.ClipArtTotal - Math.Floor(List))
+                // Clamped so the last position still fills floor(VisibleCells) whole cells. For
+                // example, with a total of 40, Page stops at 40 - 9 = 31.
+                if (ClipArtPage >= LoadMedia2.ClipArtTotal - Math.Floor(VisibleCells))
                 {
-                    ClipArtPage = LoadMedia2.ClipArtTotal - (int)Math.Floor(List);
+                    ClipArtPage = LoadMedia2.ClipArtTotal - (int)Math.Floor(VisibleCells);
                 }
             }
             else
             {
                 Page += (float)MoveLength;
-                if (Page >= LoadMedia2.Total - Math.Floor(List))
+                if (Page >= LoadMedia2.Total - Math.Floor(VisibleCells))
                 {
-                    Page = LoadMedia2.Total - (int)Math.Floor(List);
+                    Page = LoadMedia2.Total - (int)Math.Floor(VisibleCells);
                 }
             }
             Invalidate();
@@ -235,8 +235,8 @@ namespace Teltevex.Photo.Library
             }
             if (ClipArt)
             {
-                UpButton.Visible = LoadMedia2.ClipArtTotal > List;
-                DownButton.Visible = LoadMedia2.ClipArtTotal > List;
+                UpButton.Visible = LoadMedia2.ClipArtTotal > VisibleCells;
+                DownButton.Visible = LoadMedia2.ClipArtTotal > VisibleCells;
                 if (OnSelected != null && SelectedClipArtFN != null)
                 {
                     OnSelected(Images.GetClipArt(SelectedClipArtFN));
@@ -244,8 +244,8 @@ namespace Teltevex.Photo.Library
             }
             else
             {
-                UpButton.Visible = LoadMedia2.Total > List;
-                DownButton.Visible = LoadMedia2.Total > List;
+                UpButton.Visible = LoadMedia2.Total > VisibleCells;
+                DownButton.Visible = LoadMedia2.Total > VisibleCells;
                 if (OnSelected != null && SelectedFN != null)
                 {
                     OnSelected(Images.Get(SelectedFN));
@@ -309,15 +309,15 @@ namespace Teltevex.Photo.Library
                 }
                 float ScrollFactor = 0;
                 // The scroll thumb's width is the visible share of the list. For example, 9.5 of
-                // 38 items gives a quarter of the track. Its offset is Pos / (Total - List) of the
-                // free travel, so Pos 14 sits about 0.49 along.
-                ScrollFactor = List / (float)Total;
+                // 38 items gives a quarter of the track. Its offset is Pos / (Total - VisibleCells)
+                // of the free travel, so Pos 14 sits about 0.49 along.
+                ScrollFactor = VisibleCells / (float)Total;
                 Rectangle r = new Rectangle(BS + Style.DefaultMargin / 4, Style.DefaultMargin / 2, Width - Style.DefaultMargin / 2 - BS - BS, Height - Style.DefaultMargin - Style.DefaultMargin / 2);
-                if (ScrollFactor < 1 && ImgCount > List)
+                if (ScrollFactor < 1 && ImgCount > VisibleCells)
                 {
                     int SH = (int)(ScrollFactor * (r.Width - BS - BS));
                     Art.FillRoundRectangle(Canvas, VDarkGrey, new Rectangle(r.Left, Height - Style.DefaultMargin / 2 - Style.DefaultMargin / 4, r.Width, Style.DefaultMargin / 2 - 2), 0.5F);
-                    Art.FillRoundRectangle(Canvas, Brushes.White, new Rectangle(r.Left + (int)((Pos / (float)(Total - List) * (r.Width - SH))), Height - Style.DefaultMargin / 2 - Style.DefaultMargin / 4, SH, Style.DefaultMargin / 2 - 2), 0.5F);
+                    Art.FillRoundRectangle(Canvas, Brushes.White, new Rectangle(r.Left + (int)((Pos / (float)(Total - VisibleCells) * (r.Width - SH))), Height - Style.DefaultMargin / 2 - Style.DefaultMargin / 4, SH, Style.DefaultMargin / 2 - 2), 0.5F);
                 }
 
                 Region OldClip = Canvas.Clip;
@@ -325,7 +325,7 @@ namespace Teltevex.Photo.Library
                 // cell on the right. The previous clip is restored once drawing is done.
                 Region ThumbClip = new Region(r);
                 Canvas.Clip = ThumbClip;
-                float ImageWidth = r.Width / List;
+                float ImageWidth = r.Width / VisibleCells;
                 Rectangle Cell = new Rectangle();
                 Rectangle Extra = new Rectangle();
                 float Zoom = 1;
@@ -346,7 +346,7 @@ namespace Teltevex.Photo.Library
                     OffsetV = (int)(ImageWidth * (Page - (int)Page));
                 }
                 PhotoImage CO;
-                for (int i = 0; i < List && i < ImgCount; i++)
+                for (int i = 0; i < VisibleCells && i < ImgCount; i++)
                 {
                     if (ClipArt)
                     {
@@ -471,7 +471,7 @@ namespace Teltevex.Photo.Library
             base.OnMouseDown(X, Y);
             int BS = (int)(Style.DefaultBarHeight * 1.3);
             Rectangle r = new Rectangle(BS + Style.DefaultMargin / 4, Style.DefaultMargin / 2, Width - Style.DefaultMargin / 2 - BS - BS, Height - Style.DefaultMargin);
-            float ImageWidth = r.Width / (float)List;
+            float ImageWidth = r.Width / (float)VisibleCells;
             if (r.Contains(X, Y))
             {
                 int OffsetV = 0;

@@ -36,10 +36,10 @@ namespace Teltevex.Photo.Library
 
         private static ImageSortTypes MySort = ImageSortTypes.None;
 
-        private static VEmpty cg; //callback
+        private static VEmpty MyOnUpdate;
         /// <summary>
         /// Lock-free add and remove: read the current chain, build a new one, and swap it in only
-        /// if no other thread changed cg in between; otherwise retry.
+        /// if no other thread changed MyOnUpdate in between; otherwise retry.
         /// </summary>
         public static event VEmpty OnUpdate
         {
@@ -48,20 +48,20 @@ namespace Teltevex.Photo.Library
                 VEmpty VE, VE2;
                 do
                 {
-                    VE = cg;
+                    VE = MyOnUpdate;
                     VE2 = (VEmpty)Delegate.Combine(VE, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange(ref cg, VE2, VE) != VE);
+                while (System.Threading.Interlocked.CompareExchange(ref MyOnUpdate, VE2, VE) != VE);
             }
             remove
             {
                 VEmpty VE, VE2;
                 do
                 {
-                    VE = cg;
+                    VE = MyOnUpdate;
                     VE2 = (VEmpty)Delegate.Remove(VE, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange(ref cg, VE2, VE) != VE);
+                while (System.Threading.Interlocked.CompareExchange(ref MyOnUpdate, VE2, VE) != VE);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Teltevex.Photo.Library
 
         public static void SendUpdate()
         {
-            if (cg != null) cg();
+            if (MyOnUpdate != null) MyOnUpdate();
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace Teltevex.Photo.Library
             if (MySort != ImageSortTypes.None)
             {
                 bool bChanged = false;
-                bool b2 = false;
+                bool Swap = false;
                 int Count = MyImages.Count;
                 PhotoImage PI = null;
                 do
@@ -124,33 +124,33 @@ namespace Teltevex.Photo.Library
                     bChanged = false;
                     for (int i = 0; i < Count - 1; i++)
                     {                                              
-                        b2 = false;
+                        Swap = false;
                         switch (MySort)
                         {
                             case ImageSortTypes.Name:
                                 {
                                     if (string.Compare(MyImages[i].GetFileOnly(), MyImages[i + 1].GetFileOnly(), true) == 1)
-                                        b2 = true;
+                                        Swap = true;
                                 }
                                 break;
                             case ImageSortTypes.Date:
                                 if (MyImages[i].CreatedDate > MyImages[i + 1].CreatedDate)
-                                    b2 = true;
+                                    Swap = true;
                                 break;
                             case ImageSortTypes.Orientation:
                                 if (((float)MyImages[i].Width / (float)MyImages[i].Height) < ((float)MyImages[i + 1].Width / (float)MyImages[i + 1].Height))
-                                    b2 = true;
+                                    Swap = true;
                                 break;
                             case ImageSortTypes.Size:
                                 if ((MyImages[i].Width * MyImages[i].Height) < (MyImages[i + 1].Width * MyImages[i + 1].Height))
-                                    b2 = true;
+                                    Swap = true;
                                 break;
                             case ImageSortTypes.Usage:
                                 if ((MyImages[i].Usage) < (MyImages[i + 1].Usage))
-                                    b2 = true;
+                                    Swap = true;
                                 break;
                         }
-                        if (b2)
+                        if (Swap)
                         {
                             PI = MyImages[i];
                             MyImages[i] = MyImages[i + 1];
@@ -166,33 +166,33 @@ namespace Teltevex.Photo.Library
                     bChanged = false;
                     for (int i = 0; i < Count - 1; i++)
                     {
-                        b2 = false;
+                        Swap = false;
                         switch (MySort)
                         {
                             case ImageSortTypes.Name:
                                 {
                                     if (string.Compare(MyClipArtImages[i].GetFileOnly(), MyClipArtImages[i + 1].GetFileOnly(), true) == 1)
-                                        b2 = true;
+                                        Swap = true;
                                 }
                                 break;
                             case ImageSortTypes.Date:
                                 if (MyClipArtImages[i].CreatedDate > MyClipArtImages[i + 1].CreatedDate)
-                                    b2 = true;
+                                    Swap = true;
                                 break;
                             case ImageSortTypes.Orientation:
                                 if (((float)MyClipArtImages[i].Width / (float)MyClipArtImages[i].Height) < ((float)MyClipArtImages[i + 1].Width / (float)MyClipArtImages[i + 1].Height))
-                                    b2 = true;
+                                    Swap = true;
                                 break;
                             case ImageSortTypes.Size:
                                 if ((MyClipArtImages[i].Width * MyClipArtImages[i].Height) < (MyClipArtImages[i + 1].Width * MyClipArtImages[i + 1].Height))
-                                    b2 = true;
+                                    Swap = true;
                                 break;
                             case ImageSortTypes.Usage:
                                 if ((MyClipArtImages[i].Usage) < (MyClipArtImages[i + 1].Usage))
-                                    b2 = true;
+                                    Swap = true;
                                 break;
                         }
-                        if (b2)
+                        if (Swap)
                         {
                             PI = MyClipArtImages[i];
                             MyClipArtImages[i] = MyClipArtImages[i + 1];
@@ -284,14 +284,14 @@ namespace Teltevex.Photo.Library
                 int Height = b.Height;
                 //if we are not printer/database anything this big, scale it down with a html resize preset to the screen size.
                 float ImageScale = 1.0F;
-                int ScreenSize = PrinterSettings.GetMaxResolution();
-                if (b.Width > ScreenSize)
+                int MaxResolution = PrinterSettings.GetMaxResolution();
+                if (b.Width > MaxResolution)
                 {
-                    ImageScale = (float)ScreenSize / (float)b.Width;
+                    ImageScale = (float)MaxResolution / (float)b.Width;
                 }
-                if (b.Height * ImageScale > ScreenSize)
+                if (b.Height * ImageScale > MaxResolution)
                 {
-                    ImageScale = (float)ScreenSize / (float)b.Height;
+                    ImageScale = (float)MaxResolution / (float)b.Height;
                 }
                 // Outside photos-folder mode the shrunk bitmap is saved over the source file, and
                 // Width and Height are taken again so the entry records the reduced size.
@@ -330,11 +330,11 @@ namespace Teltevex.Photo.Library
 
                 // A short sleep and a message pump come before listeners are told, so the UI can
                 // process its queue first.
-                if (cg != null)
+                if (MyOnUpdate != null)
                 {
                     System.Threading.Thread.Sleep(10);
                     System.Windows.Forms.Application.DoEvents();
-                    cg();
+                    MyOnUpdate();
                 }
                 return Thumb;
             }
@@ -370,14 +370,14 @@ namespace Teltevex.Photo.Library
                 int Width = b.Width;
                 int Height = b.Height;
                 float ImageScale = 1.0F;
-                int ScreenSize = PrinterSettings.GetMaxResolution();
-                if (b.Width > ScreenSize)
+                int MaxResolution = PrinterSettings.GetMaxResolution();
+                if (b.Width > MaxResolution)
                 {
-                    ImageScale = (float)ScreenSize / (float)b.Width;
+                    ImageScale = (float)MaxResolution / (float)b.Width;
                 }
-                if (b.Height * ImageScale > ScreenSize)
+                if (b.Height * ImageScale > MaxResolution)
                 {
-                    ImageScale = (float)ScreenSize / (float)b.Height;
+                    ImageScale = (float)MaxResolution / (float)b.Height;
                 }
 
                 ImageScale = 1.0f;
@@ -401,7 +401,7 @@ namespace Teltevex.Photo.Library
                     MyClipArtFiles.Add(NewImage, PI);
                 }
                 RefreshSort();
-                if (cg != null) cg();
+                if (MyOnUpdate != null) MyOnUpdate();
                 return Thumb;
             }
             catch (Exception exp)
@@ -448,7 +448,7 @@ namespace Teltevex.Photo.Library
                 // call returns null and the video is not listed twice.
                 MyFiles.Add(NewImage, PI);
                 MyVideos.Add(PI);
-                if (cg != null) cg();
+                if (MyOnUpdate != null) MyOnUpdate();
                 return Thumb;
             }
             catch (Exception exp)
@@ -496,7 +496,7 @@ namespace Teltevex.Photo.Library
                 PI = new PhotoImage(NewImage, Thumb, Width, Height, fi.CreationTimeUtc, PhotoImageTypes.Document);
                 MyFiles.Add(NewImage, PI);
                 MyDocuments.Add(PI);
-                if (cg != null) cg();
+                if (MyOnUpdate != null) MyOnUpdate();
                 return Thumb;
             }
             catch (Exception exp)

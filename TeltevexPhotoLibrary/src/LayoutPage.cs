@@ -369,7 +369,7 @@ namespace Teltevex.Photo.Library
             {
                 SB.Append(" double=\"true\"");
             }
-            ThemeImageLocations lessa;
+            ThemeImageLocations BackImageLocation;
             if (this.Double)
             {
                 if (IncludeEdit)
@@ -384,13 +384,13 @@ namespace Teltevex.Photo.Library
                     }
                     if (!string.IsNullOrEmpty(MyLeftBackImage))
                     {
-                        SB.Append(" leftbackimage=\"" + Tools.XmlEncode(Owner.GetRelative(this.LeftBackImage, IncludeEdit, out lessa)) + "\"");
-                        SB.Append(" leftbackimagelocation=\"" + lessa +"\"");
+                        SB.Append(" leftbackimage=\"" + Tools.XmlEncode(Owner.GetRelative(this.LeftBackImage, IncludeEdit, out BackImageLocation)) + "\"");
+                        SB.Append(" leftbackimagelocation=\"" + BackImageLocation +"\"");
                     }
                     if (!string.IsNullOrEmpty(MyRightBackImage))
                     {
-                        SB.Append(" rightbackimage=\"" + Tools.XmlEncode(Owner.GetRelative(this.RightBackImage, IncludeEdit, out lessa)) + "\"");
-                        SB.Append(" rightbackimagelocation=\"" + lessa + "\"");
+                        SB.Append(" rightbackimage=\"" + Tools.XmlEncode(Owner.GetRelative(this.RightBackImage, IncludeEdit, out BackImageLocation)) + "\"");
+                        SB.Append(" rightbackimagelocation=\"" + BackImageLocation + "\"");
                     }
                 }
                 else
@@ -425,8 +425,8 @@ namespace Teltevex.Photo.Library
                     }
                     if (!string.IsNullOrEmpty(MyLeftBackImage))
                     {
-                        SB.Append(" backimage=\"" + Tools.XmlEncode(Owner.GetRelative(this.LeftBackImage, IncludeEdit, out lessa)) + "\"");
-                        SB.Append(" backimagelocation=\"" + lessa + "\"");
+                        SB.Append(" backimage=\"" + Tools.XmlEncode(Owner.GetRelative(this.LeftBackImage, IncludeEdit, out BackImageLocation)) + "\"");
+                        SB.Append(" backimagelocation=\"" + BackImageLocation + "\"");
                     }
                 }
                 else
@@ -704,21 +704,21 @@ namespace Teltevex.Photo.Library
             }
             else
             {
-                string drive = this.OwnerLayout.Theme.Folder;
+                string Folder = this.OwnerLayout.Theme.Folder;
                 switch (Location)
                 {
                     case ThemeImageLocations.Content:
 
-                        drive = AppSettings.ContentFolder;
+                        Folder = AppSettings.ContentFolder;
                         break;
                     case ThemeImageLocations.Drive:
-                        drive = Teltevex.Photo.Library.LoadMedia2.Letter;
+                        Folder = Teltevex.Photo.Library.LoadMedia2.Letter;
                         break;
                     case ThemeImageLocations.Folder:
-                        drive = Teltevex.Photo.Library.PrinterSettings.PhotosFolder;
+                        Folder = Teltevex.Photo.Library.PrinterSettings.PhotosFolder;
                         break;
                 }
-                string ret = drive + Src;
+                string ret = Folder + Src;
                 return ret;
             }
         }
