@@ -51,10 +51,10 @@ namespace Teltevex.Photo.Library
                     Attract.RedrawConnection(false, System.Drawing.Color.LawnGreen);
                     try
                     {
-                        string FFile = PrinterSettings.FTP;
-                        if (File.Exists(FFile))
+                        string DetailsFile = PrinterSettings.FTP;
+                        if (File.Exists(DetailsFile))
                         {
-                            string xml = Tools.Load(FFile);
+                            string xml = Tools.Load(DetailsFile);
                             XmlDocument X = new XmlDocument();
                             xml = Tools.UnMix(xml.Trim());
                             X.LoadXml(xml);

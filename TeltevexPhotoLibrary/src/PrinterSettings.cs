@@ -96,7 +96,7 @@ namespace Teltevex.Photo.Library
         /// <summary>
         /// Holds only Arial until Load builds the configured list.
         /// </summary>
-        private static string[] MyTFs = new string[] { "Arial" };
+        private static string[] MyTextFontList = new string[] { "Arial" };
 
         /// <summary>
         /// Builds the path of the edited copy in the temp images folder, with the extension
@@ -220,16 +220,16 @@ namespace Teltevex.Photo.Library
             return false;
         }
 
-        private static PrintSetups MyAlbum = PrintSetups.Photo;
+        private static PrintSetups MySetup = PrintSetups.Photo;
         public static PrintSetups Setup
         {
             get
             {
-                return MyAlbum;
+                return MySetup;
             }
             set
             {
-                MyAlbum = value;
+                MySetup = value;
             }
         }
         public static bool AllowBluetooth
@@ -375,7 +375,7 @@ namespace Teltevex.Photo.Library
         /// </summary>
         public static string[] GetTextFontsList()
         {
-            return MyTFs;
+            return MyTextFontList;
         }
 
         public static string TextFonts
@@ -1093,9 +1093,9 @@ namespace Teltevex.Photo.Library
                             AllowPrintPhotos = true;
                             // Turning on photo printing moves an Album setup to PhotoAlbum. Type
                             // was already chosen from the setup before this point.
-                            if (MyAlbum == PrintSetups.Album)
+                            if (MySetup == PrintSetups.Album)
                             {
-                                MyAlbum = PrintSetups.PhotoAlbum;
+                                MySetup = PrintSetups.PhotoAlbum;
                             }
                         }
                     }
@@ -1148,16 +1148,16 @@ namespace Teltevex.Photo.Library
                         // always works on a non-blank list. Names are split on commas exactly as
                         // written.
                         TextFonts = Xml.DocumentElement.Attributes["textfonts"].Value;
-                        MyTFs = TextFonts.Split(',');
-                        if (MyTFs.Length == 0)
+                        MyTextFontList = TextFonts.Split(',');
+                        if (MyTextFontList.Length == 0)
                         {
-                            MyTFs = MyDefaultTextFonts.Split(',');
+                            MyTextFontList = MyDefaultTextFonts.Split(',');
                         }
                     }
                     else
                     {
                         // Without a textfonts attribute, the list is the five default fonts.
-                        MyTFs = MyDefaultTextFonts.Split(',');
+                        MyTextFontList = MyDefaultTextFonts.Split(',');
                     }
                     if (Xml.DocumentElement.Attributes["receiptprinter"] != null)
                     {
@@ -1537,9 +1537,9 @@ namespace Teltevex.Photo.Library
                 // encoder takes the quality as a long.
                 EncoderParameter Qual = new EncoderParameter(Encoder.Quality, (long)SaveQuality);
                 ImageCodecInfo CI = GetEncoderInfo("image/jpeg");
-                EncoderParameters ERP = new EncoderParameters(1);
-                ERP.Param[0] = Qual;
-                B.Save(Filename + "." + SaveFormat, CI, ERP);
+                EncoderParameters EncoderParams = new EncoderParameters(1);
+                EncoderParams.Param[0] = Qual;
+                B.Save(Filename + "." + SaveFormat, CI, EncoderParams);
             }
         }
         /// <summary>

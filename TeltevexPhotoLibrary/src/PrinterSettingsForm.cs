@@ -27,7 +27,7 @@ namespace Teltevex.Photo.Library
 		InputControl MyEditSize = new InputControl(400);
 		InputControl MyCreateSize = new InputControl(400);
 		SizeList MySizeList = new SizeList();
-		TabControl MP = new TabControl();
+		TabControl MyTabs = new TabControl();
 		InputApply IA = new InputApply(true,true);
 
 		TabPage MyGeneralPage = new TabPage("General");
@@ -61,21 +61,21 @@ namespace Teltevex.Photo.Library
 			ClientSize = new Size(500, 450);
 			ShowInTaskbar = false;
 			StartPosition = FormStartPosition.CenterScreen;
-			Controls.Add(MP);
+			Controls.Add(MyTabs);
 			Text = "Printer Settings"; 
 			 
 			InputValue i;
 			
-			MP.ImageList = new ImageList();
-			MP.ImageList.Images.Add(Icons.Get(Tico.Settings));
-			MP.ImageList.Images.Add(Icons.Get(Tico.Printer));
-			MP.ImageList.Images.Add(Icons.Get(Tico.Photo));
-			MP.ImageList.Images.Add(Icons.Get(Tico.FolderCD));
-			MP.ImageList.Images.Add(Icons.Get(Tico.LetterBox));
-			MP.ImageList.Images.Add(Icons.Get(Tico.Bluetooth));
+			MyTabs.ImageList = new ImageList();
+			MyTabs.ImageList.Images.Add(Icons.Get(Tico.Settings));
+			MyTabs.ImageList.Images.Add(Icons.Get(Tico.Printer));
+			MyTabs.ImageList.Images.Add(Icons.Get(Tico.Photo));
+			MyTabs.ImageList.Images.Add(Icons.Get(Tico.FolderCD));
+			MyTabs.ImageList.Images.Add(Icons.Get(Tico.LetterBox));
+			MyTabs.ImageList.Images.Add(Icons.Get(Tico.Bluetooth));
 
-			MP.Multiline = true;
-			MP.TabPages.Add(MyGeneralPage);
+			MyTabs.Multiline = true;
+			MyTabs.TabPages.Add(MyGeneralPage);
 			MyGeneralPage.ImageIndex = 0;
 			MyGeneralPage.BackColor = SystemColors.Window;
 			MyGeneralPage.AutoScroll = true;
@@ -84,19 +84,19 @@ namespace Teltevex.Photo.Library
 			// The Sizes tab is shown only when the Setup is not Album. The create and edit
 			// handlers are wired under the same check further down.
 			if (PrinterSettings.Setup != PrintSetups.Album) {
-				MP.TabPages.Add(MySizesPage);
+				MyTabs.TabPages.Add(MySizesPage);
 				MySizesPage.ImageIndex = 2;
 				MySizesPage.BackColor = SystemColors.Window;
 				MySizesPage.AutoScroll = true;
 				MySizesPage.Controls.Add(MySizeList);
 			}
 		  
-			MP.TabPages.Add(MyReceiptPage); 
+			MyTabs.TabPages.Add(MyReceiptPage); 
 			MyReceiptPage.ImageIndex = 1;
 			MyReceiptPage.BackColor = SystemColors.Window;
 			MyReceiptPage.AutoScroll = true;
 			MyReceiptPage.Controls.Add(MyReceiptSettings);
-			MP.TabPages.Add(MyMediaPage);
+			MyTabs.TabPages.Add(MyMediaPage);
 			MyMediaPage.ImageIndex = 3;
 			MyMediaPage.BackColor = SystemColors.Window;
 			MyMediaPage.AutoScroll = true;
@@ -479,7 +479,7 @@ namespace Teltevex.Photo.Library
 				PrinterSettings.AddSize(newsize);
 				MySizeList.Refresh();
 				if (MyTempPage != null) {
-					MP.TabPages.Remove(MyTempPage);
+					MyTabs.TabPages.Remove(MyTempPage);
 					MyTempPage = null;
 				}
 			} catch (Exception ie) {
@@ -545,7 +545,7 @@ namespace Teltevex.Photo.Library
 			// The edit page is closed even when the edit throws. The create handler closes its
 			// page only on success, so a failed create stays open for correction.
 			if (MyTempPage != null) {
-				MP.TabPages.Remove(MyTempPage);
+				MyTabs.TabPages.Remove(MyTempPage);
 				MyTempPage = null;
 			}
 		}
@@ -574,7 +574,7 @@ namespace Teltevex.Photo.Library
 			// Removing the page first stops the create and edit pages from being shown together.
 			// It also lets this page be added again after its controls are rebuilt.
 			if (MyTempPage != null) {
-				MP.TabPages.Remove(MyTempPage);
+				MyTabs.TabPages.Remove(MyTempPage);
 				MyTempPage = null;
 			}
 			System.Drawing.Printing.PrinterSettings.StringCollection Printers = System.Drawing.Printing.PrinterSettings.InstalledPrinters; 
@@ -587,7 +587,7 @@ namespace Teltevex.Photo.Library
 			}
 			
 			CurrentSizeEdit = Value;
-			PrintSize Per = PrinterSettings.GetSize(Value); 
+			PrintSize PS = PrinterSettings.GetSize(Value); 
 			// The control is cleared and refilled on every edit, so its fields always reflect the
 			// size chosen last.
 			MyEditSize.Clear();
@@ -595,87 +595,87 @@ namespace Teltevex.Photo.Library
 			MyEditSize.Add(new InputValue("Help","Edit this print size. Only the name of the size is required. This could be a t-shirt, mug mousemat etc.",InputValueTypes.Label)); 
 			
 			InputValue i;
-			i = new InputValue("Name",Per.Name,InputValueTypes.Text);
+			i = new InputValue("Name",PS.Name,InputValueTypes.Text);
 			i.Icon = Tico.Photo;
 			MyEditSize.Add(i);
-			i = new InputValue("Type",TypeToString(Per.Type),new string[]{"Save To Folder And Collect Later","Send Directly To Printer","Save As Pdf And Collect Later","Off"});
+			i = new InputValue("Type",TypeToString(PS.Type),new string[]{"Save To Folder And Collect Later","Send Directly To Printer","Save As Pdf And Collect Later","Off"});
 			i.Icon = Tico.Cogs;
 			MyEditSize.Add(i);
 			MyEditSize.Add(new InputValue("HelpSource","The printer value is only valid for the direct printing type.",InputValueTypes.Label));
-			i = new InputValue("Printer",Per.PrinterName,PrintersStringArray);
+			i = new InputValue("Printer",PS.PrinterName,PrintersStringArray);
 			i.Icon = Tico.Print;
 			MyEditSize.Add(i);
 			MyEditSize.Add(new InputValue("HelpSource","Some printers have more than one paper source e.g. 'Tray 1', 'Tray 2'. This value must match the name of the paper source exactly.",InputValueTypes.Label));
-			i = new InputValue("Paper Source",Per.PaperSource,InputValueTypes.Text);
+			i = new InputValue("Paper Source",PS.PaperSource,InputValueTypes.Text);
 			i.Icon = Tico.Print;
 			MyEditSize.Add(i);
 			MyEditSize.Add(new InputValue("HelpSource","The width and height values are important to create the correct print ratio.",InputValueTypes.Label));
-			i = new InputValue("Width (Inches)",0,100,Per.Width.ToString(),InputValueTypes.NumberDouble);
+			i = new InputValue("Width (Inches)",0,100,PS.Width.ToString(),InputValueTypes.NumberDouble);
 			i.Icon = Tico.Number;
 			MyEditSize.Add(i);
-			i = new InputValue("Height (Inches)",0,100,Per.Height.ToString(),InputValueTypes.NumberDouble);
+			i = new InputValue("Height (Inches)",0,100,PS.Height.ToString(),InputValueTypes.NumberDouble);
 			i.Icon = Tico.Number;
 			MyEditSize.Add(i);
 			MyEditSize.Add(new InputValue("HelpSource","The time value is only valid for the save and collect printing types.",InputValueTypes.Label));
-			i = new InputValue("Time",Per.Time,InputValueTypes.Text);
+			i = new InputValue("Time",PS.Time,InputValueTypes.Text);
 			i.Icon = Tico.Time;
 			MyEditSize.Add(i);
-			i = new InputValue("Min Pixel Width",0,10000,Per.MinPixelWidth.ToString());
+			i = new InputValue("Min Pixel Width",0,10000,PS.MinPixelWidth.ToString());
 			i.Icon = Tico.Number;
 			MyEditSize.Add(i);
-			i = new InputValue("Min Pixel Height",0,10000,Per.MinPixelHeight.ToString());
+			i = new InputValue("Min Pixel Height",0,10000,PS.MinPixelHeight.ToString());
 			i.Icon = Tico.Number;
 			MyEditSize.Add(i);
-			i = new InputValue("Max Resolution",100,10000,Per.MaxResolution.ToString(),InputValueTypes.NumberInt);
+			i = new InputValue("Max Resolution",100,10000,PS.MaxResolution.ToString(),InputValueTypes.NumberInt);
 			i.Icon = Tico.MoneyHand;
 			MyEditSize.Add(i);
-			i = new InputValue("Passport",Per.Passport,new string[]{"None","2 x 2","3 x 3","4 x 4","1 x 3","3 x 1","1 x 4","4 x 1","2 x 3","3 x 2","2 x 4","4 x 2","3 x 4","4 x 3"});
+			i = new InputValue("Passport",PS.Passport,new string[]{"None","2 x 2","3 x 3","4 x 4","1 x 3","3 x 1","1 x 4","4 x 1","2 x 3","3 x 2","2 x 4","4 x 2","3 x 4","4 x 3"});
 			i.Icon = Tico.Passport;
 			MyEditSize.Add(i);
-			i = new InputValue("Passport Gap %",0,20,Per.PassportGap.ToString(),InputValueTypes.NumberInt);
+			i = new InputValue("Passport Gap %",0,20,PS.PassportGap.ToString(),InputValueTypes.NumberInt);
 			i.Icon = Tico.Number;
 			MyEditSize.Add(i);
 			MyEditSize.Add(new InputValue("HelpSource","The variable length and options values are only valid for the direct printing type.",InputValueTypes.Label));
-			i = new InputValue("Allow Variable Length",Per.AllowVariableLength);
+			i = new InputValue("Allow Variable Length",PS.AllowVariableLength);
 			i.Icon = Tico.Number;
 			MyEditSize.Add(i);
-			i = new InputValue("Options",String.Join(",",Per.Options),InputValueTypes.Text); 
+			i = new InputValue("Options",String.Join(",",PS.Options),InputValueTypes.Text); 
 			i.Icon = Tico.Question;
 			MyEditSize.Add(i);
 			
-			i = new InputValue("Allow Documents",Per.AllowDocuments);	
+			i = new InputValue("Allow Documents",PS.AllowDocuments);	
 			i.Icon = Tico.Document;
 			MyEditSize.Add(i);
-			i = new InputValue("Price",Per.Price.ToString(),InputValueTypes.NumberDouble);
+			i = new InputValue("Price",PS.Price.ToString(),InputValueTypes.NumberDouble);
 			i.Icon = Tico.MONEY;
 			MyEditSize.Add(i);
 			MyEditSize.Add(new InputValue("HelpPrice","Offer discounts for multiple prints. These values are the price per print if the customer prints more than 10, 50 or 100.",InputValueTypes.Label));
-			i = new InputValue("Price 10+",Per.TenPrice.ToString(),InputValueTypes.NumberDouble);
+			i = new InputValue("Price 10+",PS.TenPrice.ToString(),InputValueTypes.NumberDouble);
 			i.Icon = Tico.MONEY;
 			MyEditSize.Add(i);
-			i = new InputValue("Price 50+",Per.FiftyPrice.ToString(),InputValueTypes.NumberDouble);
+			i = new InputValue("Price 50+",PS.FiftyPrice.ToString(),InputValueTypes.NumberDouble);
 			i.Icon = Tico.MONEY;
 			MyEditSize.Add(i);
-			i = new InputValue("Price 100+",Per.HundredPrice.ToString(),InputValueTypes.NumberDouble);
+			i = new InputValue("Price 100+",PS.HundredPrice.ToString(),InputValueTypes.NumberDouble);
 			i.Icon = Tico.MONEY;
 			MyEditSize.Add(i);
 			MyEditSize.Add(new InputValue("HelpLetterBox","If a photo does not fit the print size, letterbox borders can be added or the photo will be clipped to fill the print.",InputValueTypes.Label));
-			i = new InputValue("Allow LetterBox",Per.AllowLetterBox);	
+			i = new InputValue("Allow LetterBox",PS.AllowLetterBox);	
 			i.Icon = Tico.LetterBox;
 			MyEditSize.Add(i);
-			i = new InputValue("LetterBox Color",Per.LetterBoxColor);
+			i = new InputValue("LetterBox Color",PS.LetterBoxColor);
 			i.Icon = Tico.Fill;
 			MyEditSize.Add(i);
 			MyEditSize.ShowNoButtons("Edit");
 			MyTempPage = MyEditSizePage;
-			MP.TabPages.Add(MyTempPage);
-			MP.SelectedTab = MyTempPage;
+			MyTabs.TabPages.Add(MyTempPage);
+			MyTabs.SelectedTab = MyTempPage;
 		}
 		
 		private void MySizeList_OnCreateNew() {  
 			// Any open create or edit page is removed before this one is rebuilt and added.
 			if (MyTempPage != null) {
-				MP.TabPages.Remove(MyTempPage);
+				MyTabs.TabPages.Remove(MyTempPage);
 				MyTempPage = null;
 			}
 			System.Drawing.Printing.PrinterSettings.StringCollection Printers = System.Drawing.Printing.PrinterSettings.InstalledPrinters; 
@@ -767,8 +767,8 @@ namespace Teltevex.Photo.Library
 			MyCreateSize.Add(i);
 			MyCreateSize.ShowNoButtons("Create"); 
 			MyTempPage = MyCreateSizePage;
-			MP.TabPages.Add(MyTempPage);
-			MP.SelectedTab = MyTempPage;
+			MyTabs.TabPages.Add(MyTempPage);
+			MyTabs.SelectedTab = MyTempPage;
 		}
 		
 		/// <summary>
@@ -944,7 +944,7 @@ namespace Teltevex.Photo.Library
 			// The tabs get a 4 pixel margin and leave 44 pixels at the bottom for the 40 pixel
 			// apply bar. At 500x450 the tabs are 492x406 at (4,4), and the bar sits at y=410
 			// across the full width.
-			MP.Bounds = new Rectangle(4,4,ClientSize.Width-8,ClientSize.Height-44);
+			MyTabs.Bounds = new Rectangle(4,4,ClientSize.Width-8,ClientSize.Height-44);
 			IA.Bounds = new Rectangle(0,ClientSize.Height-40,ClientSize.Width,40);
 		}
 	}

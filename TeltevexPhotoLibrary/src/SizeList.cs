@@ -95,14 +95,14 @@ namespace Teltevex.Photo.Library
 		{
 			// Puts a space before every capital letter except the first, e.g. "AbCd" becomes "Ab
 			// Cd". An empty name returns null.
-			string Tid = T.ToString();
+			string TypeName = T.ToString();
 			string Ret = null;
-			for (int i=0; i< Tid.Length; i++)
+			for (int i=0; i< TypeName.Length; i++)
 			{
-				if (i > 0 && Char.IsUpper(Tid[i]))
+				if (i > 0 && Char.IsUpper(TypeName[i]))
 					Ret += " ";
 
-				Ret += Tid[i];
+				Ret += TypeName[i];
 			}
 
 			return Ret;
