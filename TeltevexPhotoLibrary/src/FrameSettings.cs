@@ -36,11 +36,11 @@ namespace Teltevex.Photo.Library
             Load(Teltevex.Client.AppSettings.ContentFolder);
         }
 
-        public static void Load(string NewAlbumsFolder)
+        public static void Load(string NewFolder)
         {
             // Folder is updated even when the file is missing or unreadable, so a later Save
             // writes Frames.xml into this new folder.
-            Folder = NewAlbumsFolder;
+            Folder = NewFolder;
             int i = 0;
             // Every loaded frame is disposed before the list is cleared, so any Frame a caller
             // still holds from GetFrame is disposed after a reload and must be fetched again.
@@ -51,7 +51,7 @@ namespace Teltevex.Photo.Library
             MyFrames.Clear();
             // The folder is joined by plain concatenation, so it must already end with a path
             // separator. Save builds the same path from Folder.
-            string FilePath = NewAlbumsFolder + "Frames.xml";
+            string FilePath = NewFolder + "Frames.xml";
             if (File.Exists(FilePath))
             {
                 // If a node fails partway, frames parsed before it stay in the list and the rest

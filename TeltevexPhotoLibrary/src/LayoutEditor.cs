@@ -311,15 +311,15 @@ namespace Teltevex.Photo.Library
 
                 // The first edit gets a new edit file name. It is stored on the photo so later
                 // edits and renders use it.
-                string Orig = p.EditFilename;
-                if (Orig == null)
+                string EditFile = p.EditFilename;
+                if (EditFile == null)
                 {
-                    Orig = PrinterSettings.GetEditFile(p.Image.Filename);
-                    p.EditFilename = Orig;
+                    EditFile = PrinterSettings.GetEditFile(p.Image.Filename);
+                    p.EditFilename = EditFile;
                 }
-                PrinterSettings.SaveBitmap(r, Orig);
+                PrinterSettings.SaveBitmap(r, EditFile);
                 // Dropping the cached copy makes the next render load the framed file.
-                ImageCache.Remove(Orig);
+                ImageCache.Remove(EditFile);
 
             }
             catch (System.Exception ex)

@@ -76,31 +76,31 @@ namespace Teltevex.Photo.Library
 
 			MyText.Bounds = new System.Drawing.Rectangle((500 + Style.DefaultMargin * 2) / 2, Style.DefaultMargin, 400 - Style.DefaultMargin * 2, Style.DefaultBarHeight);
 
-			// The two button columns are 2*Width + DefaultMargin = 400 wide, and they end one
-			// margin from the right edge. With DefaultMargin 10 and Width 900: Width 195, Left
-			// 490, the second column at 695, ending at 890.
-			int Width = 200-Style.DefaultMargin/2;
-			int Left = this.Width - Width - Width - Style.DefaultMargin * 2;
+			// The two button columns are 2*ButtonWidth + DefaultMargin = 400 wide, and they end
+			// one margin from the right edge. With DefaultMargin 10 and Width 900: ButtonWidth
+			// 195, Left 490, the second column at 695, ending at 890.
+			int ButtonWidth = 200-Style.DefaultMargin/2;
+			int Left = this.Width - ButtonWidth - ButtonWidth - Style.DefaultMargin * 2;
 			int Top = Style.DefaultMargin * 2 + Style.DefaultBarHeight;
 
-			Replace.Bounds = new System.Drawing.Rectangle(Left, Top, Width, (int)(Style.DefaultBarHeight * 1.25));
-			Edit.Bounds= new System.Drawing.Rectangle(Left + Width + Style.DefaultMargin, Top, Width, (int)(Style.DefaultBarHeight * 1.25));
+			Replace.Bounds = new System.Drawing.Rectangle(Left, Top, ButtonWidth, (int)(Style.DefaultBarHeight * 1.25));
+			Edit.Bounds= new System.Drawing.Rectangle(Left + ButtonWidth + Style.DefaultMargin, Top, ButtonWidth, (int)(Style.DefaultBarHeight * 1.25));
 
 			// Each row is 1.25 bar heights tall, with half a margin between rows. There are four
 			// rows of two buttons.
 			Top += (int)(Style.DefaultBarHeight * 1.25) + Style.DefaultMargin/2;
 
 
-			Move.Bounds = new System.Drawing.Rectangle(Left, Top, Width, (int)(Style.DefaultBarHeight * 1.25));
-			Border.Bounds= new System.Drawing.Rectangle(Left + Width + Style.DefaultMargin, Top, Width, (int)(Style.DefaultBarHeight * 1.25));
+			Move.Bounds = new System.Drawing.Rectangle(Left, Top, ButtonWidth, (int)(Style.DefaultBarHeight * 1.25));
+			Border.Bounds= new System.Drawing.Rectangle(Left + ButtonWidth + Style.DefaultMargin, Top, ButtonWidth, (int)(Style.DefaultBarHeight * 1.25));
 			Top += (int)(Style.DefaultBarHeight * 1.25) + Style.DefaultMargin/2;
 
-			Frame.Bounds = new System.Drawing.Rectangle(Left, Top, Width, (int)(Style.DefaultBarHeight * 1.25));
-			Opacity.Bounds = new System.Drawing.Rectangle(Left + Width + Style.DefaultMargin, Top, Width, (int)(Style.DefaultBarHeight * 1.25));
+			Frame.Bounds = new System.Drawing.Rectangle(Left, Top, ButtonWidth, (int)(Style.DefaultBarHeight * 1.25));
+			Opacity.Bounds = new System.Drawing.Rectangle(Left + ButtonWidth + Style.DefaultMargin, Top, ButtonWidth, (int)(Style.DefaultBarHeight * 1.25));
 			Top += (int)(Style.DefaultBarHeight * 1.25) + Style.DefaultMargin/2;
 
-			Clear.Bounds = new System.Drawing.Rectangle(Left, Top, Width, (int)(Style.DefaultBarHeight * 1.25));
-			Delete.Bounds= new System.Drawing.Rectangle(Left + Width + Style.DefaultMargin, Top, Width, (int)(Style.DefaultBarHeight * 1.25));
+			Clear.Bounds = new System.Drawing.Rectangle(Left, Top, ButtonWidth, (int)(Style.DefaultBarHeight * 1.25));
+			Delete.Bounds= new System.Drawing.Rectangle(Left + ButtonWidth + Style.DefaultMargin, Top, ButtonWidth, (int)(Style.DefaultBarHeight * 1.25));
 		}
 
 		/// <summary>

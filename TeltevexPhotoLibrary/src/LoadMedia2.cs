@@ -482,26 +482,26 @@ namespace Teltevex.Photo.Library
             {
                 object[] Values = (object[])Value;
                 MemoryStream Original = (MemoryStream)Values[0];
-                String File1 = (String)Values[1];
+                String Filename = (String)Values[1];
 
                 Original.Seek(0, SeekOrigin.Begin);
 
-                BinaryWriter F1 = new BinaryWriter(System.IO.File.OpenWrite(File1));
+                BinaryWriter Writer = new BinaryWriter(System.IO.File.OpenWrite(Filename));
 
                 int B;
                 byte[] Bytes = new byte[1024];
                 do
                 {
                     B = Original.Read(Bytes, 0, 1024);
-                    F1.Write(Bytes, 0, B);
+                    Writer.Write(Bytes, 0, B);
                 } while (B > 0);
 
-                F1.Close();
+                Writer.Close();
 
-                File.SetAttributes(File1, FileAttributes.Normal);
+                File.SetAttributes(Filename, FileAttributes.Normal);
 
                 string[] Values2 = new string[2];
-                Values2[0] = File1;
+                Values2[0] = Filename;
                 LoadImage(Values2);
             }
             catch

@@ -349,12 +349,12 @@ namespace Teltevex.Photo.Library
         /// </summary>
         public void Clear(bool ToOriginal)
         {
-            IDictionaryEnumerator Edit = MyImages.GetEnumerator();
-            while (Edit.MoveNext())
+            IDictionaryEnumerator Entry = MyImages.GetEnumerator();
+            while (Entry.MoveNext())
             {
-                if (Edit.Value != null)
+                if (Entry.Value != null)
                 {
-                    ((Bitmap)Edit.Value).Dispose();
+                    ((Bitmap)Entry.Value).Dispose();
                 }
             }
             MyImages.Clear();
@@ -379,12 +379,12 @@ namespace Teltevex.Photo.Library
                 ((Layout)MyLayouts[i]).Dispose();
             }
             MyLayouts.Clear();
-            IDictionaryEnumerator Edit = MyImages.GetEnumerator();
-            while (Edit.MoveNext())
+            IDictionaryEnumerator Entry = MyImages.GetEnumerator();
+            while (Entry.MoveNext())
             {
-                if (Edit.Value != null)
+                if (Entry.Value != null)
                 {
-                    ((Bitmap)Edit.Value).Dispose();
+                    ((Bitmap)Entry.Value).Dispose();
                 }
             }
             MyImages.Clear();

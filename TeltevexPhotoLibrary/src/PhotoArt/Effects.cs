@@ -166,13 +166,13 @@ namespace Teltevex.Photo.Library.PhotoArt
 			if (Img.PixelFormat != PixelFormat.Format24bppRgb)
 				throw new ArgumentException();
 
-			bool Disp = false;
+			bool Shrunk = false;
 			// Capping at 2000 limits the 2x2 output to 4000x4000. Only the shrunk copy is
 			// disposed, never the caller's bitmap.
 			if (Img.Width > 2000 || Img.Height > 2000)
 			{
 				Bitmap T = Shrink(Img, 2000);
-				Disp = (T != Img);
+				Shrunk = (T != Img);
 				Img = T;
 			}
 
@@ -185,7 +185,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 			using (Bitmap S = PopSection(Img, 1)) G.DrawImage(S, Img.Width, Img.Height, Img.Width, Img.Height);
 			G.Dispose();
 
-			if (Disp)
+			if (Shrunk)
 				Img.Dispose();
 
 			Native.FlushMemory();
@@ -297,12 +297,12 @@ namespace Teltevex.Photo.Library.PhotoArt
 		
 		public static Bitmap AddFrame(Bitmap Img, Frame F)
 		{
-			bool Disp = false;
-			int width = PrinterSettings.GetMaxResolution();
-			if (Img.Width > width || Img.Height > width)
+			bool Shrunk = false;
+			int MaxResolution = PrinterSettings.GetMaxResolution();
+			if (Img.Width > MaxResolution || Img.Height > MaxResolution)
 			{
 				Bitmap T = Shrink(Img);
-				Disp = (T != Img);
+				Shrunk = (T != Img);
 				Img = T;
 			}
 
@@ -322,7 +322,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 
 			G.Dispose();
 
-			if (Disp)
+			if (Shrunk)
 				Img.Dispose();
 
 			Native.FlushMemory();
@@ -1133,7 +1133,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 			byte* src = (byte*)srcData.Scan0.ToPointer();
 			byte* dst = (byte*)dstData.Scan0.ToPointer();
 
-			int V = 0, Stg;
+			int V = 0, Strength;
 
 			// process image
 			for (int y = 0; y < height; y++)
@@ -1143,11 +1143,11 @@ namespace Teltevex.Photo.Library.PhotoArt
 					// (x + y) / 4 is integer division, so the sine pattern steps every 4 pixels.
 					// Example: x = 8, y = 0 gives 10 * (Sin(2) + Sin(2)) = 18, then noise of
 					// -15..+14 gives 3..32.
-					Stg = (int)(10 * (Math.Sin((x + y) / 4) + Math.Sin((x - y) / 4)));
-					Stg = Stg - 15 + MyRandom.Next(30);
+					Strength = (int)(10 * (Math.Sin((x + y) / 4) + Math.Sin((x - y) / 4)));
+					Strength = Strength - 15 + MyRandom.Next(30);
 
 					V = src[2];
-					V += Stg;
+					V += Strength;
 					if (V < 0)
 						V = 0;
 					if (V > 255)
@@ -1155,7 +1155,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 					dst[2] = (byte)V;
 
 					V = src[1];
-					V += Stg;
+					V += Strength;
 					if (V < 0)
 						V = 0;
 					if (V > 255)
@@ -1163,7 +1163,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 					dst[1] = (byte)V;
 
 					V = src[0];
-					V += Stg;
+					V += Strength;
 					if (V < 0)
 						V = 0;
 					if (V > 255)
