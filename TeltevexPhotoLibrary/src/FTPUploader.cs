@@ -29,8 +29,7 @@ namespace Teltevex.Photo.Library
                 IsRunning = true;
                 if (MyThread == null)
                 {
-                    ThreadStart BLL_LaunchCall = new ThreadStart(new Teltevex.Client.GUI.ThreadSafe.VEmpty(Run).Invoke);
-                    MyThread = new Thread(BLL_LaunchCall);
+                    MyThread = new Thread(new ThreadStart(Run));
                     MyThread.Start();
                     Status = "Waiting";
                 }

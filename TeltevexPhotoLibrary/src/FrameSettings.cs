@@ -182,7 +182,7 @@ namespace Teltevex.Photo.Library
         public static void RenderFrame(Graphics Canvas,Rectangle OuterBounds,Rectangle InnerBounds,Frame F)
         {
             //draw base, inner recta
-            int w=(int)Math.Round((double)(OuterBounds.Width*(F.Width/100f)));
+            int w=(int)Math.Round(OuterBounds.Width*(F.Width/100f));
             GraphicsPath pat = new GraphicsPath();
             pat.AddRectangle(OuterBounds);
             // With the path's default alternate fill mode, the inner rectangle becomes a hole. The

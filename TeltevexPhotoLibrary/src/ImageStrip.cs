@@ -295,7 +295,6 @@ namespace Teltevex.Photo.Library
             {
                 int BS = (int)(Style.DefaultBarHeight * 1.3);
                 int Pos = 0;
-                int Lim = 0;
                 int Total = 0;
                 if (ClipArt)
                 {
@@ -311,13 +310,13 @@ namespace Teltevex.Photo.Library
                 // The scroll thumb's width is the visible share of the list. For example, 9.5 of
                 // 38 items gives a quarter of the track. Its offset is Pos / (Total - VisibleCells)
                 // of the free travel, so Pos 14 sits about 0.49 along.
-                ScrollFactor = VisibleCells / (float)Total;
+                ScrollFactor = VisibleCells / Total;
                 Rectangle r = new Rectangle(BS + Style.DefaultMargin / 4, Style.DefaultMargin / 2, Width - Style.DefaultMargin / 2 - BS - BS, Height - Style.DefaultMargin - Style.DefaultMargin / 2);
                 if (ScrollFactor < 1 && ImgCount > VisibleCells)
                 {
                     int SH = (int)(ScrollFactor * (r.Width - BS - BS));
                     Art.FillRoundRectangle(Canvas, VDarkGrey, new Rectangle(r.Left, Height - Style.DefaultMargin / 2 - Style.DefaultMargin / 4, r.Width, Style.DefaultMargin / 2 - 2), 0.5F);
-                    Art.FillRoundRectangle(Canvas, Brushes.White, new Rectangle(r.Left + (int)((Pos / (float)(Total - VisibleCells) * (r.Width - SH))), Height - Style.DefaultMargin / 2 - Style.DefaultMargin / 4, SH, Style.DefaultMargin / 2 - 2), 0.5F);
+                    Art.FillRoundRectangle(Canvas, Brushes.White, new Rectangle(r.Left + (int)((Pos / (Total - VisibleCells) * (r.Width - SH))), Height - Style.DefaultMargin / 2 - Style.DefaultMargin / 4, SH, Style.DefaultMargin / 2 - 2), 0.5F);
                 }
 
                 Region OldClip = Canvas.Clip;
@@ -471,7 +470,7 @@ namespace Teltevex.Photo.Library
             base.OnMouseDown(X, Y);
             int BS = (int)(Style.DefaultBarHeight * 1.3);
             Rectangle r = new Rectangle(BS + Style.DefaultMargin / 4, Style.DefaultMargin / 2, Width - Style.DefaultMargin / 2 - BS - BS, Height - Style.DefaultMargin);
-            float ImageWidth = r.Width / (float)VisibleCells;
+            float ImageWidth = r.Width / VisibleCells;
             if (r.Contains(X, Y))
             {
                 int OffsetV = 0;

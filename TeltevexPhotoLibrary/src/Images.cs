@@ -259,7 +259,7 @@ namespace Teltevex.Photo.Library
             {
                 if (MyFiles.ContainsKey(NewImage))
                 {
-                    PI = MyFiles[NewImage] as PhotoImage;
+                    PI = MyFiles[NewImage];
                     return PI.Thumb;
                 }
             }
@@ -421,7 +421,7 @@ namespace Teltevex.Photo.Library
             {
                 if (MyFiles.ContainsKey(NewImage))
                 {
-                    PI = MyFiles[NewImage] as PhotoImage;
+                    PI = MyFiles[NewImage];
                     return PI.Thumb;
                 }
             }
@@ -470,7 +470,7 @@ namespace Teltevex.Photo.Library
             {
                 if (MyFiles.ContainsKey(NewImage))
                 {
-                    PI = MyFiles[NewImage] as PhotoImage;
+                    PI = MyFiles[NewImage];
                     return PI.Thumb;
                 }
             }
@@ -519,7 +519,7 @@ namespace Teltevex.Photo.Library
 
             for (int i = 0; i < Count; i++)
             {
-                PI = MyImages[i] as PhotoImage;
+                PI = MyImages[i];
                 if (PI != null)
                 {
                     if (PI.Burn)
@@ -540,7 +540,7 @@ namespace Teltevex.Photo.Library
             }
             for (int i = 0; i < CountVideos; i++)
             {
-                PI = MyVideos[i] as PhotoImage;
+                PI = MyVideos[i];
                 if (PI != null)
                 {
                     if (PI.Burn)
@@ -552,7 +552,7 @@ namespace Teltevex.Photo.Library
             }
             for (int i = 0; i < CountDocuments; i++)
             {
-                PI = MyDocuments[i] as PhotoImage;
+                PI = MyDocuments[i];
                 if (PI != null)
                 {
                     if (PI.Burn)
@@ -562,7 +562,7 @@ namespace Teltevex.Photo.Library
                     }
                 }
             }
-            return (int)Math.Ceiling((double)(Size/1024.00F/1024.00F));
+            return (int)Math.Ceiling(Size/1024.00F/1024.00F);
         }
         /// <summary>
         /// An index out of range returns null rather than throwing; the same holds for the other
@@ -577,7 +577,7 @@ namespace Teltevex.Photo.Library
         {
             if (MyFiles.ContainsKey(Filename))
             {
-                return MyFiles[Filename] as PhotoImage;
+                return MyFiles[Filename];
             }
             return null;
         }
@@ -591,7 +591,7 @@ namespace Teltevex.Photo.Library
         {
             if (MyClipArtFiles.ContainsKey(Filename))
             {
-                return MyClipArtFiles[Filename] as PhotoImage;
+                return MyClipArtFiles[Filename];
             }
             return null;
         }
@@ -617,7 +617,7 @@ namespace Teltevex.Photo.Library
             PhotoImage PI;
             for (int i = 0; i < (MyImages.Count); i++)
             {
-                PI = MyImages[i] as PhotoImage;
+                PI = MyImages[i];
                 if (PI != null)
                 {
                     PI.Thumb.Dispose();
@@ -630,7 +630,7 @@ namespace Teltevex.Photo.Library
             MyImages.Clear();
             for (int i = 0; i < (MyVideos.Count); i++)
             {
-                PI = MyVideos[i] as PhotoImage;
+                PI = MyVideos[i];
                 if (PI != null)
                 {
                     PI.Thumb.Dispose();
@@ -643,7 +643,7 @@ namespace Teltevex.Photo.Library
             MyVideos.Clear();
             for (int i = 0; i < (MyDocuments.Count); i++)
             {
-                PI = MyDocuments[i] as PhotoImage;
+                PI = MyDocuments[i];
                 if (PI != null)
                 {
                     PI.Thumb.Dispose();

@@ -216,7 +216,7 @@ namespace Teltevex.Photo.Library
             S.Append(" top=\"" + Tools.DoubleToString(this.Top) + "\"");
             S.Append(" width=\"" + Tools.DoubleToString(this.Width) + "\"");
             S.Append(" height=\"" + Tools.DoubleToString(this.Height) + "\"");
-            S.Append(" rotate=\"" + Tools.DoubleToString((double)Rotate) + "\"");
+            S.Append(" rotate=\"" + Tools.DoubleToString(Rotate) + "\"");
             S.Append(" month=\"" + Month + "\"");
             S.Append(" color=\"" + Art.FromColor(BackgroundColor) + "\"");
             // The font name is XML-encoded because it is free text placed inside a quoted

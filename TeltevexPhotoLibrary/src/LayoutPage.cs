@@ -718,8 +718,7 @@ namespace Teltevex.Photo.Library
                         Folder = Teltevex.Photo.Library.PrinterSettings.PhotosFolder;
                         break;
                 }
-                string ret = Folder + Src;
-                return ret;
+                return Folder + Src;
             }
         }
 

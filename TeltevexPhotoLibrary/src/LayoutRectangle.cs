@@ -101,7 +101,7 @@ namespace Teltevex.Photo.Library
             b.Append(" top=\"" + Tools.DoubleToString(this.Top) + "\"");
             b.Append(" width=\"" + Tools.DoubleToString(this.Width) + "\"");
             b.Append(" height=\"" + Tools.DoubleToString(this.Height) + "\"");
-            b.Append(" rotate=\"" + Tools.DoubleToString((double)this.Rotate) + "\"");
+            b.Append(" rotate=\"" + Tools.DoubleToString(this.Rotate) + "\"");
             b.Append(" color=\"" + Art.FromColor(this.BackgroundColor) + "\"");
             // Foreground and locked are written only when true. When they are absent, the XML
             // constructor leaves them false.

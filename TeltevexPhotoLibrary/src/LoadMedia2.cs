@@ -203,7 +203,7 @@ namespace Teltevex.Photo.Library
             string[] Values = (string[])NewImage;
             try
             {
-                Bitmap B = Images.Add(Values[0], Values[1]);
+                Images.Add(Values[0], Values[1]);
                 Progress = (int)(100f * ((float)(Images.Count + Images.CountDocuments + Images.CountVideos) / (float)Total));
             }
             catch
@@ -214,7 +214,7 @@ namespace Teltevex.Photo.Library
         {
             try
             {
-                Bitmap B = Images.AddClipArt((string)NewImage);
+                Images.AddClipArt((string)NewImage);
             }
             catch
             { }
@@ -226,7 +226,7 @@ namespace Teltevex.Photo.Library
                 FileInfo f = new FileInfo((string)NewImage);
                 if (f.Length < 300 * 1024 * 1024)
                 {
-                    Bitmap B = Images.AddVideo((string)NewImage);
+                    Images.AddVideo((string)NewImage);
                 }
                 Progress = (int)(100f * ((float)(Images.Count + Images.CountDocuments + Images.CountVideos) / (float)Total));
             }
@@ -241,7 +241,7 @@ namespace Teltevex.Photo.Library
                 FileInfo f = new FileInfo((string)NewImage);
                 if (f.Length < 300 * 1024 * 1024)
                 {
-                    Bitmap B = Images.AddDocument((string)NewImage);
+                    Images.AddDocument((string)NewImage);
                 }
                 Progress = (int)(100f * ((float)(Images.Count + Images.CountDocuments + Images.CountVideos) / (float)Total));
             }

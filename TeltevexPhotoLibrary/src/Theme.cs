@@ -444,8 +444,7 @@ namespace Teltevex.Photo.Library
             // records a failed load, which is not retried until Clear.
             if (MyImages.ContainsKey(Src))
             {
-                Bitmap Cached = (Bitmap)MyImages[Src];
-                return Cached;
+                return (Bitmap)MyImages[Src];
             }
             else
             {
@@ -478,8 +477,7 @@ namespace Teltevex.Photo.Library
         {
             if (MyImages.ContainsKey(Src))
             {
-                Bitmap Cached = (Bitmap)MyImages[Src];
-                return Cached;
+                return (Bitmap)MyImages[Src];
             }
             else
             {
