@@ -146,7 +146,7 @@ namespace Teltevex.Photo.Library
 
             string strText = null;
 
-            for (int index = 0; index < 2; ++index)
+            for (int index = 0; index < nWidth; ++index)
             {
                 rcSub = new Rectangle(rc.Left + (rc.Width - w) / 2 + (int)(sw * index),
                     rc.Top + (rc.Height - h) / 2,

@@ -102,9 +102,9 @@ namespace Teltevex.Photo.Library
             // Any price of zero or less is shown as "Free". The text height is half the tag
             // height.
             if (PrinterSettings.SaveAlbumPDFPrice > 0)
-                Client.GUI.Art.DrawTextInCenter(e.Graphics, PrinterSettings.CurrencySymbol + Client.Tools.ToMoney(PrinterSettings.SaveAlbumPDFPrice), (float)Area.Height * 0.5f, Client.TouchGUI.Style.SymbolBrush, Area);
+                Client.GUI.Art.DrawTextInCenter(e.Graphics, PrinterSettings.CurrencySymbol + Client.Tools.ToMoney(PrinterSettings.SaveAlbumPDFPrice), Area.Height * 0.5f, Client.TouchGUI.Style.SymbolBrush, Area);
             else
-                Client.GUI.Art.DrawTextInCenter(e.Graphics, Client.Language.Get("Free"), (float)Area.Height * 0.5f, Client.TouchGUI.Style.SymbolBrush, Area);
+                Client.GUI.Art.DrawTextInCenter(e.Graphics, Client.Language.Get("Free"), Area.Height * 0.5f, Client.TouchGUI.Style.SymbolBrush, Area);
         }
     }
 }

@@ -227,7 +227,7 @@ namespace Teltevex.Photo.Library
         {
             FullForm f = (FullForm)Parent.FindForm();
 
-            f.ShowGhost(NewControl, -(int)((((double)f.ClientSize.Height * 0.12 + (double)Style.DefaultMargin) / 2)));
+            f.ShowGhost(NewControl, -(int)((f.ClientSize.Height * 0.12 + Style.DefaultMargin) / 2));
         }
 
         private void HideGhost()
@@ -288,7 +288,7 @@ namespace Teltevex.Photo.Library
                     Ratio = (float)Res / (float)b.Width;
                 }
 
-                if ((float)b.Height * Ratio > Res)
+                if (b.Height * Ratio > Res)
                 {
                     Ratio = (float)Res / (float)b.Height;
                 }
@@ -369,8 +369,8 @@ namespace Teltevex.Photo.Library
 
             // The move menu is centred on the element and kept inside the control. The 0 clamps
             // run last, so they win when the menu is bigger than the control.
-            int Left = r.Left + (int)(r.Width / 2) - MyMoveMenu.Width / 2;
-            int Top = r.Top + (int)(r.Height / 2) - MyMoveMenu.Height / 2;
+            int Left = r.Left + r.Width / 2 - MyMoveMenu.Width / 2;
+            int Top = r.Top + r.Height / 2 - MyMoveMenu.Height / 2;
             if (Left + MyMoveMenu.Bounds.Width > Width)
                 Left = Width - MyMoveMenu.Bounds.Width;
             if (Left < 0)
@@ -558,8 +558,8 @@ namespace Teltevex.Photo.Library
 
             // Same placement as for texts: centred on the photo, kept inside the control, with the
             // 0 clamps last.
-            int Left = r.Left + (int)(r.Width / 2) - MyMoveMenu.Width / 2;
-            int Top = r.Top + (int)(r.Height / 2) - MyMoveMenu.Height / 2;
+            int Left = r.Left + r.Width / 2 - MyMoveMenu.Width / 2;
+            int Top = r.Top + r.Height / 2 - MyMoveMenu.Height / 2;
             if (Left + MyMoveMenu.Bounds.Width > Width)
                 Left = Width - MyMoveMenu.Bounds.Width;
             if (Left < 0)
@@ -748,22 +748,22 @@ namespace Teltevex.Photo.Library
                 {
                     if (RightPage)
                     {
-                        ABounds.Y -= (int)Math.Round((double)PageHeight / 4d);
+                        ABounds.Y -= (int)Math.Round(PageHeight / 4d);
                     }
                     else
                     {
-                        ABounds.Y += (int)Math.Round((double)PageHeight / 4d);
+                        ABounds.Y += (int)Math.Round(PageHeight / 4d);
                     }
                 }
                 if (MaxWidth == 200)
                 {
                     if (RightPage)
                     {
-                        ABounds.X -= (int)Math.Round((double)PageWidth / 4d);
+                        ABounds.X -= (int)Math.Round(PageWidth / 4d);
                     }
                     else
                     {
-                        ABounds.X += (int)Math.Round((double)PageWidth / 4d);
+                        ABounds.X += (int)Math.Round(PageWidth / 4d);
                     }
                 }
             }
@@ -1242,8 +1242,8 @@ namespace Teltevex.Photo.Library
                             // The fold is shaded with two bands, each a tenth of the spread at
                             // alpha 50. From 40% to 50% the band darkens toward the fold, and from
                             // 50% to 60% it fades away from it. A grey line marks the centre.
-                            RectangleF r1 = new RectangleF((float)b.Left, (float)(b.Top + b.Height * 0.4f),
-                                (float)b.Width, (float)(b.Height * 0.1f));
+                            RectangleF r1 = new RectangleF(b.Left, b.Top + b.Height * 0.4f,
+                                b.Width, b.Height * 0.1f);
                             // The gradient rectangle is one pixel larger than the filled band, so
                             // the band's edge does not pick up the wrapped end colour of the tiled
                             // gradient.
@@ -1252,35 +1252,35 @@ namespace Teltevex.Photo.Library
                             Canvas.FillRectangle(B, r1);
                             B.Dispose();
 
-                            RectangleF r5 = new RectangleF((float)b.Left, (float)(b.Top + b.Height * 0.5f),
-                                 (float)b.Width, (float)(b.Height * 0.1f));
+                            RectangleF r5 = new RectangleF(b.Left, b.Top + b.Height * 0.5f,
+                                 b.Width, b.Height * 0.1f);
                             Brush B2 = new LinearGradientBrush(r5,
                                  Color.FromArgb(50, Color.Black), Color.Transparent, 90);
                             Canvas.FillRectangle(B2, r5);
                             B2.Dispose();
 
-                            Canvas.DrawLine(Pens.DarkGray, (float)b.Left, (float)(b.Top + b.Height / 2f), (float)b.Right, (float)(b.Top + b.Height / 2f));
+                            Canvas.DrawLine(Pens.DarkGray, b.Left, b.Top + b.Height / 2f, b.Right, b.Top + b.Height / 2f);
 
                             break;
                         case AlbumFolds.Horizontal:
                             // Same shading across the width, with the fold line running top to
                             // bottom.
-                            RectangleF r3 = new RectangleF((float)(b.Left + b.Width * 0.4f), (float)b.Top,
-                                (float)(b.Width * 0.1f), (float)b.Height);
+                            RectangleF r3 = new RectangleF(b.Left + b.Width * 0.4f, b.Top,
+                                b.Width * 0.1f, b.Height);
                             Brush B3 = new LinearGradientBrush(new RectangleF(r3.Left - 1f, r3.Top,
                                 r3.Width + 1f, r3.Height), Color.FromArgb(50, Color.Black), Color.Transparent, 180);
                             Canvas.FillRectangle(B3, r3);
                             B3.Dispose();
 
 
-                            RectangleF r4 = new RectangleF((float)(b.Left + b.Width * 0.5f), (float)b.Top,
-                               (float)(b.Width * 0.1f), (float)b.Height);
+                            RectangleF r4 = new RectangleF(b.Left + b.Width * 0.5f, b.Top,
+                               b.Width * 0.1f, b.Height);
                             Brush B4 = new LinearGradientBrush(r4,
                                  Color.FromArgb(50, Color.Black), Color.Transparent, 0f);
                             Canvas.FillRectangle(B4, r4);
                             B4.Dispose();
 
-                            Canvas.DrawLine(Pens.DarkGray, (float)(b.Left + b.Width / 2f), (float)b.Top, (float)(b.Left + b.Width / 2f), (float)b.Bottom);
+                            Canvas.DrawLine(Pens.DarkGray, b.Left + b.Width / 2f, b.Top, b.Left + b.Width / 2f, b.Bottom);
 
 
 
@@ -1402,8 +1402,8 @@ namespace Teltevex.Photo.Library
                                         // The menu is centred on the photo and kept inside the
                                         // control. Left and top are clamped last, so a menu larger
                                         // than the control sits at 0.
-                                        int Left = r.Left + (int)(r.Width - MyPhotoEditMenu.Width) / 2;
-                                        int Top = r.Top + (int)(r.Height - MyPhotoEditMenu.Height) / 2;
+                                        int Left = r.Left + (r.Width - MyPhotoEditMenu.Width) / 2;
+                                        int Top = r.Top + (r.Height - MyPhotoEditMenu.Height) / 2;
                                         if (Left + MyPhotoEditMenu.Width > Width)
                                         {
                                             Left = Width - MyPhotoEditMenu.Width;

@@ -91,12 +91,12 @@ namespace Teltevex.Photo.Library
             {
                 // Columns are ceil(sqrt(n)), capped at 4, and rows are ceil(n / columns). For
                 // example, 7 themes give 3 columns and 3 rows, and 12 themes give 4 by 3.
-                int Columns = (int)Math.Ceiling(Math.Sqrt((double)this.MyThemes.Length));
+                int Columns = (int)Math.Ceiling(Math.Sqrt(this.MyThemes.Length));
                 if (Columns > 4)
                 {
                     Columns = 4;
                 }
-                int Rows = (int)Math.Ceiling((float)(((float)this.MyThemes.Length) / ((float)Columns)));
+                int Rows = (int)Math.Ceiling(((float)this.MyThemes.Length) / Columns);
                 Rectangle b = new Rectangle(Style.DefaultMargin, Style.DefaultBarHeight + Style.DefaultMargin, base.Width - Style.DefaultMargin - Style.DefaultMargin, (base.Height - Style.DefaultBarHeight) - Style.DefaultMargin - Style.DefaultMargin);
                 // Cells are always a quarter of the width and a third of the height, whatever the
                 // count. A full 4x3 grid fills the area, and smaller grids are centred. The
@@ -119,12 +119,12 @@ namespace Teltevex.Photo.Library
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            int Columns = (int)Math.Ceiling(Math.Sqrt((double)this.MyThemes.Length));
+            int Columns = (int)Math.Ceiling(Math.Sqrt(this.MyThemes.Length));
             if (Columns > 4)
             {
                 Columns = 4;
             }
-            int Rows = (int)Math.Ceiling((float)(((float)this.MyThemes.Length) / ((float)Columns)));
+            int Rows = (int)Math.Ceiling(((float)this.MyThemes.Length) / Columns);
             Rectangle b = new Rectangle(Style.DefaultMargin, Style.DefaultBarHeight + Style.DefaultMargin, base.Width - Style.DefaultMargin - Style.DefaultMargin, (base.Height - Style.DefaultBarHeight) - Style.DefaultMargin - Style.DefaultMargin);
             float CellWidth = b.Width / 4;
             float CellHeight = b.Height / 3;
@@ -132,8 +132,8 @@ namespace Teltevex.Photo.Library
             int H = ((int)(Rows * CellHeight)) - Style.DefaultMargin;
             // Inverts the paint layout: the same centring offset is removed, then the result is
             // divided by the truncated cell size.
-            int X = ((int)((e.X - b.Left) - ((b.Width - W) / 2))) / ((int)CellWidth);
-            int Y = ((int)((e.Y - b.Top) - ((b.Height - H) / 2))) / ((int)CellHeight);
+            int X = ((e.X - b.Left) - ((b.Width - W) / 2)) / ((int)CellWidth);
+            int Y = ((e.Y - b.Top) - ((b.Height - H) / 2)) / ((int)CellHeight);
             // Cleared first, so a press outside every cell makes the release do nothing.
             this.Selected = -1;
             if ((((X < 0) || (Y < 0)) || (X >= Columns)) || (Y >= Rows))
@@ -173,12 +173,12 @@ namespace Teltevex.Photo.Library
             base.OnPaint(e);
             if (this.MyThemes != null)
             {
-                int Columns = (int)Math.Ceiling(Math.Sqrt((double)this.MyThemes.Length));
+                int Columns = (int)Math.Ceiling(Math.Sqrt(this.MyThemes.Length));
                 if (Columns > 4)
                 {
                     Columns = 4;
                 }
-                int Rows = (int)Math.Ceiling((float)(((float)this.MyThemes.Length) / ((float)Columns)));
+                int Rows = (int)Math.Ceiling(((float)this.MyThemes.Length) / Columns);
                 int X = 0;
                 int Y = 0;
                 Rectangle b = new Rectangle(Style.DefaultMargin, Style.DefaultBarHeight + Style.DefaultMargin, base.Width - Style.DefaultMargin - Style.DefaultMargin, (base.Height - Style.DefaultBarHeight) - Style.DefaultMargin - Style.DefaultMargin);

@@ -634,7 +634,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 			for (int i = X - Range; i < X + Range; i++)
 				for (int j = Y - Range; j < Y + Range; j++)
 				{
-					Closeness = (int)Math.Sqrt((double)((X - i) * (X - i) + (Y - j) * (Y - j)));
+					Closeness = (int)Math.Sqrt((X - i) * (X - i) + (Y - j) * (Y - j));
 					
 					if (Closeness < Range)
 					{
@@ -647,7 +647,7 @@ namespace Teltevex.Photo.Library.PhotoArt
 						// strongly red pixels.
 						if (PixelX.R > PixelX.G + 25 + PR * 100 && PixelX.R > PixelX.B + 25 + PR * 100)
 						{
-							PixelX = Color.FromArgb((int)(PixelX.R * (0.7 + PR * 0.3)), (int)PixelX.G, (int)PixelX.B);
+							PixelX = Color.FromArgb((int)(PixelX.R * (0.7 + PR * 0.3)), PixelX.G, PixelX.B);
 
 							Pixel = Art.MixColors(C2, PixelX, 0.5f + PR * 0.5f);
 							
